@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class ColorEmissiveControl : MonoBehaviour 
+{
+	public Color emissiveColor = Color.white;
+
+	void Awake () 
+	{
+		renderer.materials[0].SetColor("_EmissiveColor",emissiveColor);
+	}
+}

@@ -1,0 +1,23 @@
+using UnityEngine;
+
+/// <summary>
+/// Tags a pooled gadget model with its type so GadgetsGenerator can reuse it.
+/// </summary>
+public class GadgetGM : MonoBehaviour
+{
+		public Gadgets.GadgetTypes type;
+		public Gadget gadget;
+
+		void Awake ()
+		{
+				Gadgets gadgets = GameObject.FindWithTag ("gadgets").GetComponent<Gadgets> ();
+				gadget = gadgets.GetGadget (type);
+		}
+
+		void OnDisable ()
+		{
+				// Deactivates itself when disabled, so a parent turning off leaves it marked free
+				// in the pool.
+				gameObject.SetActive (false);
+		}
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class RateIt : ButtonClicksManager {
+
+	public DashboardControl dashboardControl;
+	
+	public override void TouchPhaseClick(){
+
+		// Unlocks before the dashboard call, as the base class requires.
+		GlobalVariables.loading = false;
+
+		dashboardControl.RateIt();
+
+	}
+}

@@ -1,0 +1,21 @@
+using UnityEngine;
+
+/// <summary>
+/// Marks the tutorial as done when the player reaches this trigger.
+/// </summary>
+public class TutorialDone : MonoBehaviour
+{
+		private GameController gameController;
+
+		void Awake ()
+		{
+				gameController = GameObject.FindWithTag ("GameController").GetComponent <GameController> ();
+		}
+
+		void OnTriggerEnter (Collider other)
+		{
+				if (other.CompareTag ("Player")) {
+						gameController.tutorialCompletedThisRound = true;
+				}
+		}
+}
