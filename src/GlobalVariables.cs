@@ -30,7 +30,9 @@ public class GlobalVariables {
 		Tutorial,
 		Level01,
 		Level02,
-		Multiplayer
+		Multiplayer,
+		Menu,
+		Dashboard
 	}
 	
 	public static string[] playerExpLevels = {"Newbie",

@@ -15,7 +15,7 @@ public class LevelButton : ButtonClicksManager
 	void OnEnable ()
 	{
         // defino o texto do botão de acordo com o nivel (é diferente para cada um)
-        if(level == GlobalVariables.LevelsList.TutorialDemo)  // o primeiro nivel
+        if(level == GlobalVariables.LevelsList.Tutorial)  // o primeiro nivel
         {
             if (PlayerPrefs.GetBool("TutorialDone"))
                 myText.text = "Tutorial";  // se já foi completado, mantém em tutorial
@@ -42,7 +42,7 @@ public class LevelButton : ButtonClicksManager
             myButton.interactable = true;
 
             // The tutorial button has no badges, so they are only shown for other levels.
-            if (level != GlobalVariables.LevelsList.TutorialDemo)
+            if (level != GlobalVariables.LevelsList.Tutorial)
             {
                 lapsCompleted.gameObject.SetActive(true);
                 unlimitedSpeed.gameObject.SetActive(true);

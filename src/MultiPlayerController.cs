@@ -80,7 +80,7 @@ public class MultiPlayerController : MonoBehaviour {
 	/// </summary>
 	public IEnumerator WaitForOtherPlayer() {
 		yield return new WaitForEndOfFrame();
-		if ((Network.isServer && networkManager.clientState==NetworkManager.ClientStates.Unconected) ||
+		if ((Network.isServer && networkManager.clientState==NetworkManager.ClientStates.Disconnected) ||
 			((!Network.isServer && !Network.isClient) || networkManager.networkState==NetworkManager.NetworkStates.Disconnected)) {
 			followOtherPlayerButton.SetActive(false);
 			continueButton.SetActive(false);
@@ -222,7 +222,7 @@ public class MultiPlayerController : MonoBehaviour {
 		} else if ((Network.isServer && networkManager.clientState==NetworkManager.ClientStates.Restarted) ||
 		           (Network.isClient && networkManager.serverState==NetworkManager.ServerStates.Restarted)) {
 			GameRestart();
-		} else if (Network.isServer && networkManager.clientState==NetworkManager.ClientStates.Unconected) {
+		} else if (Network.isServer && networkManager.clientState==NetworkManager.ClientStates.Disconnected) {
 			followOtherPlayerButton.SetActive(false);
 			continueButton.SetActive(false);
 			restartButton.SetActive(false);
