@@ -6,6 +6,8 @@ static class Game
 	internal static void Register()
 	{
 		Engine.RegisterScene("Menu", global::Menu.Scene);
+		Engine.RegisterScene("Game", GameScene.Scene);
+		GameScene.RegisterPrefabs();
 		Engine.RegisterPrefab("SplashScreen", Prefabs.SplashScreen);
 		Engine.RegisterPrefab("Loading Icon", Prefabs.LoadingIcon);
 		Engine.RegisterPrefab("MyGooglePlay", Prefabs.MyGooglePlay);

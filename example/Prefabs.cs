@@ -41,7 +41,7 @@ static class Prefabs
 	internal static GameObject NetworkManager()
 	{
 		GameObject go = Build.Go("NetworkManager");
-		go.Add<NetworkView>();
+		go.Add<NetworkView>(v => v.viewID = 1);
 		go.Add<NetworkManager>();
 		go.Add<MultiplayerGadgets>();
 		go.Add<MultiplayerEffects>();

@@ -14,7 +14,7 @@ public class DevicesOnline : MonoBehaviour
 	private int deviceId;
 	private int numberOfDevices;
 	private string secretKey = "YOUR_SECRET_KEY"; // Must be the same as the one stored on the server
-	private string 	urlWebService = "http://devices.example/sw/dbsql/";
+	public string 	urlWebService = "http://devices.example/sw/dbsql/";
 	private float intervalCheck = 20;
 
 	// Use this for initialization

@@ -14,10 +14,6 @@ public class Wheel : MonoBehaviour
 	/// The child that shows the steering; the trail follows it.
 	/// </summary>
 	public Transform turnWheel;
-	/// <summary>
-	/// Optional: plays while playSquealing counts and stopSquealing does not.
-	/// </summary>
-	public AudioSource squealSound;
 
 	[System.NonSerialized]
 	public bool speed;							//the pad is held
@@ -293,13 +289,14 @@ public class Wheel : MonoBehaviour
 		if (realForwardVelocity > 100f && !trailControl.gameObject.activeSelf)
 			trailControl.gameObject.SetActive(true);
 
-		if (squealSound)
+		// The squeal, on the wheel's own audio source, plays while playSquealing counts and stopSquealing does not.
+		if (audio)
 		{
 			bool squeal = playSquealing > 0f && stopSquealing <= 0f;
-			if (squeal && !squealSound.isPlaying)
-				squealSound.Play();
-			else if (!squeal && squealSound.isPlaying)
-				squealSound.Stop();
+			if (squeal && !audio.isPlaying)
+				audio.Play();
+			else if (!squeal && audio.isPlaying)
+				audio.Stop();
 		}
 
 		// The automatic gadgets.
@@ -343,8 +340,8 @@ public class Wheel : MonoBehaviour
 		velocityPaused = rigidbody.velocity;
 		rigidbody.velocity = Vector3.zero;
 		rigidbody.isKinematic = true;
-		if (squealSound)
-			squealSound.Stop();
+		if (audio)
+			audio.Stop();
 		trailControl.gamePaused = true;
 		batteryControl.GamePaused();
 		healthControl.GamePaused();

@@ -88,6 +88,9 @@ namespace UnityEngine
 		// Physics steps after each FixedUpdate (filled by the physics stand-in).
 		internal static Action<float> physicsStep = Physics.Step;
 
+		// Runs what the network's threads queued, at the start of each frame (filled by the networking stand-in).
+		internal static Action networkStep = Network.Step;
+
 		// Forgets every object, scene and prefab, and resets the clock: a fresh start of the player.
 		internal static void Reset()
 		{
@@ -109,6 +112,7 @@ namespace UnityEngine
 			Random.InitState(1);
 			Input.Reset();
 			Screen.Reset();
+			Network.Reset();
 		}
 
 		internal static void RegisterScene(string name, Action builder)
@@ -338,6 +342,7 @@ namespace UnityEngine
 		// One frame of dt seconds of game time.
 		internal static void Frame(float dt)
 		{
+			networkStep?.Invoke();
 			frameCount++;
 			foreach (Component c in Live())
 				if (c is MonoBehaviour mb && !mb.started && mb.awoken)
