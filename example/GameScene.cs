@@ -7,9 +7,10 @@ using UnityEngine.UI;
 // per part of the game.
 static partial class GameScene
 {
-	// A track's road runs along its +z from 0, RoadWidth wide, its top at y 0, in segments of SegmentLength.
-	internal const float RoadWidth = 20f, SegmentLength = 500f;
-	const int Segments = 2;
+	// A track's road runs along its +z from 0 to RoadLength, RoadWidth wide, its top at y 0; its floor lights up in
+	// segments of SegmentLength.
+	internal const float RoadWidth = 20f, SegmentLength = 250f, RoadLength = Segments * SegmentLength;
+	const int Segments = 4;
 	static readonly GlobalVariables.LevelsList[] levels = { GlobalVariables.LevelsList.Tutorial, GlobalVariables.LevelsList.Level01, GlobalVariables.LevelsList.Level02 };
 
 	internal static void RegisterPrefabs()
@@ -20,6 +21,7 @@ static partial class GameScene
 				int number = n;
 				Engine.RegisterPrefab("Tracks/" + level + "/Track" + number.ToString("00"), () => Track(level, number));
 			}
+		GadgetPrefabs();
 	}
 
 	internal static void Scene()
@@ -65,9 +67,10 @@ static partial class GameScene
 
 		GameObject gadgets = Build.Go("Gadgets", null, TagNames.Gadgets);
 		gadgets.Sound("Gadget", 0.5f);
+		Gadgets inventory = gadgets.Add<Gadgets>();
 		LightFloors();
 
-		Gadgets(controller, gadgets.Add<Gadgets>(), canvas);
+		Gadgets(controller, inventory, canvas);
 		Multiplayer(controller, canvas);
 	}
 
@@ -79,13 +82,20 @@ static partial class GameScene
 	static partial void Multiplayer(GameController controller, Transform canvas);
 	// The gadget, egg, mine, cone and speed-up points of a level's track.
 	static partial void TrackPoints(GlobalVariables.LevelsList level, int number, Transform track);
+	// The gadget, enemy and effect prefabs.
+	static partial void GadgetPrefabs();
 
 	// The player's wheel on the spawn point, at the start of the enabled track's road.
 	static Wheel Player(MultiPlayerController multiplayer)
 	{
 		GameObject player = Build.Go("Player", null, TagNames.Player);
 		player.transform.position = new Vector3(0f, 1f, 5f);
-		player.Add<Rigidbody>(r => r.useGravity = false);
+		// Heavy enough that the impulses of the mines, eggs and glass walls (700 to 1000) throw it some metres.
+		player.Add<Rigidbody>(r =>
+		{
+			r.useGravity = false;
+			r.mass = 50f;
+		});
 		player.Add<SphereCollider>(s => s.radius = 1f);
 		player.Sound("Squeal", 0.8f);
 		Renderer tyre = Build.Go("TurnWheel", player.transform).Add<Renderer>(r => r.material = Build.Material("Tyre"));
@@ -329,6 +339,11 @@ static partial class GameScene
 		weather.violetLight = new Color(0.9f, 0.8f, 1f, 1f);
 		weather.violetFog = new Color(0.6f, 0.4f, 0.8f, 1f);
 		weather.violetAmbient = new Color(0.4f, 0.3f, 0.5f, 1f);
+		// The scene's own lighting: the blue sky, WeatherController's first state.
+		RenderSettings.skybox = weather.blueSky;
+		RenderSettings.fogColor = weather.blueFog;
+		RenderSettings.ambientLight = weather.blueAmbient;
+		weather.mainLight.color = weather.blueLight;
 	}
 
 	// The two lit floors the road light triggers move along the road, one each side.
@@ -380,12 +395,11 @@ static partial class GameScene
 	{
 		GameObject track = Build.Go("Track" + number.ToString("00"), null, null, false);
 		Transform t = track.transform;
-		for (int i = 0; i < Segments; i++)
-			Road(t, i * SegmentLength, level != GlobalVariables.LevelsList.Tutorial);
+		Road(t, level != GlobalVariables.LevelsList.Tutorial);
 		Transform exits = Build.Go("Portal Exits", t).transform;
 		Build.Go("Exit", exits).transform.localPosition = new Vector3(0f, 1f, 5f);
-		Build.Go("Exit", exits).transform.localPosition = new Vector3(0f, 1f, SegmentLength + 5f);
-		Portal(t, Segments * SegmentLength - 10f);
+		Build.Go("Exit", exits).transform.localPosition = new Vector3(0f, 1f, 2 * SegmentLength + 5f);
+		Portal(t, RoadLength - 10f);
 
 		switch (level)
 		{
@@ -404,20 +418,38 @@ static partial class GameScene
 		return track;
 	}
 
-	// A road segment; its light trigger lights the floors along it.
-	static void Road(Transform track, float z, bool lights)
+	// The road: one collider along the track, and its segments whose floors light up, each from the light trigger
+	// near its start.
+	static void Road(Transform track, bool lights)
 	{
 		GameObject road = Build.Go("Road", track);
-		road.transform.localPosition = new Vector3(0f, 0f, z);
 		road.Add<BoxCollider>(b =>
 		{
-			b.center = new Vector3(0f, -0.5f, SegmentLength / 2f);
-			b.size = new Vector3(RoadWidth, 1f, SegmentLength);
+			b.center = new Vector3(0f, -0.5f, RoadLength / 2f);
+			b.size = new Vector3(RoadWidth, 1f, RoadLength);
 		});
 		Material street = Build.Material("StreetDiffuse");
-		road.Add<Renderer>(r => r.materials = new[] { Build.Material("Street"), street, street, street, street });
-		if (lights)
-			Trigger("RoadLightTrigger", road.transform, Vector3.zero, new Vector3(RoadWidth, 4f, 2f)).Add<RoadLightTrigger>();
+		for (int i = 0; i < Segments; i++)
+		{
+			GameObject segment = Build.Go("Segment", road.transform);
+			segment.transform.localPosition = new Vector3(0f, 0f, i * SegmentLength);
+			segment.Add<Renderer>(r => r.materials = new[] { Build.Material("Street"), street, street, street, street });
+			if (lights)
+				Trigger("RoadLightTrigger", segment.transform, new Vector3(0f, 0f, 10f), new Vector3(RoadWidth, 4f, 2f)).Add<RoadLightTrigger>(l => l.road500 = false);
+		}
+	}
+
+	// A pad laid on the road, its top a hair under the road's so that the wheel touches it without bumping into it.
+	static GameObject Pad(string name, Transform track, float z, float length)
+	{
+		GameObject pad = Build.Go(name, track);
+		pad.transform.localPosition = new Vector3(0f, -0.0005f, z);
+		pad.Add<BoxCollider>(b =>
+		{
+			b.center = new Vector3(0f, -0.25f, 0f);
+			b.size = new Vector3(RoadWidth, 0.5f, length);
+		});
+		return pad;
 	}
 
 	static void Portal(Transform track, float z)
@@ -474,7 +506,7 @@ static partial class GameScene
 			n.tiltText = "Tilt your device to steer";
 		});
 		Zone(track, "Keep an eye on the battery and the health!", 300f).delay = 0.5f;
-		Trigger("TutorialDone", track, new Vector3(0f, 2f, 2 * SegmentLength - 100f), new Vector3(RoadWidth, 4f, 2f)).Add<TutorialDone>();
+		Trigger("TutorialDone", track, new Vector3(0f, 2f, RoadLength - 100f), new Vector3(RoadWidth, 4f, 2f)).Add<TutorialDone>();
 	}
 
 	// Level02's tracks: a door and a lift on the road's sides, a pad that restores the gravity, a moving platform.
@@ -484,7 +516,7 @@ static partial class GameScene
 		GameObject door = Build.Go("Door", track);
 		door.transform.localPosition = new Vector3(side, 0f, 200f);
 		door.Add<Renderer>(r => r.material = Build.Material("Door"));
-		GameObject wormhole = Trigger("Wormhole", door.transform, new Vector3(0f, 2f, 0f), new Vector3(5f, 4f, 5f));
+		GameObject wormhole = Trigger("DoorWormhole", door.transform, new Vector3(0f, 2f, 0f), new Vector3(5f, 4f, 5f));
 		DoorTeleport doorTeleport = door.Add<DoorTeleport>(d =>
 		{
 			d.wormhole = wormhole;
@@ -516,19 +548,10 @@ static partial class GameScene
 		});
 
 		Trigger("RestoreGravity", track, new Vector3(0f, 2f, 120f), new Vector3(RoadWidth, 4f, 4f)).Add<RestoreGravityDirectionTrigger>();
-		GameObject bump = Build.Go("GravityBump", track);
-		bump.transform.localPosition = new Vector3(0f, 0.25f, 400f);
-		bump.Add<BoxCollider>(b => b.size = new Vector3(RoadWidth, 0.5f, 4f));
-		bump.Add<RestoreGravityDirectionCollider>();
+		Pad("GravityPad", track, 400f, 10f).Add<RestoreGravityDirectionCollider>();
 
-		// A platform over the road that carries the wheel along while it is on it.
-		GameObject platform = Build.Go("Platform", track);
-		platform.transform.localPosition = new Vector3(0f, 0f, 700f);
-		platform.Add<BoxCollider>(b =>
-		{
-			b.center = new Vector3(0f, 0.25f, 0f);
-			b.size = new Vector3(RoadWidth, 0.5f, 40f);
-		});
+		// A platform on the road that carries the wheel along while it is on it.
+		GameObject platform = Pad("Platform", track, 700f, 40f);
 		platform.Add<BoxCollider>(b =>
 		{
 			b.isTrigger = true;

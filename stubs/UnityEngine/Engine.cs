@@ -171,6 +171,8 @@ namespace UnityEngine
 			foreach (GameObject go in objects.GetRange(first, objects.Count - first))
 				if (go.transform.parentField == null && go.activeInHierarchy)
 					WakeTree(go);
+			// What destroyed itself while waking is gone before the scene's first frame.
+			FlushDestroys();
 		}
 
 		// Awake (once) then OnEnable for the components of an object that became active, children after it.
@@ -218,6 +220,17 @@ namespace UnityEngine
 				WakeTree(go);
 			else
 				SleepTree(go);
+		}
+
+		static void FlushDestroys()
+		{
+			while (destroyQueue.Count > 0)
+			{
+				Object[] queue = destroyQueue.ToArray();
+				destroyQueue.Clear();
+				foreach (Object o in queue)
+					DestroyNow(o);
+			}
 		}
 
 		internal static void QueueDestroy(Object obj)
@@ -390,13 +403,7 @@ namespace UnityEngine
 				if (!c.done)
 					Resume(c);
 			Input.EndFrame();
-			while (destroyQueue.Count > 0)
-			{
-				Object[] queue = destroyQueue.ToArray();
-				destroyQueue.Clear();
-				foreach (Object o in queue)
-					DestroyNow(o);
-			}
+			FlushDestroys();
 			if (pendingScene != null)
 			{
 				string scene = pendingScene;

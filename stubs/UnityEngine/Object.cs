@@ -15,10 +15,17 @@ namespace UnityEngine
 		internal bool destroyed;
 		private string objectName = "";
 
+		// A component's name is its object's, as in the engine.
 		public string name
 		{
-			get { return objectName; }
-			set { objectName = value; }
+			get { return this is Component c && c.owner != null ? c.owner.objectName : objectName; }
+			set
+			{
+				if (this is Component c && c.owner != null)
+					c.owner.objectName = value;
+				else
+					objectName = value;
+			}
 		}
 
 		static bool IsNull(Object o)
