@@ -58,7 +58,7 @@ static partial class GameScene
 		flash.Add<TeleportEffects>();
 		controller.popUpScreen = Build.Ui("PopUp", canvas, null, false);
 		controller.popUpScreen.Add<Image>();
-		controller.menuPause = PauseMenu(canvas);
+		controller.menuPause = PauseMenu(canvas, controller.popUpScreen);
 		controller.menuDashboard = Dashboard(canvas, controller, speedometer, speedUp);
 
 		GameObject pause = Build.Go("PauseButton");
@@ -261,13 +261,24 @@ static partial class GameScene
 		});
 	}
 
-	static GameObject PauseMenu(Transform canvas)
+	static GameObject PauseMenu(Transform canvas, GameObject popUp)
 	{
 		GameObject panel = Build.Ui("PausePanel", canvas, null, false);
 		Build.Label("Paused", panel.transform, "Pause");
-		Build.Button<SimpleMenuButtonNew>("Continue", panel.transform, b => b.clickGameState = GlobalVariables.GameStates.Play);
+		GameObject continueButton = Build.Button<SimpleMenuButtonNew>("Continue", panel.transform, b => b.clickGameState = GlobalVariables.GameStates.Play).gameObject;
 		Build.Button<SimpleMenuButtonNew>("Restart", panel.transform, b => b.clickGameState = GlobalVariables.GameStates.Restart);
-		Build.Button<SimpleMenuButtonNew>("Home", panel.transform, b => b.clickGameState = GlobalVariables.GameStates.Home);
+		GameObject home = Build.Button<SimpleMenuButtonNew>("Home", panel.transform, b => b.clickGameState = GlobalVariables.GameStates.Home).gameObject;
+		GameObject flash = Build.Ui("Flash", canvas, null, false);
+		Build.Button<ScreenshotShare>("Screenshot", panel.transform, s =>
+		{
+			s.gameObject.Sound("Shutter");
+			s.flashTexture = flash.Add<Image>();
+			s.logoTexture = Build.Ui("Logo", panel.transform).Add<Image>();
+			s.buttonIcon = Build.Ui("Icon", s.transform).Add<Image>();
+			s.popUpScreen = popUp;
+			s.continueButton = continueButton;
+			s.menuButton = home;
+		});
 		return panel;
 	}
 

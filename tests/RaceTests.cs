@@ -432,7 +432,7 @@ public class RaceTests
 	}
 
 	// Starts a level from the menu, as its level button does, and waits for the countdown's GO!!!.
-	static Wheel Race(GlobalVariables.LevelsList level, Action prefs = null)
+	internal static Wheel Race(GlobalVariables.LevelsList level, Action prefs = null)
 	{
 		Play.Menu();
 		prefs?.Invoke();

@@ -26,8 +26,10 @@ public class ShareTests : IDisposable
 	public void ScreenshotShareFlashesWithoutTheUiAndSharesTheScreenScaledToAJpeg()
 	{
 		Environment.SetEnvironmentVariable("GAME_SCREEN", "1920x1080");
-		string data = Play.Menu();
-		ScreenshotShare share = PauseMenu();
+		RaceTests.Race(GlobalVariables.LevelsList.Level01);
+		string data = Application.persistentDataPath;
+		Play.Do("tap PauseButton");
+		ScreenshotShare share = Play.Find("Screenshot").GetComponent<ScreenshotShare>();
 		Image button = share.GetComponent<Image>();
 		Play.Do("tap Screenshot");
 		for (int i = 0; i < 60 && !share.flashTexture.gameObject.activeSelf; i++)
@@ -76,6 +78,10 @@ public class ShareTests : IDisposable
 		Assert.DoesNotContain("ImmersiveMode", output.ToString());
 		Engine.Focus(true);
 		Assert.Contains("device: com.unity3d.player.UnityPlayer.currentActivity.ActivateImmersiveMode()", output.ToString());
+		RaceTests.Race(GlobalVariables.LevelsList.Level01);
+		output.GetStringBuilder().Clear();
+		Engine.Focus(true);
+		Assert.Contains("device: com.unity3d.player.UnityPlayer.currentActivity.ActivateImmersiveMode()", output.ToString());
 	}
 
 	[Fact]
@@ -120,26 +126,6 @@ public class ShareTests : IDisposable
 	{
 		Play.Menu();
 		Assert.Contains("ShowFPS: FPS: 60 / Average: 60 / EOF Average: 60", Play.Screen());
-	}
-
-	// The pause menu of the "Game" scene as it holds the screenshot button, built here until that scene exists.
-	static ScreenshotShare PauseMenu()
-	{
-		Transform canvas = GameObject.FindWithTag("baseCanvas").transform;
-		GameObject popUp = Build.Ui("PopUpScreen", canvas);
-		popUp.Add<Image>();
-		Transform menu = Build.Ui("MenuPause", canvas).transform;
-		GameObject flash = Build.Ui("Flash", canvas, null, false);
-		return Build.Button<ScreenshotShare>("Screenshot", menu, s =>
-		{
-			s.gameObject.Sound("Shutter");
-			s.flashTexture = flash.Add<Image>();
-			s.logoTexture = Build.Ui("Logo", menu).Add<Image>();
-			s.buttonIcon = Build.Ui("Icon", s.transform).Add<Image>();
-			s.popUpScreen = popUp;
-			s.continueButton = Build.Ui("Continue", menu);
-			s.menuButton = Build.Ui("Menu", menu);
-		});
 	}
 
 	// Width and height from a JPEG's frame header, after checking it starts and ends as a JPEG does.
