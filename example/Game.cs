@@ -8,6 +8,7 @@ static class Game
 		Engine.RegisterScene("Menu", global::Menu.Scene);
 		Engine.RegisterScene("Game", GameScene.Scene);
 		GameScene.RegisterPrefabs();
+		GameScene.MultiplayerPrefabs();
 		Engine.RegisterPrefab("SplashScreen", Prefabs.SplashScreen);
 		Engine.RegisterPrefab("Loading Icon", Prefabs.LoadingIcon);
 		Engine.RegisterPrefab("MyGooglePlay", Prefabs.MyGooglePlay);

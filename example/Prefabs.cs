@@ -41,10 +41,15 @@ static class Prefabs
 	internal static GameObject NetworkManager()
 	{
 		GameObject go = Build.Go("NetworkManager");
+		// The same view id in both players' games, so that their NetworkManagers talk to each other.
 		go.Add<NetworkView>(v => v.viewID = 1);
-		go.Add<NetworkManager>();
-		go.Add<MultiplayerGadgets>();
-		go.Add<MultiplayerEffects>();
+		NetworkManager manager = go.Add<NetworkManager>();
+		manager.multiplayerGadgets = go.Add<MultiplayerGadgets>(g =>
+		{
+			g.networkManager = manager;
+			g.gadgetControls = GameScene.MultiplayerGadgetPrefabs();
+		});
+		go.Add<MultiplayerEffects>(e => e.teleportEffectPrefab = (GameObject)Resources.Load("Multiplayer/TeleportEffect"));
 		return go;
 	}
 }

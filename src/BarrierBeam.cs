@@ -14,6 +14,8 @@ public class BarrierBeam : MonoBehaviour
 	
 	void Awake()
 	{
+		NotificationCentre.AddObserver(this, "GameContinue");
+		NotificationCentre.AddObserver(this, "GamePaused");
 		switch(mode)
 		{
 			case Mode.Push:

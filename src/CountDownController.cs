@@ -19,6 +19,8 @@ public class CountDownController : MonoBehaviour
 	
 	void Awake()
 	{
+		NotificationCentre.AddObserver(this, "GameContinue");
+		NotificationCentre.AddObserver(this, "GamePaused");
 		// The Dashboard level hides the canvas, and StartCountDown finishes at once.
 		if(GlobalVariables.levelLoaded == GlobalVariables.LevelsList.Dashboard)
 		{

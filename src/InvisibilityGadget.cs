@@ -21,6 +21,8 @@ public class InvisibilityGadget : MonoBehaviour
 	// Start is called before scene loads
 	void Awake ()
 	{
+		NotificationCentre.AddObserver(this, "GameContinue");
+		NotificationCentre.AddObserver(this, "GamePaused");
 		gadgetsInventory = GameObject.FindWithTag ( "gadgetsInventory" ).GetComponent<GadgetsList>();	
 		notificationsControl = GameObject.FindWithTag ( "notifications" ).GetComponent<NotificationsControl>();
 		wheelScript = GameObject.FindWithTag ( "Player" ).GetComponent<Wheel>();

@@ -22,6 +22,8 @@ public class JetpackGadget : MonoBehaviour
 	// Start is called before scene loads
 	void Awake ()
 	{
+		NotificationCentre.AddObserver(this, "GameContinue");
+		NotificationCentre.AddObserver(this, "GamePaused");
 		wheelControl = GameObject.FindWithTag ( "Player" ).GetComponent<Wheel>();
 		gadgets = GetComponent<Gadgets>();
 	}

@@ -24,6 +24,8 @@ public class LasersGadget : MonoBehaviour
 	// Start is called before scene loads
 	void Awake ()
 	{
+		NotificationCentre.AddObserver(this, "GameContinue");
+		NotificationCentre.AddObserver(this, "GamePaused");
 		gadgetsInventory = GameObject.FindWithTag ( "gadgetsInventory" ).GetComponent<GadgetsList>();	
 		notificationsControl = GameObject.FindWithTag ( "notifications" ).GetComponent<NotificationsControl>();
 		wheelControl = GameObject.FindWithTag ( "Player" ).GetComponent<Wheel>();

@@ -397,6 +397,14 @@ namespace UnityEngine
 					Messages.Send(i.owner, i.method);
 			}
 			Broadcast("LateUpdate");
+			foreach (GameObject go in objects.ToArray())
+				if (go.activeInHierarchy)
+					foreach (Renderer r in go.GetComponentsInternal<Renderer>())
+						if (r.isVisible != r.seenVisible)
+						{
+							r.seenVisible = !r.seenVisible;
+							go.SendMessageInternal(r.seenVisible ? "OnBecameVisible" : "OnBecameInvisible");
+						}
 			Coroutine[] ready = endOfFrame.ToArray();
 			endOfFrame.Clear();
 			foreach (Coroutine c in ready)

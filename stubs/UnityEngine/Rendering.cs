@@ -208,6 +208,9 @@ namespace UnityEngine
 
 		public bool enabled { get; set; } = true;
 
+		// What the last frame's OnBecameVisible/OnBecameInvisible said.
+		internal bool seenVisible;
+
 		internal Material sharedMaterial
 		{
 			get { return shared.Length > 0 ? shared[0] : null; }

@@ -1,0 +1,227 @@
+// The host's part: the two-player race in the "Game" scene (MultiPlayerController's fields, the multiplayer pause menu,
+// the radar), the Multiplayer level's tracks, the wheel the rival sees and the gadgets the server spawns for both.
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+using GadgetTypes = Gadgets.GadgetTypes;
+
+static partial class GameScene
+{
+	// Tracks/Multiplayer/Track01 and Track02 (Circuit A and B), and the prefabs Network.Instantiate makes on both sides.
+	internal static void MultiplayerPrefabs()
+	{
+		for (int n = 1; n <= 2; n++)
+		{
+			int number = n;
+			Engine.RegisterPrefab("Tracks/Multiplayer/Track" + number.ToString("00"), () => MultiplayerTrack(number));
+		}
+		Engine.RegisterPrefab("Multiplayer/WheelMultiplayer", WheelMultiplayer);
+		Engine.RegisterPrefab("Multiplayer/Laser", MultiplayerLaser);
+		Engine.RegisterPrefab("Multiplayer/TeleportEffect", TeleportEffect);
+		foreach (GadgetTypes type in Enum.GetValues(typeof(GadgetTypes)))
+		{
+			GadgetTypes gadget = type;
+			Engine.RegisterPrefab("Multiplayer/Gadget" + gadget, () => MultiplayerGadget(gadget));
+		}
+	}
+
+	// The gadgets MultiplayerGadgets spawns, one of each type in turn.
+	internal static MultiplayerGadgetsControl[] MultiplayerGadgetPrefabs()
+	{
+		return Array.ConvertAll((GadgetTypes[])Enum.GetValues(typeof(GadgetTypes)), type => Prefab("Multiplayer/Gadget" + type).GetComponent<MultiplayerGadgetsControl>());
+	}
+
+	static partial void Multiplayer(GameController controller, Transform canvas)
+	{
+		MultiPlayerController m = controller.GetComponent<MultiPlayerController>();
+		Wheel wheel = controller.wheelScript;
+		// The rival's wheel takes the player's ear while the player follows it.
+		if (wheel.GetComponent<AudioListener>() == null)
+			wheel.gameObject.Add<AudioListener>();
+		m.playerTrans = wheel.transform;
+		m.wheelRimTrans = wheel.turnWheel;
+		m.cameraScript = wheel.cameraControl;
+		m.speedometer = canvas.Find("Speedometer").GetComponent<Speedometer>();
+		m.notificationsControl = controller.GetComponent<TracksController>().notificationsControl;
+		m.countDownPanel = controller.countDownController.transform;
+		m.mainLight = controller.GetComponent<WeatherController>().mainLight.transform;
+		m.teleportEffects = canvas.Find("TeleportEffect").GetComponent<TeleportEffects>();
+		m.wheelMultiplayerPrefab = Prefab("Multiplayer/WheelMultiplayer");
+		m.popUpBG = controller.popUpScreen;
+
+		GameObject radar = Build.Ui("Radar", canvas, null, false);
+		radar.Add<Image>();
+		GameObject mark = Build.Ui("RivalMark", radar.transform);
+		radar.Add<MultiplayerRadar>(r =>
+		{
+			r.playerRect = mark.GetComponent<RectTransform>();
+			r.playerImage = mark.Add<Image>();
+		});
+		m.radarGUI = radar;
+
+		// The pause menu: its dashboard part (message and buttons) hides while the player follows the rival.
+		GameObject menu = Build.Ui("MultiplayerPausePanel", canvas, null, false);
+		m.endGameAudio = menu.Sound("EndGame", 1f);
+		Transform dashboard = Build.Ui("MultiplayerDashboard", menu.transform).transform;
+		m.dashboardPanel = dashboard.gameObject;
+		m.pauseMessage = Build.Label("PauseMessage", dashboard);
+		m.continueButton = Build.Button<SimpleMenuButtonNew>("Continue", dashboard, b => b.clickGameState = GlobalVariables.GameStates.Play).gameObject;
+		m.restartButton = Build.Button<SimpleMenuButtonNew>("Restart", dashboard, b => b.clickGameState = GlobalVariables.GameStates.Restart).gameObject;
+		m.restartButton.SetActive(false);
+		m.abandonButton = Build.Button<AbandonButton>("Abandon", dashboard, b => b.multiplayerController = m).gameObject;
+		m.followOtherPlayerButton = Build.Button<FollowOtherPlayerButton>("Follow", dashboard, b => b.multiPlayerController = m).gameObject;
+		m.followOtherPlayerButton.SetActive(false);
+		m.backButton = Build.Button<BackMultiplayerButton>("Back", menu.transform, b => b.multiplayerController = m).gameObject;
+		m.backButton.SetActive(false);
+		controller.menuPauseMultiplayer = menu;
+	}
+
+	// A track of the Multiplayer level: the road, five portal exits at least, and the points where the server puts
+	// the gadgets, along the left lane.
+	static GameObject MultiplayerTrack(int number)
+	{
+		GameObject track = Track(GlobalVariables.LevelsList.Multiplayer, number);
+		Transform exits = track.transform.Find("Portal Exits");
+		foreach (float z in new[] { SegmentLength + 5f, 3 * SegmentLength + 5f, SegmentLength / 2f + 5f })
+			Build.Go("Exit", exits).transform.localPosition = new Vector3(0f, 1f, z);
+		Transform points = Build.Go("Multiplayer Gadget Points", track.transform).transform;
+		for (float z = 100f; z < RoadLength - 50f; z += 100f)
+		{
+			GameObject point = Build.Go("GadgetPoint", points);
+			point.transform.localPosition = new Vector3(number == 1 ? GadgetLane : -GadgetLane, 1f, z);
+			point.Add<GadgetPointTrigger>();
+		}
+		return track;
+	}
+
+	// Multiplayer/WheelMultiplayer: each player's wheel as the other sees it; on its owner's side it only sends.
+	static GameObject WheelMultiplayer()
+	{
+		GameObject go = Build.Go("WheelMultiplayer");
+		Transform t = go.transform;
+		go.Add<NetworkView>();
+		go.Add<Rigidbody>(r => r.useGravity = false);
+		go.Add<SphereCollider>(s =>
+		{
+			s.radius = 1f;
+			s.enabled = false;
+		});
+		go.Add<Renderer>(r =>
+		{
+			r.material = Build.Material("Wheel");
+			r.enabled = false;
+		});
+		go.Sound("Engine", 1f);
+		GameObject tyre = Build.Go("Tyre", t, null, false);
+		tyre.Add<Renderer>(r => r.material = Build.Material("Tyre"));
+		GameObject shadow = Build.Go("Shadow", t, null, false);
+		GameObject doors = Build.Go("Doors", t, null, false);
+		doors.Sound("Doors", 0.4f);
+		doors.Add<Animator>(a =>
+		{
+			a.AddEvent(0.5f, "Opened");
+			a.AddEvent(1f, "Closed");
+			a.enabled = false;
+		});
+		MultiplayerWheelDoorsControl doorsControl = doors.Add<MultiplayerWheelDoorsControl>(d =>
+		{
+			d.openDoors = new AudioClip("DoorsOpen", 0.4f);
+			d.closeDoors = new AudioClip("DoorsClose", 0.4f);
+		});
+		GameObject shield = Build.Go("Shield", t, null, false);
+		shield.Add<Renderer>(r => r.material = Build.Material("Shield"));
+		shield.Sound("Shield", 0.6f, true);
+		shield.Add<ShieldEffect>();
+		go.Add<OtherPlayerGadgets>(o =>
+		{
+			o.wheelDoorsControl = doorsControl;
+			o.laserPrefab = Prefab("Multiplayer/Laser");
+			o.shieldGM = shield;
+		});
+		go.Add<WheelMultiplayer>(w =>
+		{
+			w.projShadow = shadow;
+			w.tyre = tyre;
+			w.listToShow = new[] { tyre.transform, shadow.transform, doors.transform };
+		});
+		return go;
+	}
+
+	// Multiplayer/Laser: the rival's gun, out of its doors as Gadgets/Laser comes out of the player's; it turns to the
+	// player in its radar and shows the rival's shots.
+	static GameObject MultiplayerLaser()
+	{
+		GameObject go = Build.Go("Laser");
+		go.Sound("LaserMove", 0.3f);
+		go.Add<Animator>(a =>
+		{
+			a.AddEvent(0.5f, "LaserReady");
+			a.AddEvent(1f, "LaserHidden");
+			a.enabled = false;
+		});
+		go.Add<CapsuleCollider>(c =>
+		{
+			c.isTrigger = true;
+			c.center = new Vector3(-1.24f, 0.15f, 0f);
+			c.radius = 0.3f;
+			c.height = 0.6f;
+		});
+		Transform geo = Build.Go("LaserGeo", go.transform).transform;
+		geo.gameObject.Add<Renderer>(r => r.material = Build.Material("Laser"));
+		Transform gun = Build.Go("LaserTrans", go.transform).transform;
+		gun.localPosition = new Vector3(-1.24f, 0.15f, 0f);
+		GameObject pointer = Build.Go("LaserPointer", gun);
+		pointer.transform.localPosition = new Vector3(0f, 0f, 0.85f);
+		GameObject radar = Build.Go("LaserRadar", go.transform);
+		radar.Add<BoxCollider>(b =>
+		{
+			b.isTrigger = true;
+			b.center = new Vector3(-5f, 0f, 40f);
+			b.size = new Vector3(14f, 10f, 80f);
+		});
+		MultiplayerLaserWheelControl control = go.Add<MultiplayerLaserWheelControl>(l => l.laserGeo = geo);
+		control.laserRadar = radar.Add<MultiplayerLaserWheelRadarTrigger>(r =>
+		{
+			r.laserControl = control;
+			r.laserTrans = gun;
+			r.laserTransPointer = pointer.transform;
+			r.shootRenderer = pointer.Add<LineRenderer>(l => l.enabled = false);
+			r.shootAudio = pointer.Sound("LaserShot", 0.2f);
+			r.energyPrefab = Prefab("Effects/EnergyImpact");
+		});
+		return go;
+	}
+
+	// Multiplayer/TeleportEffect: the flash where the rival's wheel leaves and arrives through a portal.
+	static GameObject TeleportEffect()
+	{
+		GameObject go = Build.Go("OtherPlayerTeleport");
+		go.Add<Renderer>(r => r.material = Build.Material("TeleportEffect"));
+		go.Sound("Teleport", 0.5f);
+		go.Add<OtherPlayerTeleportEffect>();
+		return go;
+	}
+
+	// Multiplayer/Gadget<type>: a gadget the server spawns on both sides; whoever takes it first takes it from both.
+	static GameObject MultiplayerGadget(GadgetTypes type)
+	{
+		GameObject go = Build.Go("Gadget" + type);
+		go.Add<NetworkView>();
+		go.Add<SphereCollider>(s =>
+		{
+			s.isTrigger = true;
+			s.radius = 1.5f;
+		});
+		go.Sound("GotGadget", 0.5f);
+		GameObject point = Build.Go("GadgetPoint", go.transform);
+		point.Add<Renderer>(r => r.material = Build.Material(type + "Gadget"));
+		go.Add<MultiplayerGadgetsControl>(g =>
+		{
+			g.type = type;
+			g.gadgetPoint = point;
+			g.gadgetEffect = Prefab("Effects/GotGadget");
+			g.audioEffect3D = Build.Go("Sound3D", go.transform).Sound("GotGadget", 0.5f);
+		});
+		return go;
+	}
+}
