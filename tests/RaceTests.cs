@@ -282,6 +282,20 @@ public class RaceTests
 	}
 
 	[Fact]
+	public void APauseDuringTheCountdownHoldsIt()
+	{
+		Play.Menu();
+		GlobalVariables.levelLoaded = GlobalVariables.LevelsList.Level01;
+		Play.Find("GameController").GetComponent<MenuController>().SetGameState(GlobalVariables.GameStates.Play);
+		Assert.True(Until(() => Text("CountDownText") == "2", 15));
+		Play.Do("tap PauseButton");
+		Play.Wait(3f);
+		Assert.Equal("2", Text("CountDownText"));
+		Play.Do("tap Continue");
+		Assert.True(Until(() => Text("CountDownText") == "GO!!!", 3));
+	}
+
+	[Fact]
 	public void ThePauseButtonOrBackPausesAndThePauseMenuContinuesOrGoesHome()
 	{
 		Wheel wheel = Race(GlobalVariables.LevelsList.Level01);
