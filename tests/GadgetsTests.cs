@@ -70,7 +70,9 @@ public class GadgetsTests
 	public void HealthRepairsTheDamagesOrTellsThereIsNoneToFix()
 	{
 		HealthControl health = Race().GetComponent<HealthControl>();
-		Drive(HazardLane, 110f, 205f);
+		Drive(HazardLane, 110f, 160f);
+		Assert.True(health.Level < 100f);
+		Drive(HazardLane, 190f, 205f);
 		Assert.Equal(100f, health.Level);
 		Assert.True(Until(() => Text("NotificationText") == "Damages are fixed!", 1));
 

@@ -156,7 +156,7 @@ public class RaceTests
 	static void DriveOff(float seconds)
 	{
 		Hold(460, 200, seconds);
-		Hold(900, 200, 1.5f);
+		Hold(20, 200, 1.5f);
 		Release();
 		Assert.True(Until(() => Play.Find("DashboardPanel") != null, 8));
 	}

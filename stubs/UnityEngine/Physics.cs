@@ -1,4 +1,4 @@
-// Stand-in of physics (Collider, Rigidbody, Physics.Raycast): bodies integrated each fixed step, colliders as world-aligned boxes, trigger and collision messages.
+// Stand-in of physics (Collider, Rigidbody, Physics.Raycast): bodies integrated each fixed step, colliders as oriented boxes and spheres, trigger and collision messages.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -26,18 +26,11 @@ namespace UnityEngine
 			half = new Vector3(0.5f, 0.5f, 0.5f);
 		}
 
-		// The world-aligned box around the local box, scaled and rotated with the transform.
-		internal virtual void Bounds(out Vector3 min, out Vector3 max)
+		// The local box in world space: turned with the transform, its half size scaled by the lossy scale.
+		internal virtual Physics.Shape WorldShape()
 		{
 			LocalBox(out Vector3 center, out Vector3 half);
-			Transform t = transform;
-			Vector3 s = t.lossyScale;
-			Quaternion q = t.rotation;
-			Vector3 c = t.TransformPoint(center);
-			Vector3 e = Abs(Quaternion.Rotate(q, new Vector3(half.x * s.x, 0, 0))) + Abs(Quaternion.Rotate(q, new Vector3(0, half.y * s.y, 0)))
-				+ Abs(Quaternion.Rotate(q, new Vector3(0, 0, half.z * s.z)));
-			min = c - e;
-			max = c + e;
+			return new Physics.Shape(transform.TransformPoint(center), transform.rotation, Vector3.Scale(half, Abs(transform.lossyScale)));
 		}
 
 		internal static Vector3 Abs(Vector3 v)
@@ -64,14 +57,12 @@ namespace UnityEngine
 		internal Vector3 center;
 		internal float radius = 0.5f;
 
-		// A sphere's box does not grow when it turns: the radius times the largest scale.
-		internal override void Bounds(out Vector3 min, out Vector3 max)
+		// A real sphere: the radius times the largest scale.
+		internal override Physics.Shape WorldShape()
 		{
 			Vector3 s = Abs(transform.lossyScale);
 			float r = Math.Abs(radius) * Math.Max(s.x, Math.Max(s.y, s.z));
-			Vector3 c = transform.TransformPoint(center);
-			min = c - new Vector3(r, r, r);
-			max = c + new Vector3(r, r, r);
+			return new Physics.Shape(transform.TransformPoint(center), transform.rotation, new Vector3(r, r, r), true);
 		}
 	}
 
@@ -168,27 +159,71 @@ namespace UnityEngine
 	public static class Physics
 	{
 		internal static Vector3 gravity = new Vector3(0, -9.81f, 0);
-		// Boxes this close count as touching, so a body resting on a road stays in contact.
+		// Shapes this close count as touching, so a body resting on a road stays in contact.
 		const float Skin = 0.001f;
 		static List<Contact> contacts = new List<Contact>();
 
-		// A collider as one step sees it: its box and the rigidbody it belongs to (its own or a parent's).
+		// A collider in world space: a box with its centre, its axes (the transform's right, up and forward) and its half
+		// size along each, or, when round, a sphere of radius half.x.
+		internal sealed class Shape
+		{
+			internal Vector3 center, half;
+			internal Vector3[] axes;
+			internal bool round;
+
+			internal Shape(Vector3 center, Quaternion rotation, Vector3 half, bool round = false)
+			{
+				this.center = center;
+				this.half = half;
+				this.round = round;
+				axes = new[] { Quaternion.Rotate(rotation, Unit(0)), Quaternion.Rotate(rotation, Unit(1)), Quaternion.Rotate(rotation, Unit(2)) };
+			}
+
+			internal Shape Moved(Vector3 shift)
+			{
+				Shape moved = (Shape)MemberwiseClone();
+				moved.center += shift;
+				return moved;
+			}
+
+			// Half the length of its shadow on a unit direction.
+			internal float Reach(Vector3 d)
+			{
+				if (round)
+					return half.x;
+				return half.x * Math.Abs(Vector3.Dot(axes[0], d)) + half.y * Math.Abs(Vector3.Dot(axes[1], d)) + half.z * Math.Abs(Vector3.Dot(axes[2], d));
+			}
+
+			// Its point nearest to p.
+			internal Vector3 Closest(Vector3 p)
+			{
+				Vector3 q = center, d = p - center;
+				if (round)
+					return d.magnitude <= half.x ? p : center + d * (half.x / d.magnitude);
+				for (int k = 0; k < 3; k++)
+					q += axes[k] * Math.Max(-Axis(half, k), Math.Min(Axis(half, k), Vector3.Dot(d, axes[k])));
+				return q;
+			}
+		}
+
+		// A collider as one step sees it: its shape and the rigidbody it belongs to (its own or a parent's).
 		sealed class Entry
 		{
 			internal Collider collider;
 			internal Rigidbody body;
-			internal Vector3 min, max;
+			internal Shape shape;
 
 			internal bool Dynamic { get { return body != null && !body.isKinematic; } }
 		}
 
-		// Two overlapping colliders; normal points from b to a along the axis of least penetration.
+		// Two overlapping colliders; normal points from b to a along the axis of least penetration, depth
+		// is how far along it.
 		sealed class Contact
 		{
 			internal Entry a, b;
 			internal bool trigger;
 			internal Vector3 point, normal, relativeVelocity;
-			internal float volume;
+			internal float depth;
 		}
 
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo)
@@ -202,18 +237,28 @@ namespace UnityEngine
 			{
 				if (c.isTrigger)
 					continue;
-				c.Bounds(out Vector3 min, out Vector3 max);
+				// A sphere where the ray is its radius from the centre, a box by its slabs in its own frame (the axes are unit
+				// long, so distances stay the world's).
+				Shape s = c.WorldShape();
 				float enter = float.NegativeInfinity, exit = float.PositiveInfinity;
-				for (int k = 0; k < 3 && enter <= exit; k++)
+				if (s.round)
 				{
-					float o = Axis(origin, k), dk = Axis(d, k), lo = Axis(min, k), hi = Axis(max, k);
+					float b = Vector3.Dot(origin - s.center, d), disc = b * b - (origin - s.center).sqrMagnitude + s.half.x * s.half.x;
+					if (disc < 0)
+						exit = float.NegativeInfinity;
+					else
+						enter = -b - (float)Math.Sqrt(disc);
+				}
+				for (int k = 0; k < 3 && enter <= exit && !s.round; k++)
+				{
+					float o = Vector3.Dot(origin - s.center, s.axes[k]), dk = Vector3.Dot(d, s.axes[k]), hi = Axis(s.half, k);
 					if (Math.Abs(dk) < 1e-8f)
 					{
-						if (o < lo || o > hi)
+						if (o < -hi || o > hi)
 							exit = float.NegativeInfinity;
 						continue;
 					}
-					float t1 = (lo - o) / dk, t2 = (hi - o) / dk;
+					float t1 = (-hi - o) / dk, t2 = (hi - o) / dk;
 					enter = Math.Max(enter, Math.Min(t1, t2));
 					exit = Math.Min(exit, Math.Max(t1, t2));
 				}
@@ -243,11 +288,7 @@ namespace UnityEngine
 			}
 			List<Entry> entries = new List<Entry>();
 			foreach (Collider c in Colliders())
-			{
-				Entry e = new Entry { collider = c, body = BodyOf(c) };
-				c.Bounds(out e.min, out e.max);
-				entries.Add(e);
-			}
+				entries.Add(new Entry { collider = c, body = BodyOf(c), shape = c.WorldShape() });
 			List<Contact> now = new List<Contact>();
 			for (int i = 0; i < entries.Count; i++)
 				for (int j = i + 1; j < entries.Count; j++)
@@ -270,23 +311,57 @@ namespace UnityEngine
 					Dispatch(p, "Exit");
 		}
 
+		// The contact point lies between the smaller shape and the point of the larger one nearest to its centre.
 		static Contact Touch(Entry a, Entry b)
 		{
-			Vector3 pen = Vector3.Min(a.max, b.max) - Vector3.Max(a.min, b.min);
-			if (pen.x < -Skin || pen.y < -Skin || pen.z < -Skin)
+			float depth = Penetration(a.shape, b.shape, out Vector3 normal);
+			if (depth < -Skin)
 				return null;
-			int k = Least(pen);
-			float side = Axis(a.min + a.max, k) >= Axis(b.min + b.max, k) ? 1 : -1;
+			Shape small = Size(a.shape) <= Size(b.shape) ? a.shape : b.shape, large = small == a.shape ? b.shape : a.shape;
+			Vector3 near = large.Closest(small.center);
 			return new Contact
 			{
 				a = a,
 				b = b,
 				trigger = a.collider.isTrigger || b.collider.isTrigger,
-				point = (Vector3.Max(a.min, b.min) + Vector3.Min(a.max, b.max)) * 0.5f,
-				normal = Unit(k) * side,
+				point = (near + small.Closest(near)) * 0.5f,
+				normal = normal,
 				relativeVelocity = Velocity(a) - Velocity(b),
-				volume = Math.Max(pen.x, 0) * Math.Max(pen.y, 0) * Math.Max(pen.z, 0)
+				depth = depth
 			};
+		}
+
+		// The separating-axis test: the least penetration along the axes that can part the two shapes (for two boxes the
+		// faces of each and the crosses of their edges; for a sphere the line from its centre to the other's nearest
+		// point, and a box's faces), below 0 when they are apart, and that axis as the normal from b to a.
+		static float Penetration(Shape a, Shape b, out Vector3 normal)
+		{
+			Vector3 between = a.center - b.center;
+			float least = float.PositiveInfinity;
+			normal = Unit(1);
+			for (int i = 0; i < 16; i++)
+			{
+				Vector3 l = i < 3 ? (a.round ? Vector3.zero : a.axes[i]) : i < 6 ? (b.round ? Vector3.zero : b.axes[i - 3])
+					: i < 15 ? (a.round || b.round ? Vector3.zero : Vector3.Cross(a.axes[(i - 6) / 3], b.axes[i % 3]))
+					: a.round && b.round ? between : a.round ? a.center - b.Closest(a.center) : b.round ? a.Closest(b.center) - b.center : Vector3.zero;
+				// Crosses of parallel edges have no direction, nor has a sphere's line when its centre is in the other.
+				if (l.sqrMagnitude < 1e-6f)
+					continue;
+				l = l.normalized;
+				float d = Vector3.Dot(between, l), pen = a.Reach(l) + b.Reach(l) - Math.Abs(d);
+				if (pen < least)
+				{
+					least = pen;
+					normal = d >= 0 ? l : -l;
+				}
+			}
+			// Two spheres on one centre.
+			return float.IsPositiveInfinity(least) ? a.half.x + b.half.x : least;
+		}
+
+		static float Size(Shape b)
+		{
+			return b.half.x * b.half.y * b.half.z;
 		}
 
 		// Each moving body leaves the solid colliders it went into, the deepest overlap first, along the axis of
@@ -300,18 +375,16 @@ namespace UnityEngine
 			foreach (Rigidbody body in bodies)
 			{
 				Vector3 shift = Vector3.zero;
-				foreach (Contact c in now.Where(c => !c.trigger && (c.a.body == body || c.b.body == body)).OrderByDescending(c => c.volume))
+				foreach (Contact c in now.Where(c => !c.trigger && (c.a.body == body || c.b.body == body)).OrderByDescending(c => c.depth))
 				{
 					Entry mine = c.a.body == body ? c.a : c.b, other = c.a.body == body ? c.b : c.a;
-					Vector3 pen = Vector3.Min(mine.max + shift, other.max) - Vector3.Max(mine.min + shift, other.min);
-					if (pen.x <= 0 || pen.y <= 0 || pen.z <= 0)
+					float depth = Penetration(mine.shape.Moved(shift), other.shape, out Vector3 normal);
+					if (depth <= 0)
 						continue;
-					int k = Least(pen);
-					float side = Axis(mine.min + mine.max + shift * 2, k) >= Axis(other.min + other.max, k) ? 1 : -1;
-					shift += Unit(k) * (side * Axis(pen, k) * (other.Dynamic ? 0.5f : 1));
-					Vector3 v = body.velocity;
-					if (Axis(v, k) * side < 0)
-						body.velocity = v - Unit(k) * Axis(v, k);
+					shift += normal * (depth * (other.Dynamic ? 0.5f : 1));
+					float into = Vector3.Dot(body.velocity, normal);
+					if (into < 0)
+						body.velocity -= normal * into;
 				}
 				if (shift.sqrMagnitude > 0)
 					body.transform.position += shift;
@@ -392,11 +465,6 @@ namespace UnityEngine
 		static List<Collider> Colliders()
 		{
 			return Live<Collider>().FindAll(c => c.enabled);
-		}
-
-		static int Least(Vector3 pen)
-		{
-			return pen.x <= pen.y && pen.x <= pen.z ? 0 : pen.y <= pen.z ? 1 : 2;
 		}
 
 		static float Axis(Vector3 v, int k)
