@@ -18,17 +18,23 @@ static partial class GameScene
 		Engine.RegisterPrefab("Multiplayer/WheelMultiplayer", WheelMultiplayer);
 		Engine.RegisterPrefab("Multiplayer/Laser", MultiplayerLaser);
 		Engine.RegisterPrefab("Multiplayer/TeleportEffect", TeleportEffect);
-		foreach (GadgetTypes type in Enum.GetValues(typeof(GadgetTypes)))
+		foreach (GadgetTypes type in multiplayerGadgets)
 		{
 			GadgetTypes gadget = type;
 			Engine.RegisterPrefab("Multiplayer/Gadget" + gadget, () => MultiplayerGadget(gadget));
 		}
 	}
 
-	// The gadgets MultiplayerGadgets spawns, one of each type in turn.
+	// The gadgets MultiplayerGadgets spawns, one of each type in turn, the fighting ones first.
+	static readonly GadgetTypes[] multiplayerGadgets =
+	{
+		GadgetTypes.Lasers, GadgetTypes.Shield, GadgetTypes.Battery, GadgetTypes.Health,
+		GadgetTypes.PortalA, GadgetTypes.PortalM, GadgetTypes.Invisibility, GadgetTypes.Jetpack
+	};
+
 	internal static MultiplayerGadgetsControl[] MultiplayerGadgetPrefabs()
 	{
-		return Array.ConvertAll((GadgetTypes[])Enum.GetValues(typeof(GadgetTypes)), type => Prefab("Multiplayer/Gadget" + type).GetComponent<MultiplayerGadgetsControl>());
+		return Array.ConvertAll(multiplayerGadgets, type => Prefab("Multiplayer/Gadget" + type).GetComponent<MultiplayerGadgetsControl>());
 	}
 
 	static partial void Multiplayer(GameController controller, Transform canvas)
@@ -59,25 +65,25 @@ static partial class GameScene
 		});
 		m.radarGUI = radar;
 
-		// The pause menu: its dashboard part (message and buttons) hides while the player follows the rival.
+		// The pause menu is the dashboard too; it hides, and the back button shows, while the player follows the rival.
 		GameObject menu = Build.Ui("MultiplayerPausePanel", canvas, null, false);
+		Transform t = menu.transform;
+		m.dashboardPanel = menu;
 		m.endGameAudio = menu.Sound("EndGame", 1f);
-		Transform dashboard = Build.Ui("MultiplayerDashboard", menu.transform).transform;
-		m.dashboardPanel = dashboard.gameObject;
-		m.pauseMessage = Build.Label("PauseMessage", dashboard);
-		m.continueButton = Build.Button<SimpleMenuButtonNew>("Continue", dashboard, b => b.clickGameState = GlobalVariables.GameStates.Play).gameObject;
-		m.restartButton = Build.Button<SimpleMenuButtonNew>("Restart", dashboard, b => b.clickGameState = GlobalVariables.GameStates.Restart).gameObject;
+		m.pauseMessage = Build.Label("PauseMessage", t);
+		m.continueButton = Build.Button<SimpleMenuButtonNew>("Continue", t, b => b.clickGameState = GlobalVariables.GameStates.Play).gameObject;
+		m.restartButton = Build.Button<SimpleMenuButtonNew>("Restart", t, b => b.clickGameState = GlobalVariables.GameStates.Restart).gameObject;
 		m.restartButton.SetActive(false);
-		m.abandonButton = Build.Button<AbandonButton>("Abandon", dashboard, b => b.multiplayerController = m).gameObject;
-		m.followOtherPlayerButton = Build.Button<FollowOtherPlayerButton>("Follow", dashboard, b => b.multiPlayerController = m).gameObject;
+		m.abandonButton = Build.Button<AbandonButton>("Abandon", t, b => b.multiplayerController = m).gameObject;
+		m.followOtherPlayerButton = Build.Button<FollowOtherPlayerButton>("Follow", t, b => b.multiPlayerController = m).gameObject;
 		m.followOtherPlayerButton.SetActive(false);
-		m.backButton = Build.Button<BackMultiplayerButton>("Back", menu.transform, b => b.multiplayerController = m).gameObject;
+		m.backButton = Build.Button<BackMultiplayerButton>("Back", canvas, b => b.multiplayerController = m).gameObject;
 		m.backButton.SetActive(false);
 		controller.menuPauseMultiplayer = menu;
 	}
 
 	// A track of the Multiplayer level: the road, five portal exits at least, and the points where the server puts
-	// the gadgets, along the left lane.
+	// the gadgets, every 100 m along the line the host starts on.
 	static GameObject MultiplayerTrack(int number)
 	{
 		GameObject track = Track(GlobalVariables.LevelsList.Multiplayer, number);
@@ -88,7 +94,7 @@ static partial class GameScene
 		for (float z = 100f; z < RoadLength - 50f; z += 100f)
 		{
 			GameObject point = Build.Go("GadgetPoint", points);
-			point.transform.localPosition = new Vector3(number == 1 ? GadgetLane : -GadgetLane, 1f, z);
+			point.transform.localPosition = new Vector3(3f, 1f, z);
 			point.Add<GadgetPointTrigger>();
 		}
 		return track;

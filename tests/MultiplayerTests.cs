@@ -33,9 +33,21 @@ public class MultiplayerTests : IDisposable
 	{
 		readonly Process process;
 		readonly StringBuilder output = new StringBuilder();
+		// The host's port is the game's own: one pair of phones at a time on this machine, whichever test run it is.
+		readonly FileStream port;
 
 		internal OtherPhone(string rooms, string commands)
 		{
+			Stopwatch clock = Stopwatch.StartNew();
+			while (port == null)
+				try
+				{
+					port = new FileStream(Path.Combine(Path.GetTempPath(), "wheel-game-25780.lock"), FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.None);
+				}
+				catch (IOException) when (clock.Elapsed.TotalMinutes < 5)
+				{
+					Thread.Sleep(200);
+				}
 			ProcessStartInfo start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Example.dll"))
 			{
 				RedirectStandardInput = true,
@@ -55,18 +67,25 @@ public class MultiplayerTests : IDisposable
 			process.StandardInput.WriteLine(commands.Replace("; ", "\n"));
 		}
 
-		// Asks for its screen until it shows the text, playing this phone's frames meanwhile.
+		// Asks for its screen, once the last one has come, until it shows the text; this phone plays meanwhile.
 		internal void Shows(string text)
 		{
-			int from;
+			int from, asked = -1;
 			lock (output)
 				from = output.Length;
 			Until(() =>
 			{
-				Do("screen");
-				Thread.Sleep(100);
 				lock (output)
-					return output.ToString(from, output.Length - from).Contains(text);
+				{
+					if (output.ToString(from, output.Length - from).Contains(text))
+						return true;
+					if (output.Length > asked)
+					{
+						asked = output.Length;
+						Do("screen");
+					}
+					return false;
+				}
 			});
 		}
 
@@ -75,6 +94,7 @@ public class MultiplayerTests : IDisposable
 			Do("quit");
 			if (!process.WaitForExit(5000))
 				process.Kill();
+			port.Dispose();
 		}
 	}
 
@@ -84,7 +104,7 @@ public class MultiplayerTests : IDisposable
 		Stopwatch clock = Stopwatch.StartNew();
 		while (!done())
 		{
-			Assert.True(clock.Elapsed.TotalSeconds < 30, "timed out");
+			Assert.True(clock.Elapsed.TotalSeconds < 30, "timed out on:\n" + Play.Screen());
 			Thread.Sleep(10);
 			Play.Wait(0);
 		}
@@ -119,8 +139,7 @@ public class MultiplayerTests : IDisposable
 		other.Do("tap Play");
 		Until(() => Shows("Message: <b>Ann</b> is ready! / Let's play!"));
 		Play.Do("tap Play");
-		Play.Wait(1);
-		Assert.Equal(GlobalVariables.LevelsList.Multiplayer, GlobalVariables.levelLoaded);
+		Until(() => Play.Find("Other Player") != null);
 
 		Play.Menu(data);
 		Play.Do("tap Multiplayer");
@@ -140,6 +159,8 @@ public class MultiplayerTests : IDisposable
 		Until(() => Shows("Connected!"));
 		Play.Do("tap Leave");
 		other.Shows("has disconnected! :-( / Waiting for a new player to join in...");
+		Play.Wait(1);
+		Play.Do("tap Refresh");
 		Until(() => Shows("RoomName: Ann"));
 		Play.Do("tap Room1");
 		Until(() => Shows("Connected!"));
@@ -194,5 +215,73 @@ public class MultiplayerTests : IDisposable
 		Play.Do("tap Room1");
 		Play.Wait(0.5f);
 		Assert.Contains("Message: To join a room you need a wifi connection.\n", Play.Screen());
+	}
+
+	// Bob (this phone) joins Ann's room (the other phone, which does the commands first) and both start the race.
+	void Race(string annFirst = "")
+	{
+		other = new OtherPhone(rooms, "wait 4; " + annFirst + "tap Multiplayer; wait 1; type PlayerName Ann; tap Create; wait 1; tap Start");
+		Play.Menu();
+		other.Shows("Waiting for a player to join in...");
+		Play.Do("tap Multiplayer");
+		Play.Wait(1);
+		Play.Do("type PlayerName Bob");
+		Until(() => Shows("RoomName: Ann"));
+		Play.Do("tap Room1");
+		other.Shows("<b>Bob</b> has connected!");
+		other.Do("tap Play");
+		Until(() => Shows("<b>Ann</b> is ready!"));
+		Play.Do("tap Play");
+		Until(() => Play.Find("CountDownText") != null && Play.Find("CountDownText").GetComponent<Text>().text == "GO!!!");
+	}
+
+	[Fact]
+	public void TheRivalsSeeEachOtherAndTheFirstWhoseRunEndsLoses()
+	{
+		Race("tap Controls; wait 1; tap Steer; wait 1; key escape; wait 1; ");
+		Transform ann = Play.Find("Other Player").transform;
+		Assert.Equal(2, Engine.objects.FindAll(go => go.activeInHierarchy && go.GetComponent<MultiplayerGadgetsControl>() != null).Count);
+		Play.Wait(0.2f);
+		Assert.True(Play.Find("RivalMark").transform.localPosition.x > 0.5f);
+		Vector3 start = ann.position;
+		other.Do("tilt 1; touch 460 200 8");
+		Until(() => Vector3.Distance(ann.position, start) > 20);
+		Until(() => Shows("NotificationText: Ann lost, you got half of his distance!"));
+		other.Shows("You LOSE! / Half of your distance goes to Bob.");
+		other.Do("tap Follow");
+		other.Shows("buttons: Back");
+		UnityEngine.Input.TouchDown(0, new Vector2(460, 200));
+		Play.Wait(2);
+		UnityEngine.Input.TouchDown(0, new Vector2(900, 200));
+		Until(() => Shows("PauseMessage: You WIN!"));
+		UnityEngine.Input.TouchUp(0);
+		Assert.Equal(1, PreviewLabs.PlayerPrefs.GetInt("MultiplayerWon"));
+		Assert.True(PreviewLabs.PlayerPrefs.GetInt("MultiplayerPoints") > 0);
+		other.Shows("NotificationText: Bob lost.");
+
+		// Both ask to restart: the race starts again; then Ann's game goes away.
+		Play.Do("tap Restart");
+		Until(() => Shows("PauseMessage: Waiting Ann to start the game..."));
+		other.Do("tap Restart");
+		Until(() => Play.Find("CountDownText") != null && Play.Find("CountDownText").GetComponent<Text>().text == "GO!!!");
+		other.Dispose();
+		other = null;
+		Until(() => Shows("PauseMessage: Connection lost."));
+	}
+
+	[Fact]
+	public void AGadgetTakenByOneGoesForBothTheRivalsLasersShowAndAbandonGivesTheDistance()
+	{
+		Race();
+		GameObject[] gadgets = Engine.objects.FindAll(go => go.GetComponent<MultiplayerGadgetsControl>() != null).ToArray();
+		other.Do("touch 460 200 20");
+		Until(() => Array.TrueForAll(gadgets, g => g == null || !g.transform.Find("GadgetPoint").gameObject.activeSelf));
+		Transform ann = Play.Find("Other Player").transform;
+		Until(() => ann.Find("Laser(Clone)") != null);
+		other.Shows("Counter: 10");
+		Play.Do("tap PauseButton");
+		Play.Do("tap Abandon");
+		other.Shows("NotificationText: Bob abandoned, you got his distance!");
+		Until(() => Engine.loadedScene == "Menu");
 	}
 }

@@ -434,7 +434,7 @@ namespace UnityEngine
 			else if (isServer)
 				foreach (NetworkLink link in clients.ToArray())
 					link.Send(NetworkLink.Rpc, message);
-			else if (isClient)
+			else if (isClient && server != null)
 				server.Send(NetworkLink.Rpc, message);
 			else
 				Console.Error.WriteLine("error: Can't send RPC function " + name + " since no connection was started");
@@ -516,7 +516,7 @@ namespace UnityEngine
 				foreach (NetworkLink link in clients.ToArray())
 					link.Send(NetworkLink.Instantiate, message);
 			else
-				server.Send(NetworkLink.Instantiate, message);
+				server?.Send(NetworkLink.Instantiate, message);
 			return Make(prefab, position, rotation, localPlayer, ids);
 		}
 
