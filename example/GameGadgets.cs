@@ -257,9 +257,9 @@ static partial class GameScene
 		return go;
 	}
 
-	// Gadgets/Laser: a gun that comes out of the doors (out at 0.5 s of its animation, in at 1 s), its radar ahead
-	// and the pointer it shoots from.
-	static GameObject Laser()
+	// The body of a laser gun, the player's or the rival's: it comes out of the doors (out at 0.5 s of its animation,
+	// in at 1 s), with its geometry, the gun that turns, the pointer it shoots from and its radar ahead.
+	static GameObject LaserBody(out Transform geo, out Transform gun, out GameObject pointer, out GameObject radar)
 	{
 		GameObject go = Build.Go("Laser");
 		go.Sound("LaserMove", 0.3f);
@@ -276,24 +276,31 @@ static partial class GameScene
 			c.radius = 0.3f;
 			c.height = 0.6f;
 		});
-		Transform geo = Build.Go("LaserGeo", go.transform).transform;
+		geo = Build.Go("LaserGeo", go.transform).transform;
 		geo.gameObject.Add<Renderer>(r => r.material = Build.Material("Laser"));
-		Transform gun = Build.Go("LaserTrans", go.transform).transform;
+		gun = Build.Go("LaserTrans", go.transform).transform;
 		gun.localPosition = new Vector3(-1.24f, 0.15f, 0f);
-		GameObject pointer = Build.Go("LaserPointer", gun);
+		pointer = Build.Go("LaserPointer", gun);
 		pointer.transform.localPosition = new Vector3(0f, 0f, 0.85f);
-		pointer.Sound("LaserShot", 0.2f);
-		LaserWheelShootTrigger shoot = pointer.Add<LaserWheelShootTrigger>(s =>
-		{
-			s.shootRenderer = pointer.Add<LineRenderer>(l => l.enabled = false);
-			s.energyPrefab = Prefab("Effects/EnergyImpact");
-		});
-		GameObject radar = Build.Go("LaserRadar", go.transform);
+		radar = Build.Go("LaserRadar", go.transform);
 		radar.Add<BoxCollider>(b =>
 		{
 			b.isTrigger = true;
 			b.center = new Vector3(-5f, 0f, 40f);
 			b.size = new Vector3(14f, 10f, 80f);
+		});
+		return go;
+	}
+
+	// Gadgets/Laser: the player's gun.
+	static GameObject Laser()
+	{
+		GameObject go = LaserBody(out Transform geo, out Transform gun, out GameObject pointer, out GameObject radar);
+		pointer.Sound("LaserShot", 0.2f);
+		LaserWheelShootTrigger shoot = pointer.Add<LaserWheelShootTrigger>(s =>
+		{
+			s.shootRenderer = pointer.Add<LineRenderer>(l => l.enabled = false);
+			s.energyPrefab = Prefab("Effects/EnergyImpact");
 		});
 		LaserWheelControl control = go.Add<LaserWheelControl>(l =>
 		{

@@ -157,34 +157,7 @@ static partial class GameScene
 	// player in its radar and shows the rival's shots.
 	static GameObject MultiplayerLaser()
 	{
-		GameObject go = Build.Go("Laser");
-		go.Sound("LaserMove", 0.3f);
-		go.Add<Animator>(a =>
-		{
-			a.AddEvent(0.5f, "LaserReady");
-			a.AddEvent(1f, "LaserHidden");
-			a.enabled = false;
-		});
-		go.Add<CapsuleCollider>(c =>
-		{
-			c.isTrigger = true;
-			c.center = new Vector3(-1.24f, 0.15f, 0f);
-			c.radius = 0.3f;
-			c.height = 0.6f;
-		});
-		Transform geo = Build.Go("LaserGeo", go.transform).transform;
-		geo.gameObject.Add<Renderer>(r => r.material = Build.Material("Laser"));
-		Transform gun = Build.Go("LaserTrans", go.transform).transform;
-		gun.localPosition = new Vector3(-1.24f, 0.15f, 0f);
-		GameObject pointer = Build.Go("LaserPointer", gun);
-		pointer.transform.localPosition = new Vector3(0f, 0f, 0.85f);
-		GameObject radar = Build.Go("LaserRadar", go.transform);
-		radar.Add<BoxCollider>(b =>
-		{
-			b.isTrigger = true;
-			b.center = new Vector3(-5f, 0f, 40f);
-			b.size = new Vector3(14f, 10f, 80f);
-		});
+		GameObject go = LaserBody(out Transform geo, out Transform gun, out GameObject pointer, out GameObject radar);
 		MultiplayerLaserWheelControl control = go.Add<MultiplayerLaserWheelControl>(l => l.laserGeo = geo);
 		control.laserRadar = radar.Add<MultiplayerLaserWheelRadarTrigger>(r =>
 		{
