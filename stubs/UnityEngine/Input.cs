@@ -5,7 +5,6 @@ namespace UnityEngine
 {
 	public enum KeyCode
 	{
-		None = 0,
 		Escape = 27
 	}
 
@@ -14,8 +13,7 @@ namespace UnityEngine
 		Began = 0,
 		Moved = 1,
 		Stationary = 2,
-		Ended = 3,
-		Canceled = 4
+		Ended = 3
 	}
 
 	public struct Touch

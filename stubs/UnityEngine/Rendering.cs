@@ -6,9 +6,7 @@ namespace UnityEngine
 {
 	public enum TextureFormat
 	{
-		RGB24 = 3,
-		RGBA32 = 4,
-		ARGB32 = 5
+		RGB24 = 3
 	}
 
 	public class Texture : Object
