@@ -234,7 +234,8 @@ static partial class GameScene
 		return go;
 	}
 
-	// Gadgets/<type>: a gadget's turning model; the battery points the player at it when the battery is low.
+	// Gadgets/<type>: a gadget's model, turning while on the screen; the battery points the player at it when the battery
+	// is low.
 	static GameObject GadgetModel(GadgetTypes type)
 	{
 		GameObject go = Build.Go(type.ToString());
@@ -244,6 +245,7 @@ static partial class GameScene
 		{
 			t.rotationDirection = new Vector3(0f, 90f, 0f);
 			t.moveObject = false;
+			t.moveWhenVisible = true;
 		});
 		if (type == GadgetTypes.Battery)
 			go.Add<BatteryGadgetTargetNotification>();
@@ -538,15 +540,15 @@ static partial class GameScene
 		GadgetPoint(track, ExtraLane, 750f, false, GadgetTypes.PortalM);
 
 		// Along the hazard lane: mines (the third point of a load gets the first one), a health pickup after them,
-		// the three pipes, a shooter, a glass wall, a barrier that shows its glass when the wheel is near, cones,
-		// and the trigger that shows the eggs and the limit-speed energy ahead.
+		// the three pipes, a push shooter, a glass wall, a barrier that shows its glass when the wheel is near, cones,
+		// the trigger that shows the eggs and the limit-speed energy ahead, then a slow-down and a charging shooter.
 		for (int i = 0; i < 3; i++)
 			Point(track, "MinePoint", HazardLane, 100f + 20f * i, 0f).Add<MinePointTrigger>();
 		GadgetPoint(track, HazardLane, 200f, false, GadgetTypes.Health);
 		Pipe(track, 260f, BarrierPipe.Mode.Push);
 		Pipe(track, 300f, BarrierPipe.Mode.SlowDown);
 		Pipe(track, 340f, BarrierPipe.Mode.ChargingBattery);
-		Shooter(track, 400f);
+		Shooter(track, 400f, BarrierShot.Mode.Push);
 		Glass(track, "GlassWall", new Vector3(HazardLane, 0f, 460f));
 		Generator(track, 520f);
 		Transform cones = Point(track, "ConePoint", HazardLane, 600f).transform;
@@ -554,6 +556,8 @@ static partial class GameScene
 		Build.Go("Cone", cones).transform.localPosition = new Vector3(1.5f, 0f, 12f);
 		cones.gameObject.Add<ConePointTrigger>();
 		ShowAhead(track, 700f);
+		Shooter(track, 880f, BarrierShot.Mode.SlowDown);
+		Shooter(track, 940f, BarrierShot.Mode.ChargingBattery);
 
 		// Across the road: the speed-up point, and the arrows towards the portal.
 		GameObject speedUp = Point(track, "SpeedUpTrigger", 0f, 50f);
@@ -626,21 +630,28 @@ static partial class GameScene
 		return go;
 	}
 
-	// A shooter on the lane's inner edge that fires push beams across it while the wheel comes near.
-	static void Shooter(Transform track, float z)
+	// A shooter on the lane's inner edge that fires beams of its mode across it while the wheel comes near; the
+	// slow-down one hangs over the lane instead and, while on the screen, fires twice a second back at the oncoming wheel.
+	static void Shooter(Transform track, float z, BarrierShot.Mode mode)
 	{
-		GameObject go = Point(track, "BarrierShot", HazardLane - 3f, z, 1.5f);
+		bool overLane = mode == BarrierShot.Mode.SlowDown;
+		GameObject go = Point(track, "BarrierShot" + mode, overLane ? HazardLane : HazardLane - 3f, z, overLane ? 2.5f : 1.5f);
 		go.Add<Renderer>(r => r.material = Build.Material("Shooter"));
-		go.Add<BoxCollider>(b =>
-		{
-			b.isTrigger = true;
-			b.center = new Vector3(3f, 0f, -10f);
-			b.size = new Vector3(6f, 4f, 24f);
-		});
+		if (overLane)
+			go.transform.localRotation = Quaternion.Euler(0f, 90f, 0f);
+		else
+			go.Add<BoxCollider>(b =>
+			{
+				b.isTrigger = true;
+				b.center = new Vector3(3f, 0f, -10f);
+				b.size = new Vector3(6f, 4f, 24f);
+			});
 		go.Add<BarrierShot>(s =>
 		{
-			s.mode = BarrierShot.Mode.Push;
-			s.shootOnTrigger = true;
+			s.mode = mode;
+			s.shootOnTrigger = !overLane;
+			s.shootWhenVisible = overLane;
+			s.shootSpeed = overLane ? 2f : 1f;
 			s.shotLeftSide = false;
 			s.pushBeamPrefab = Prefab("Enemies/PushBeam");
 			s.slowDownBeamPrefab = Prefab("Enemies/SlowDownBeam");

@@ -7,8 +7,9 @@ using PlayerPrefs = PreviewLabs.PlayerPrefs;
 using GadgetTypes = Gadgets.GadgetTypes;
 
 // Level01's gadget lane (x -6) holds a battery at 100 and 200, then health, shield, invisibility, portal A, portal M,
-// lasers and jetpack every 100 m; the hazard lane (x 6) mines at 100 to 140, health at 200, pipes, a shooter at 400,
-// glass at 460, a barrier at 520, cones at 600 and what shows the eggs at 700.
+// lasers and jetpack every 100 m; the hazard lane (x 6) mines at 100 to 140, health at 200, pipes, a push shooter at
+// 400, glass at 460, a barrier at 520, cones at 600, what shows the eggs at 700, then a slow-down shooter over the lane
+// at 880 and a charging one at 940.
 public class GadgetsTests
 {
 	const float GadgetLane = GameScene.GadgetLane, HazardLane = GameScene.HazardLane;
@@ -98,6 +99,32 @@ public class GadgetsTests
 		Assert.Equal(100f, health.Level);
 		Assert.True(Until(() => health.Level < 100f, 3));
 		Assert.Equal(95f, health.Level);
+	}
+
+	[Fact]
+	public void ShootersBeamsPushAndHurtTheWheelChargeAndRepairItOrSlowItDown()
+	{
+		Wheel wheel = Race();
+		HealthControl health = wheel.GetComponent<HealthControl>();
+		BatteryControl battery = wheel.GetComponent<BatteryControl>();
+		Place(HazardLane, 400f);
+		Assert.True(Until(() => health.Level < 100f, 2));
+		Assert.Equal(95f, health.Level);
+		Assert.NotNull(Play.Find("EnergyImpact(Clone)"));
+		Assert.True(Until(() => wheel.transform.position.x > HazardLane + 0.02f, 0.5f));
+
+		battery.Discharge(50f);
+		float level = battery.Level;
+		Place(HazardLane, 940f);
+		Assert.True(Until(() => battery.Level > level + 15f, 2));
+		Assert.Equal(100f, health.Level);
+
+		// Driving at the shooter over the lane, the wheel is slowed to 30 by a beam it fires while on the screen.
+		Place(HazardLane, 810f);
+		Hold(460, 200);
+		Assert.True(Until(() => wheel.RealForwardVelocity > 35f, 3));
+		Assert.True(Until(() => wheel.RealForwardVelocity < 33f, 2));
+		Release();
 	}
 
 	[Fact]
