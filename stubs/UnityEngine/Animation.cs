@@ -40,12 +40,6 @@ namespace UnityEngine
 			return bools.TryGetValue(name, out value) && value;
 		}
 
-		// Whether the trigger was set since it was last consumed; clears it.
-		internal bool ConsumeTrigger(string name)
-		{
-			return triggers.Remove(name);
-		}
-
 		// An animation event: functionName is sent to the object when the clock passes time.
 		internal void AddEvent(float time, string functionName)
 		{

@@ -297,11 +297,6 @@ namespace UnityEngine
 			invokes.RemoveAll(i => i.owner == (object)owner && (method == null || i.method == method));
 		}
 
-		internal static bool IsInvoking(MonoBehaviour owner, string method)
-		{
-			return invokes.Exists(i => i.owner == (object)owner && i.method == method);
-		}
-
 		// Runs a coroutine on until its next yield, and records what it waits for.
 		internal static void Resume(Coroutine c)
 		{
@@ -418,13 +413,6 @@ namespace UnityEngine
 				pendingScene = null;
 				LoadScene(scene);
 			}
-		}
-
-		// Runs frames of dt for the given seconds of game time.
-		internal static void Run(float seconds, float dt = 1f / 60f)
-		{
-			for (float t = 0; t < seconds - 1e-5f && !quitRequested; t += dt)
-				Frame(dt);
 		}
 	}
 

@@ -60,11 +60,6 @@ namespace UnityEngine
 			return up.Contains(name.ToLowerInvariant());
 		}
 
-		internal static bool GetKey(string name)
-		{
-			return held.Contains(name.ToLowerInvariant());
-		}
-
 		public static float GetAxis(string axisName)
 		{
 			return axes.TryGetValue(axisName, out float v) ? v : 0;

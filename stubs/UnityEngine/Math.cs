@@ -38,12 +38,6 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>The x and y of a Vector3 (what the engine's implicit Vector3 to Vector2 conversion gives).</summary>
-        internal static Vector2 FromVector3(Vector3 v)
-        {
-            return new Vector2(v.x, v.y);
-        }
-
         /// <summary>A copy of the vector whose length is at most maxLength.</summary>
         public static Vector2 ClampMagnitude(Vector2 vector, float maxLength)
         {
@@ -562,8 +556,6 @@ namespace UnityEngine
     public static class Mathf
     {
         internal const float PI = (float)Math.PI;
-        internal const float Deg2Rad = (float)(Math.PI / 180.0);
-        internal const float Rad2Deg = (float)(180.0 / Math.PI);
 
         public static float Abs(float f)
         {

@@ -148,12 +148,6 @@ namespace UnityEngine
 			return floats.TryGetValue(propertyName, out f) ? f : 0;
 		}
 
-		internal Texture GetTexture(string propertyName)
-		{
-			Texture t;
-			return textures.TryGetValue(propertyName, out t) ? t : null;
-		}
-
 		internal Vector2 GetTextureOffset(string propertyName)
 		{
 			Vector2 v;
@@ -292,11 +286,6 @@ namespace UnityEngine
 			if (index >= positions.Length)
 				Array.Resize(ref positions, index + 1);
 			positions[index] = position;
-		}
-
-		internal Vector3 GetPosition(int index)
-		{
-			return index < positions.Length ? positions[index] : Vector3.zero;
 		}
 	}
 
