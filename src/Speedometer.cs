@@ -104,15 +104,14 @@ public class Speedometer : MonoBehaviour
 		}
 
 		/// <summary>
-		/// Max speed is tracked only while the record notice is still pending, so after the record
-		/// is beaten myMaxSpeed stops following higher speeds.
+		/// Tracks the run's max speed, and raises the record notice once while it is pending.
 		/// </summary>
 		private void SetCurrentSpeed (float curSpeed, float deltaTime)
 		{
+				if (curSpeed > myMaxSpeed) {
+						myMaxSpeed = curSpeed;
+				}
 				if (showRecordSpeed) {
-						if (curSpeed > myMaxSpeed) {
-								myMaxSpeed = curSpeed;
-						}
 						if (curSpeed > recordMaxSpeed) {
 								showRecordSpeed = false;
 								notifications.ShowNotification ("New Record: Max Speed!", false, false);

@@ -252,7 +252,8 @@ public class Wheel : MonoBehaviour
 			if (!grounded)
 				topSpeed = Mathf.Min(topSpeed, airSpeed);
 
-			if (local.z > topSpeed)
+			// A hair above the cap (a teleport's rounding) is at the cap: it still drives, coasts or brakes.
+			if (local.z > topSpeed + 0.01f)
 			{
 				local.z = Mathf.Lerp(local.z, topSpeed, deltaTime * 3f);
 			}

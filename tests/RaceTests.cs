@@ -164,17 +164,14 @@ public class RaceTests
 	[Fact]
 	public void TheDashboardCountsUpStoresTheRecordsAndRestarts()
 	{
-		Race(GlobalVariables.LevelsList.Level01, () =>
-		{
-			PlayerPrefs.SetFloat("MaxSpeed", 10f);
-			PlayerPrefs.SetFloat("TotalDistance", 1000f);
-		});
+		// A first run: its speed is stored, but is no new record.
+		Race(GlobalVariables.LevelsList.Level01, () => PlayerPrefs.SetFloat("TotalDistance", 1000f));
 		Speedometer speedometer = Play.Find("Speedometer").GetComponent<Speedometer>();
 		DriveOff(3f);
 		float distance = speedometer.GetDistance;
 		Assert.Equal("0.00 Km/h", Text("MaxSpeed"));
 		float maxSpeed = speedometer.GetMaxSpeed;
-		Assert.True(maxSpeed > 10f);
+		Assert.True(maxSpeed > 40f);
 		Play.Wait(1f);
 		int counted = int.Parse(Text("RunDistance").Split(' ')[0]);
 		Assert.InRange(counted, 1, (int)distance - 1);
@@ -187,7 +184,7 @@ public class RaceTests
 		Assert.NotNull(Play.Find("Restart"));
 		Assert.NotNull(Play.Find("Menu"));
 		Assert.Null(Play.Find("Rate"));
-		Assert.Equal(Play.Find("DashboardPanel").GetComponent<DashboardControl>().textureSpeed, Play.Find("NewSpeed").GetComponent<Image>().overrideSprite);
+		Assert.Null(Play.Find("NewSpeed").GetComponent<Image>().overrideSprite);
 		Assert.Equal(maxSpeed, PlayerPrefs.GetFloat("MaxSpeed"));
 		Assert.Equal(distance, PlayerPrefs.GetFloat("MaxDistance"), 3);
 		Assert.Equal(1000f + distance, PlayerPrefs.GetFloat("TotalDistance"), 2);
@@ -209,11 +206,17 @@ public class RaceTests
 		EndRun();
 		Assert.Equal(0, PlayerPrefs.GetInt("PlayerExpLevel", 0));
 
-		Race(GlobalVariables.LevelsList.Level01, () => PlayerPrefs.SetFloat("TotalDistance", 4000f));
+		Race(GlobalVariables.LevelsList.Level01, () =>
+		{
+			PlayerPrefs.SetFloat("TotalDistance", 4000f);
+			PlayerPrefs.SetFloat("MaxSpeed", 10f);
+		});
 		Play.Find("Speedometer").GetComponent<Speedometer>().AddDistance(3050f, 1f);
 		EndRun();
 		Assert.Equal(1, PlayerPrefs.GetInt("PlayerExpLevel", 0));
-		Assert.Equal(Play.Find("DashboardPanel").GetComponent<DashboardControl>().textureExp, Play.Find("NewLevel").GetComponent<Image>().overrideSprite);
+		DashboardControl dashboard = Play.Find("DashboardPanel").GetComponent<DashboardControl>();
+		Assert.Equal(dashboard.textureExp, Play.Find("NewLevel").GetComponent<Image>().overrideSprite);
+		Assert.Equal(dashboard.textureSpeed, Play.Find("NewSpeed").GetComponent<Image>().overrideSprite);
 	}
 
 	// Ends the run with a flat battery and skips to the results.
@@ -274,8 +277,12 @@ public class RaceTests
 
 		Race(GlobalVariables.LevelsList.Tutorial);
 		Hold(460, 200, 1f);
-		Assert.True(Until(() => Wheel().transform.position.z > GameScene.RoadLength - 90f, 20));
-		DriveOff(0f);
+		// Past the line and through the portal at top speed: a flat battery then stops the wheel and ends the run.
+		string track = ActiveTracks()[0];
+		Assert.True(Until(() => ActiveTracks()[0] != track, 25));
+		Play.Wait(2f);
+		Wheel().GetComponent<BatteryControl>().Discharge(200f);
+		Assert.True(Until(() => Play.Find("DashboardPanel") != null, 8));
 		Play.Wait(2f);
 		Assert.Contains("TutorialMessage: Tutorial Completed! / Now you can start / playing seriously!", Play.Screen());
 		Assert.True(PlayerPrefs.GetBool("TutorialDone"));
