@@ -67,6 +67,15 @@ static class Build
 		});
 	}
 
+	// An effect's source, at the effects volume of the preferences (VolumeSFXControl); a pause-aware one pauses with the
+	// game and plays on after it.
+	internal static AudioSource SoundEffect(this GameObject go, string clip, float length = 0.5f, bool playOnAwake = false, bool pauseAware = true)
+	{
+		AudioSource a = go.Sound(clip, length, playOnAwake);
+		go.Add<VolumeSFXControl>(v => v._addObserverPause = v._autoPauseVolume = pauseAware);
+		return a;
+	}
+
 	internal static Material Material(string name)
 	{
 		return new Material(name);

@@ -179,7 +179,7 @@ static partial class GameScene
 	{
 		GameObject go = Build.Ui("FlashInvisibility", canvas, null, false);
 		go.Add<Image>();
-		go.Sound("Flash", 0.4f);
+		go.SoundEffect("Flash", 0.4f);
 		RectTransform rect = go.GetComponent<RectTransform>();
 		rect.sizeDelta = new Vector2(400f, 400f);
 		return rect;
@@ -189,7 +189,7 @@ static partial class GameScene
 	static WheelDoorsControl Doors(Transform player)
 	{
 		GameObject go = Build.Go("Doors", player);
-		go.Sound("Doors", 0.4f);
+		go.SoundEffect("Doors", 0.4f);
 		go.Add<Animator>(a =>
 		{
 			a.AddEvent(0.5f, "Opened");
@@ -208,7 +208,7 @@ static partial class GameScene
 	{
 		GameObject go = Build.Go("Shield", player, null, false);
 		go.Add<Renderer>(r => r.material = Build.Material("Shield"));
-		go.Sound("Shield", 0.6f, true);
+		go.SoundEffect("Shield", 0.6f, true);
 		go.Add<ShieldEffect>();
 		return go;
 	}
@@ -264,7 +264,7 @@ static partial class GameScene
 	static GameObject LaserBody(out Transform geo, out Transform gun, out GameObject pointer, out GameObject radar)
 	{
 		GameObject go = Build.Go("Laser");
-		go.Sound("LaserMove", 0.3f);
+		go.SoundEffect("LaserMove", 0.3f);
 		go.Add<Animator>(a =>
 		{
 			a.AddEvent(0.5f, "LaserReady");
@@ -298,7 +298,7 @@ static partial class GameScene
 	static GameObject Laser()
 	{
 		GameObject go = LaserBody(out Transform geo, out Transform gun, out GameObject pointer, out GameObject radar);
-		pointer.Sound("LaserShot", 0.2f);
+		pointer.SoundEffect("LaserShot", 0.2f);
 		LaserWheelShootTrigger shoot = pointer.Add<LaserWheelShootTrigger>(s =>
 		{
 			s.shootRenderer = pointer.Add<LineRenderer>(l => l.enabled = false);
@@ -323,7 +323,7 @@ static partial class GameScene
 	static GameObject JetpackWheel()
 	{
 		GameObject go = Build.Go("Jetpack");
-		go.Sound("JetpackMove", 0.3f);
+		go.SoundEffect("JetpackMove", 0.3f);
 		go.Add<Animator>(a =>
 		{
 			a.AddEvent(0.5f, "JetpackReady");
@@ -338,7 +338,7 @@ static partial class GameScene
 			j.rightLight = Build.Go("RightLight", t).transform;
 			j.openingSound = new AudioClip("JetpackOpen", 0.3f);
 			j.closingSound = new AudioClip("JetpackClose", 0.3f);
-			j.engineSound = Build.Go("Engine", t).Sound("JetpackEngine", 1f);
+			j.engineSound = Build.Go("Engine", t).SoundEffect("JetpackEngine", 1f);
 			j.leftParticle = Build.Go("LeftFire", t).Add<ParticleSystem>();
 			j.rightParticle = Build.Go("RightFire", t).Add<ParticleSystem>();
 		}).gameObject;
@@ -353,7 +353,7 @@ static partial class GameScene
 		body.Add<Rigidbody>(r => r.useGravity = false);
 		body.Add<SphereCollider>(s => s.radius = 1f);
 		body.Add<Renderer>(r => r.material = Build.Material("Egg"));
-		body.Sound("EggHum", 2f);
+		body.SoundEffect("EggHum", 2f);
 		body.Add<EnemyBody>();
 		GameObject egg04 = Build.Go("Egg04", body.transform);
 		egg04.Add<Renderer>(r => r.material = Build.Material("Egg04"));
@@ -387,7 +387,7 @@ static partial class GameScene
 			b.size = new Vector3(6f, 6f, 60f);
 		});
 		shoot.Add<LineRenderer>(l => l.enabled = false);
-		shoot.Sound("EggShot", 0.2f);
+		shoot.SoundEffect("EggShot", 0.2f);
 		shoot.Add<EggShootTrigger>();
 		EggControl control = go.Add<EggControl>(e =>
 		{
@@ -415,7 +415,7 @@ static partial class GameScene
 			b.size = new Vector3(1.5f, 0.5f, 1.5f);
 		});
 		go.Add<Renderer>(r => r.material = Build.Material("Mine"));
-		go.Sound("MineExplosion", 0.8f);
+		go.SoundEffect("MineExplosion", 0.8f);
 		go.Add<MineControl>(m => m.explosionEffect = Prefab("Effects/Explosion"));
 		return go;
 	}
@@ -427,7 +427,7 @@ static partial class GameScene
 		go.Add<Rigidbody>(r => r.useGravity = false);
 		go.Add<BoxCollider>(b => b.size = new Vector3(1f, 1.5f, 1f));
 		go.Add<Renderer>(r => r.material = Build.Material("Cone"));
-		go.Sound("ConeHit", 0.3f);
+		go.SoundEffect("ConeHit", 0.3f);
 		go.Add<ConeControl>();
 		return go;
 	}
@@ -460,7 +460,7 @@ static partial class GameScene
 			b.center = new Vector3(0f, 3f, 0f);
 			b.size = new Vector3(RoadWidth, 6f, 1f);
 		});
-		go.Sound("SpeedUp", 0.5f);
+		go.SoundEffect("SpeedUp", 0.5f);
 		return go.Add<BarrierSpeedUp>(b =>
 		{
 			b.glassGM = Build.Go("Glass", go.transform);
@@ -476,7 +476,7 @@ static partial class GameScene
 		GameObject go = Build.Go("SpeedUpCapsule");
 		go.Add<Rigidbody>(r => r.useGravity = false);
 		go.Add<SphereCollider>(s => s.radius = 1.5f);
-		go.Sound("CapsuleBreak", 0.5f);
+		go.SoundEffect("CapsuleBreak", 0.5f);
 		Transform t = go.transform;
 		return go.Add<SpeedUpCapsule>(s =>
 		{
@@ -488,7 +488,7 @@ static partial class GameScene
 				target.textToDisplay = "Speed up";
 				target.upShiftTarget = 3f;
 			});
-			s.bumpSound = Build.Go("Bump", t).Sound("CapsuleBump", 0.3f);
+			s.bumpSound = Build.Go("Bump", t).SoundEffect("CapsuleBump", 0.3f);
 		});
 	}
 
@@ -674,7 +674,7 @@ static partial class GameScene
 			b.size = new Vector3(6f, 4f, 0.5f);
 		});
 		go.Add<Renderer>(r => r.material = Build.Material("Glass"));
-		go.Sound("GlassHit", 0.3f);
+		go.SoundEffect("GlassHit", 0.3f);
 		return go.Add<BarrierGlass>(g =>
 		{
 			g.energyImpact = Prefab("Effects/EnergyImpact");

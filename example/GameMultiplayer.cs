@@ -69,7 +69,7 @@ static partial class GameScene
 		GameObject menu = Build.Ui("MultiplayerPausePanel", canvas, null, false);
 		Transform t = menu.transform;
 		m.dashboardPanel = menu;
-		m.endGameAudio = menu.Sound("EndGame", 1f);
+		m.endGameAudio = menu.SoundEffect("EndGame", 1f);
 		m.pauseMessage = Build.Label("PauseMessage", t);
 		m.continueButton = Build.Button<SimpleMenuButtonNew>("Continue", t, b => b.clickGameState = GlobalVariables.GameStates.Play).gameObject;
 		m.restartButton = Build.Button<SimpleMenuButtonNew>("Restart", t, b => b.clickGameState = GlobalVariables.GameStates.Restart).gameObject;
@@ -117,12 +117,12 @@ static partial class GameScene
 			r.material = Build.Material("Wheel");
 			r.enabled = false;
 		});
-		go.Sound("Engine", 1f);
+		go.SoundEffect("Engine", 1f);
 		GameObject tyre = Build.Go("Tyre", t, null, false);
 		tyre.Add<Renderer>(r => r.material = Build.Material("Tyre"));
 		GameObject shadow = Build.Go("Shadow", t, null, false);
 		GameObject doors = Build.Go("Doors", t, null, false);
-		doors.Sound("Doors", 0.4f);
+		doors.SoundEffect("Doors", 0.4f);
 		doors.Add<Animator>(a =>
 		{
 			a.AddEvent(0.5f, "Opened");
@@ -136,7 +136,7 @@ static partial class GameScene
 		});
 		GameObject shield = Build.Go("Shield", t, null, false);
 		shield.Add<Renderer>(r => r.material = Build.Material("Shield"));
-		shield.Sound("Shield", 0.6f, true);
+		shield.SoundEffect("Shield", 0.6f, true);
 		shield.Add<ShieldEffect>();
 		go.Add<OtherPlayerGadgets>(o =>
 		{
@@ -165,7 +165,7 @@ static partial class GameScene
 			r.laserTrans = gun;
 			r.laserTransPointer = pointer.transform;
 			r.shootRenderer = pointer.Add<LineRenderer>(l => l.enabled = false);
-			r.shootAudio = pointer.Sound("LaserShot", 0.2f);
+			r.shootAudio = pointer.SoundEffect("LaserShot", 0.2f);
 			r.energyPrefab = Prefab("Effects/EnergyImpact");
 		});
 		return go;
@@ -176,7 +176,7 @@ static partial class GameScene
 	{
 		GameObject go = Build.Go("OtherPlayerTeleport");
 		go.Add<Renderer>(r => r.material = Build.Material("TeleportEffect"));
-		go.Sound("Teleport", 0.5f);
+		go.SoundEffect("Teleport", 0.5f);
 		go.Add<OtherPlayerTeleportEffect>();
 		return go;
 	}
@@ -191,7 +191,7 @@ static partial class GameScene
 			s.isTrigger = true;
 			s.radius = 1.5f;
 		});
-		go.Sound("GotGadget", 0.5f);
+		go.SoundEffect("GotGadget", 0.5f);
 		GameObject point = Build.Go("GadgetPoint", go.transform);
 		point.Add<Renderer>(r => r.material = Build.Material(type + "Gadget"));
 		go.Add<MultiplayerGadgetsControl>(g =>
@@ -199,7 +199,7 @@ static partial class GameScene
 			g.type = type;
 			g.gadgetPoint = point;
 			g.gadgetEffect = Prefab("Effects/GotGadget");
-			g.audioEffect3D = Build.Go("Sound3D", go.transform).Sound("GotGadget", 0.5f);
+			g.audioEffect3D = Build.Go("Sound3D", go.transform).SoundEffect("GotGadget", 0.5f);
 		});
 		return go;
 	}

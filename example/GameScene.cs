@@ -33,7 +33,7 @@ static partial class GameScene
 		TracksController tracks = controllerGo.Add<TracksController>();
 		WeatherController weather = controllerGo.Add<WeatherController>();
 		MultiPlayerController multiplayer = controllerGo.Add<MultiPlayerController>(m => m.gameController = controller);
-		controller.clickSound = Build.Go("SoundClick", null, TagNames.SoundClick).Sound("Click", 0.2f);
+		controller.clickSound = Build.Go("SoundClick", null, TagNames.SoundClick).SoundEffect("Click", 0.2f, false, false);
 		weather.mainLight = Build.Go("Directional Light").Add<Light>();
 		Skies(weather);
 		tracks.tracksFolder = Build.Go("Tracks").transform;
@@ -54,7 +54,7 @@ static partial class GameScene
 		controller.countDownController = CountDown(canvas, controller);
 		GameObject flash = Build.Ui("TeleportEffect", canvas, TagNames.TeleportEffect);
 		flash.Add<Image>(i => i.enabled = false);
-		flash.Sound("Teleport", 0.5f);
+		flash.SoundEffect("Teleport", 0.5f);
 		flash.Add<TeleportEffects>();
 		controller.popUpScreen = Build.Ui("PopUp", canvas, null, false);
 		controller.popUpScreen.Add<Image>();
@@ -66,7 +66,7 @@ static partial class GameScene
 		pause.Add<PauseButtonGame>();
 
 		GameObject gadgets = Build.Go("Gadgets", null, TagNames.Gadgets);
-		gadgets.Sound("Gadget", 0.5f);
+		gadgets.SoundEffect("Gadget", 0.5f);
 		Gadgets inventory = gadgets.Add<Gadgets>();
 		LightFloors();
 
@@ -97,7 +97,7 @@ static partial class GameScene
 			r.mass = 50f;
 		});
 		player.Add<SphereCollider>(s => s.radius = 1f);
-		player.Sound("Squeal", 0.8f);
+		player.SoundEffect("Squeal", 0.8f);
 		Renderer tyre = Build.Go("TurnWheel", player.transform).Add<Renderer>(r => r.material = Build.Material("Tyre"));
 		Transform rotation = Build.Go("CameraRotation", player.transform).transform;
 		Transform cameraPosition = Build.Go("CameraPosition", rotation).transform;
@@ -208,7 +208,7 @@ static partial class GameScene
 		{
 			GameObject sparks = Build.Go("Sparks");
 			sparks.Add<ParticleEmitter>();
-			sparks.Sound("Sparks", 0.5f);
+			sparks.SoundEffect("Sparks", 0.5f);
 			return sparks;
 		});
 	}
@@ -224,7 +224,7 @@ static partial class GameScene
 		Transform targets = Build.Ui("Targets", canvas).transform;
 		GameObject go = Build.Ui("Notifications", canvas, TagNames.Notifications);
 		go.Add<Image>();
-		go.Sound("Notification", 0.5f);
+		go.SoundEffect("Notification", 0.5f);
 		return go.Add<NotificationsControl>(n =>
 		{
 			n.notificText = Build.Label("NotificationText", go.transform);
@@ -250,7 +250,7 @@ static partial class GameScene
 	{
 		GameObject go = Build.Ui("CountDown", canvas);
 		go.Add<Canvas>();
-		go.Sound("Beep", 0.3f);
+		go.SoundEffect("Beep", 0.3f);
 		return go.Add<CountDownController>(c =>
 		{
 			c.gameController = controller;
@@ -271,7 +271,7 @@ static partial class GameScene
 		GameObject flash = Build.Ui("Flash", canvas, null, false);
 		Build.Button<ScreenshotShare>("Screenshot", panel.transform, s =>
 		{
-			s.gameObject.Sound("Shutter");
+			s.gameObject.SoundEffect("Shutter");
 			s.flashTexture = flash.Add<Image>();
 			s.logoTexture = Build.Ui("Logo", panel.transform).Add<Image>();
 			s.buttonIcon = Build.Ui("Icon", s.transform).Add<Image>();
@@ -286,7 +286,7 @@ static partial class GameScene
 	static GameObject Dashboard(Transform canvas, GameController controller, Speedometer speedometer, SpeedUpController speedUp)
 	{
 		GameObject panel = Build.Ui("DashboardPanel", canvas, null, false);
-		panel.Sound("DashboardIntro", 0.5f);
+		panel.SoundEffect("DashboardIntro", 0.5f);
 		Transform t = panel.transform;
 		GameObject stats = Build.Ui("StatsArea", t);
 		GameObject rate = Build.Ui("RateArea", t, null, false);
@@ -561,8 +561,15 @@ static partial class GameScene
 		Trigger("RestoreGravity", track, new Vector3(0f, 2f, 120f), new Vector3(RoadWidth, 4f, 4f)).Add<RestoreGravityDirectionTrigger>();
 		Pad("GravityPad", track, 400f, 10f).Add<RestoreGravityDirectionCollider>();
 
-		// A platform on the road that carries the wheel along while it is on it.
+		// A platform on the road, sliding from side to side, that carries the wheel along while it is on it.
 		GameObject platform = Pad("Platform", track, 700f, 40f);
+		platform.Add<TurningMovingLocalController>(t =>
+		{
+			t.rotateObject = false;
+			t.moveDirection = new Vector3(6f, 0f, 0f);
+			t.pingPongSpeed = 0.5f;
+			t.pingPongPause = 0f;
+		});
 		platform.Add<BoxCollider>(b =>
 		{
 			b.isTrigger = true;

@@ -305,10 +305,15 @@ public class RaceTests
 	[Fact]
 	public void ThePauseButtonOrBackPausesAndThePauseMenuContinuesOrGoesHome()
 	{
-		Wheel wheel = Race(GlobalVariables.LevelsList.Level01);
+		Wheel wheel = Race(GlobalVariables.LevelsList.Level01, () => PlayerPrefs.SetFloat("SFXVolume", 0.4f));
 		Hold(460, 200, 1f);
 		Release();
+		// The effects play at the effects volume, and the pause holds them.
+		AudioSource squeal = wheel.GetComponent<AudioSource>();
+		Assert.Equal(0.4f, squeal.volume);
+		squeal.Play();
 		Play.Do("tap PauseButton");
+		Assert.False(squeal.isPlaying);
 		Assert.Contains("buttons: Continue, Restart, Home", Play.Screen());
 		Vector3 position = wheel.transform.position;
 		string speed = Text("Speed");
@@ -428,9 +433,11 @@ public class RaceTests
 		Transform platform = Play.Find("Platform").transform;
 		Assert.True(Until(() => t.parent == platform, 15));
 		Assert.Equal(platform, Play.Find("Main Camera").transform.parent);
-		float x = t.position.x;
-		platform.position += new Vector3(2f, 0f, 0f);
-		Assert.Equal(x + 2f, t.position.x, 3);
+		// It slides on its own, and the wheel with it.
+		float x = t.position.x, from = platform.position.x;
+		Play.Wait(0.2f);
+		Assert.True(Math.Abs(platform.position.x - from) > 0.3f);
+		Assert.Equal(x + platform.position.x - from, t.position.x, 1);
 		Assert.True(Until(() => t.parent == null, 3));
 		Assert.True(t.position.z > platform.position.z + 20f);
 		Release();
