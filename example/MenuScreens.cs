@@ -13,7 +13,7 @@ static partial class Menu
 		});
 	}
 
-	// The steer and pad choices as uGUI buttons, the pad size as a slider and as the older GUITexture button.
+	// The steer and pad choices as uGUI buttons, the pad size as a slider.
 	static partial void Controls(GameObject panel)
 	{
 		Transform t = panel.transform;
@@ -42,16 +42,6 @@ static partial class Menu
 		{
 			s.joyPad = pad.GetComponent<RectTransform>();
 			s.multiplayerButton = panel.transform.parent.Find("Home/Multiplayer").gameObject;
-		});
-
-		GUITexture padTexture = Gui("JoypadPreview", t, new Rect(40, 40, 200, 200));
-		padTexture.gameObject.SetActive(false);
-		GUITexture button = Gui("JoypadSizeButton", t, new Rect(1000, 100, 160, 60));
-		button.gameObject.Add<JoypadSizeButton>(b =>
-		{
-			b.joyPad = padTexture;
-			b.steerCursor = Gui("SteerCursor", padTexture.transform, new Rect(115, 115, 50, 50));
-			b.textButton = Build.Go("JoypadSizeText", button.transform).Add<GUIText>();
 		});
 	}
 
@@ -89,12 +79,14 @@ static partial class Menu
 			});
 	}
 
-	// The three sliders, the GUITexture volume buttons, and the click and the effects sample as VolumeSFXControl sources.
+	// The three sliders, the music's volume following its slider, and the click and the effects sample as VolumeSFXControl
+	// sources.
 	static partial void Sounds(GameObject panel)
 	{
 		Transform t = panel.transform;
 		GameObject.FindWithTag(TagNames.SoundClick).Add<VolumeSFXControl>();
-		VolumeSlider("SoundtrackVolume", t).Add<SoundsVolumeSlider>(s => s.soundTrack = true);
+		VolumeSlider("SoundtrackVolume", t).Add<SoundsVolumeSlider>(s => s.soundTrack = true).GetComponent<Slider>()
+			.onValueChanged.AddPersistentListener(GameObject.FindWithTag(TagNames.GameController).audio, "set_volume");
 		GameObject effects = VolumeSlider("EffectsVolume", t);
 		effects.Sound("Sample");
 		effects.Add<VolumeSFXControl>();
@@ -102,26 +94,6 @@ static partial class Menu
 		GameObject engine = VolumeSlider("EngineVolume", t);
 		engine.Sound("Engine", 1f);
 		engine.Add<SoundsVolumeSlider>(s => s.engine = true);
-
-		Texture[] levels = { new Texture2D("Volume0"), new Texture2D("Volume1"), new Texture2D("Volume2"), new Texture2D("Volume3") };
-		GUITexture effectsIcon = Gui("EffectsButton", t, new Rect(900, 300, 100, 100));
-		effectsIcon.gameObject.Add<EffectsVolumeButton>(b =>
-		{
-			b.volumeIcon = effectsIcon;
-			b.volumeLevel0 = levels[0];
-			b.volumeLevel1 = levels[1];
-			b.volumeLevel2 = levels[2];
-			b.volumeLevel3 = levels[3];
-		});
-		GUITexture musicIcon = Gui("SoundtrackButton", t, new Rect(1050, 300, 100, 100));
-		musicIcon.gameObject.Add<SoundtrackVolumeButton>(b =>
-		{
-			b.volumeIcon = musicIcon;
-			b.volumeLevel0 = levels[0];
-			b.volumeLevel1 = levels[1];
-			b.volumeLevel2 = levels[2];
-			b.volumeLevel3 = levels[3];
-		});
 	}
 
 	// A button per level with its name, and the laps and unlimited-speed badges the tutorial has not.
@@ -144,12 +116,6 @@ static partial class Menu
 	static partial void Background(GameObject controller)
 	{
 		GameObject.FindWithTag(TagNames.MainCamera).Add<CameraRotation>();
-	}
-
-	// A GUITexture at its place on the screen.
-	static GUITexture Gui(string name, Transform parent, Rect inset)
-	{
-		return Build.Go(name, parent).Add<GUITexture>(g => g.pixelInset = inset);
 	}
 
 	static GameObject VolumeSlider(string name, Transform parent)

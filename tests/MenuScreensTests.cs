@@ -15,8 +15,6 @@ public class MenuScreensTests
 
 	static string Text(string name) { return Play.Find(name).GetComponent<Text>().text; }
 
-	static string Icon(string name) { return Play.Find(name).GetComponent<GUITexture>().texture.name; }
-
 	// A fresh start on stored values, waited to the home menu.
 	static string MenuWith(Action store)
 	{
@@ -42,14 +40,6 @@ public class MenuScreensTests
 		Assert.Equal("Advanced", Text("PadMode"));
 		Assert.StartsWith("The buttons are above and below", Text("PadDescription"));
 
-		Tap("JoypadSizeButton");
-		Assert.Equal("Large", Play.Find("JoypadSizeText").GetComponent<GUIText>().text);
-		Rect inset = Play.Find("JoypadPreview").GetComponent<GUITexture>().pixelInset;
-		Assert.Equal(48f, inset.x, 3);
-		Assert.Equal(240f, inset.width, 3);
-		Tap("JoypadSizeButton");
-		Assert.Equal("Small", Play.Find("JoypadSizeText").GetComponent<GUIText>().text);
-
 		Play.Do("slide JoypadSize 0.97");
 		Assert.Equal(1f, Play.Find("JoypadSize").GetComponent<Slider>().value);
 		Play.Do("slide JoypadSize 1.3");
@@ -60,15 +50,18 @@ public class MenuScreensTests
 		Assert.True(multiplayer.activeSelf);
 		Play.Do("key escape");
 
-		Play.Start(data);
+		// They hold at the next start, in the panel too.
+		Play.Menu(data);
+		Tap("Controls");
 		Assert.True(PlayerPrefs.GetBool("SteerTilt"));
 		Assert.Equal(0.3f, PlayerPrefs.GetFloat("TiltCalibrationX"));
 		Assert.True(PlayerPrefs.GetBool("AdvancedControls"));
+		Assert.Contains("JoypadSize: 1.3\n", Play.Screen());
 		Assert.Equal(1.3f, PlayerPrefs.GetFloat("JoypadSize"));
 	}
 
 	[Fact]
-	public void SoundsSlidersAndButtonsSetTheVolumesFlushedOnLeaving()
+	public void SoundsSlidersSetTheVolumesFlushedOnLeaving()
 	{
 		string data = Play.Menu();
 		AudioSource music = Play.Find("GameController").audio, click = Play.Find("SoundClick").audio;
@@ -77,26 +70,19 @@ public class MenuScreensTests
 		Assert.False(music.isPlaying);
 		Play.Do("slide SoundtrackVolume 0.4");
 		Assert.True(music.isPlaying);
+		Assert.Equal(0.4f, music.volume);
 		Play.Do("slide EffectsVolume 0.5");
 		Assert.Equal(0.5f, click.volume);
 		Assert.True(Play.Find("EffectsVolume").audio.isPlaying);
 		Play.Do("slide EngineVolume 0.3");
 		Assert.True(Play.Find("EngineVolume").audio.isPlaying);
-
-		// 0.5 is no step of the button's cycle, so it goes to 1, then round to 0.
-		Tap("EffectsButton");
-		Assert.Equal("Volume3", Icon("EffectsButton"));
-		Tap("EffectsButton");
-		Assert.Equal("Volume0", Icon("EffectsButton"));
-		Assert.Equal(0f, click.volume);
-		Tap("SoundtrackButton");
-		Assert.Equal(1f, music.volume);
-		Assert.Equal("Volume3", Icon("SoundtrackButton"));
 		Play.Do("key escape");
 
-		Play.Start(data);
-		Assert.Equal(1f, PlayerPrefs.GetFloat("SoundtrackVolume"));
-		Assert.Equal(0f, PlayerPrefs.GetFloat("SFXVolume", 1));
+		Play.Menu(data);
+		Tap("Sounds");
+		Assert.Contains("SoundtrackVolume: 0.4\nEffectsVolume: 0.5\nEngineVolume: 0.3\n", Play.Screen());
+		Assert.Equal(0.4f, PlayerPrefs.GetFloat("SoundtrackVolume"));
+		Assert.Equal(0.5f, PlayerPrefs.GetFloat("SFXVolume", 1));
 		Assert.Equal(0.3f, PlayerPrefs.GetFloat("EngineVolume"));
 	}
 
@@ -148,7 +134,7 @@ public class MenuScreensTests
 		Assert.Equal("Get License", Text("TutorialText"));
 		Assert.Equal(1f, Play.Find("Level01Unlimited").GetComponent<Image>().color.a);
 		Assert.Equal(0.3f, Play.Find("Level01Laps").GetComponent<Image>().color.a);
-		Assert.False(Play.Find("Level02").GetComponent<Button>().interactable);
+		Assert.Contains(", Level02 (locked),", Play.Screen());
 		Assert.Null(Play.Find("Level02Laps"));
 		GlobalVariables.levelLoaded = GlobalVariables.LevelsList.Tutorial;
 		Tap("Level02");
@@ -174,7 +160,7 @@ public class MenuScreensTests
 		Play.Do("key escape");
 		Tap("Levels");
 		Assert.Equal("Tutorial", Text("TutorialText"));
-		Assert.True(Play.Find("Level02").GetComponent<Button>().interactable);
+		Assert.DoesNotContain("Level02 (locked)", Play.Screen());
 		Assert.NotNull(Play.Find("Level02Laps"));
 	}
 

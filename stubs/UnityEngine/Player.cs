@@ -193,8 +193,13 @@ namespace UnityEngine
 			GUIText guiText = go.GetComponent<GUIText>();
 			if (guiText != null && guiText.enabled)
 				texts.Append(go.name).Append(": ").Append(guiText.text.Replace("\n", " / ")).Append('\n');
+			Slider slider = go.GetComponent<Slider>();
+			if (slider != null && slider.enabled)
+				texts.Append(go.name).Append(": ").Append(slider.value.ToString(CultureInfo.InvariantCulture)).Append('\n');
 			Button button = go.GetComponent<Button>();
-			if ((button != null && button.enabled) || (go.GetComponent<GUITexture>() is GUITexture t && t.enabled))
+			if (button != null && button.enabled)
+				buttons.Add(button.interactable ? go.name : go.name + " (locked)");
+			else if (go.GetComponent<GUITexture>() is GUITexture t && t.enabled)
 				buttons.Add(go.name);
 			foreach (Transform child in go.transform.children.ToArray())
 				Describe(child.owner, texts, buttons);
