@@ -1,4 +1,5 @@
-// The host's part: the devices-online counter of the "Menu" scene, pointed at the service from DEVICES_URL.
+// The host's part: the devices-online counter of the "Menu" scene, pointed at the service from DEVICES_URL; the exit
+// panel's Quit logs the device off.
 using System;
 using UnityEngine;
 using UnityEngine.UI;
@@ -9,11 +10,12 @@ static partial class Menu
 	{
 		Text number = Build.Label("DevicesOnline", canvas);
 		number.enabled = false;
-		number.gameObject.Add<DevicesOnline>(d =>
+		DevicesOnline devices = number.gameObject.Add<DevicesOnline>(d =>
 		{
 			d.isMenu = true;
 			d.numText = number;
 			d.urlWebService = Environment.GetEnvironmentVariable("DEVICES_URL") ?? "http://127.0.0.1:8780/sw/dbsql/";
 		});
+		canvas.Find("ExitPanel/Quit").GetComponent<Button>().onClick.AddPersistentListener(devices, "LogOffDevice");
 	}
 }

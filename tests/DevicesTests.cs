@@ -131,14 +131,18 @@ public class DevicesTests : IDisposable
 	}
 
 	[Fact]
-	public void LogOffDeviceTakesTheDeviceOff()
+	public void QuittingLogsTheDeviceOff()
 	{
 		Play.Start();
 		Serve();
 		Other();
 		Until(() => Shows(2));
-		Counter().LogOffDevice();
-		Until(() => Other("deviceLog.php", 1) == "OK-1-2-1");
+		Play.Wait(5);
+		Play.Do("key escape");
+		Play.Do("tap Quit");
+		Play.Wait(5);
+		Assert.True(Engine.quitRequested);
+		Assert.Equal("OK-1-2-1", Other("deviceLog.php", 1));
 	}
 
 	[Fact]

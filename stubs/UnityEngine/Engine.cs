@@ -627,6 +627,7 @@ namespace UnityEngine
 
 		public static void Quit()
 		{
+			WWW.Finish();
 			Engine.quitRequested = true;
 		}
 

@@ -1,5 +1,6 @@
 // Stand-in of WWW: a real HTTP GET, started in the constructor on a background task; a coroutine can wait on it.
 using System;
+using System.Collections.Generic;
 using System.Net.Http;
 using System.Threading.Tasks;
 
@@ -8,11 +9,26 @@ namespace UnityEngine
 	public sealed class WWW : IYieldWait
 	{
 		static readonly HttpClient client = new HttpClient();
+		static readonly List<Task> started = new List<Task>();
 		readonly Task<(string text, string error)> get;
 
 		public WWW(string url)
 		{
 			get = Task.Run(() => Get(url));
+			lock (started)
+			{
+				started.RemoveAll(t => t.IsCompleted);
+				started.Add(get);
+			}
+		}
+
+		// The quit lets the requests still on their way leave and come back first, and waits no longer.
+		internal static void Finish()
+		{
+			Task[] left;
+			lock (started)
+				left = started.ToArray();
+			Task.WaitAll(left);
 		}
 
 		// The body, and the error as Unity gives it: the status line when the answer is not a success, else the failure.
