@@ -71,9 +71,11 @@ public class ShareTests : IDisposable
 	}
 
 	[Fact]
-	public void RegainedFocusAsksForImmersiveModeAgain()
+	public void TheStartAndRegainedFocusAskForImmersiveMode()
 	{
 		Play.Menu();
+		Assert.Contains("device: com.unity3d.player.UnityPlayer.currentActivity.ActivateImmersiveMode()", output.ToString());
+		output.GetStringBuilder().Clear();
 		Engine.Focus(false);
 		Assert.DoesNotContain("ImmersiveMode", output.ToString());
 		Engine.Focus(true);

@@ -157,6 +157,7 @@ namespace UnityEngine
 			foreach (GameObject go in objects.ToArray())
 				if (go.transform.parentField == null && !go.dontDestroyOnLoad && !go.destroyed)
 					DestroyNow(go);
+			bool launch = loadedScene == null;
 			loadedScene = name;
 			holdWake = true;
 			int first = objects.Count;
@@ -173,6 +174,9 @@ namespace UnityEngine
 					WakeTree(go);
 			// What destroyed itself while waking is gone before the scene's first frame.
 			FlushDestroys();
+			// At launch the app has the focus once its first scene is awake.
+			if (launch)
+				Focus(true);
 		}
 
 		// Awake (once) then OnEnable for the components of an object that became active, children after it.
