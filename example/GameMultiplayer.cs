@@ -82,14 +82,25 @@ static partial class GameScene
 		controller.menuPauseMultiplayer = menu;
 	}
 
-	// A track of the Multiplayer level: the road, five portal exits at least, and the points where the server puts
-	// the gadgets, every 100 m along the line the host starts on.
+	// A track of the Multiplayer level, a circuit: the road, five portal exits at least, the lift at the road's end
+	// that takes the wheel back to its start, lap after lap, and the points where the server puts the gadgets, every
+	// 100 m along the line the host starts on.
 	static GameObject MultiplayerTrack(int number)
 	{
 		GameObject track = Track(GlobalVariables.LevelsList.Multiplayer, number);
 		Transform exits = track.transform.Find("Portal Exits");
+		Transform start = exits.Find("Exit");
 		foreach (float z in new[] { SegmentLength + 5f, 3 * SegmentLength + 5f, SegmentLength / 2f + 5f })
 			Build.Go("Exit", exits).transform.localPosition = new Vector3(0f, 1f, z);
+		// The road's last 150 m: at the top speed the wheel spends the lift's 1.25 s on it and brakes for its second.
+		GameObject lift = Trigger("Lift", track.transform, new Vector3(0f, 2f, RoadLength - 75f), new Vector3(RoadWidth, 4f, 150f));
+		lift.Add<Renderer>(r => r.material = Build.Material("Lift"));
+		lift.Add<LiftTeleport>(l =>
+		{
+			l.textureBaseOn = new Texture2D("LiftOn");
+			l.teleportPoint = start;
+			l.showWhenTeleported = new GameObject[0];
+		});
 		Transform points = Build.Go("Multiplayer Gadget Points", track.transform).transform;
 		for (float z = 100f; z < RoadLength - 50f; z += 100f)
 		{

@@ -401,7 +401,7 @@ static partial class GameScene
 	}
 
 	// Tracks/<level>/TrackNN: hidden until TracksController shows it; a road, its portal exits, the portal at its
-	// end, and what the level's jobs use.
+	// end (not on the Multiplayer level's circuits), and what the level's jobs use.
 	internal static GameObject Track(GlobalVariables.LevelsList level, int number)
 	{
 		GameObject track = Build.Go("Track" + number.ToString("00"), null, null, false);
@@ -410,7 +410,8 @@ static partial class GameScene
 		Transform exits = Build.Go("Portal Exits", t).transform;
 		Build.Go("Exit", exits).transform.localPosition = new Vector3(0f, 1f, 5f);
 		Build.Go("Exit", exits).transform.localPosition = new Vector3(0f, 1f, 2 * SegmentLength + 5f);
-		Portal(t, RoadLength - 10f);
+		if (level != GlobalVariables.LevelsList.Multiplayer)
+			Portal(t, RoadLength - 10f);
 
 		switch (level)
 		{

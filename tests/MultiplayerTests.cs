@@ -5,6 +5,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
+using System.Threading.Tasks;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -283,5 +284,20 @@ public class MultiplayerTests : IDisposable
 		Play.Do("tap Abandon");
 		other.Shows("NotificationText: Bob abandoned, you got his distance!");
 		Until(() => Engine.loadedScene == "Menu");
+	}
+
+	// The circuit's end lifts the wheel back to its start; were it a portal, the frame would never end (the only track
+	// loaded has no exit to give), so the frames run on a task that must finish in time.
+	[Fact]
+	public async Task AWheelAtTheEndOfTheCircuitIsBackAtItsStartAndRacesOn()
+	{
+		Race();
+		Transform wheel = Play.Find("Player").transform;
+		wheel.position = new Vector3(wheel.position.x, 1f, GameScene.RoadLength - 160f);
+		UnityEngine.Input.TouchDown(0, new Vector2(460, 200));
+		await Task.Run(() => Until(() => wheel.position.z < 10f)).WaitAsync(TimeSpan.FromSeconds(60));
+		Until(() => wheel.position.z > 50f && !Shows("Speed: 0\n"));
+		UnityEngine.Input.TouchUp(0);
+		Assert.NotNull(Play.Find("Track01"));
 	}
 }
