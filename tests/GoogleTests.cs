@@ -16,12 +16,14 @@ public class GoogleTests : IDisposable
 	public GoogleTests()
 	{
 		Console.SetOut(printed);
+		Environment.SetEnvironmentVariable("GOOGLE_PLAY_DIR", Directory.CreateTempSubdirectory("wheel-google-").FullName);
 	}
 
 	public void Dispose()
 	{
 		Console.SetOut(console);
 		Account(null);
+		Environment.SetEnvironmentVariable("GOOGLE_PLAY_DIR", null);
 	}
 
 	static void Account(string account)
@@ -137,13 +139,16 @@ public class GoogleTests : IDisposable
 	[Fact]
 	public void PanelSignInOfANewAccountRestoresItsCloudSaveOverTheLocalRecords()
 	{
+		// Other's records go to the cloud from one phone; Other then signs in on another phone, where g1 played last.
 		Account("g2:Other");
 		Play.Menu();
 		PlayerPrefs.SetFloat("MaxSpeed", 80f);
 		Google.SaveDataToCloud();
-		Google.LogOff();
+		Account(null);
+		Play.Menu();
 		PlayerPrefs.SetString("GoogleLastID", "g1");
 		PlayerPrefs.SetFloat("MaxSpeed", 300f);
+		Account("g2:Other");
 		OpenPanel();
 		Play.Do("tap LogIn");
 		Play.Wait(1.4f);

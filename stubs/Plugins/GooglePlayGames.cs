@@ -1,4 +1,4 @@
-// Stand-in for the Google Play Games plug-in (GooglePlayGames, .BasicApi, .BasicApi.SavedGame): a plain sign-in of the account GOOGLE_PLAY_ACCOUNT names, saved games as files.
+// Stand-in for the Google Play Games plug-in (GooglePlayGames, .BasicApi, .BasicApi.SavedGame): a plain sign-in of the account GOOGLE_PLAY_ACCOUNT names, saved games as files in GOOGLE_PLAY_DIR.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -62,14 +62,21 @@ namespace GooglePlayGames
             user.SignOut();
         }
 
-        /// <summary>The saved games (cloud save) client of the signed-in account; null when signed out or not enabled.</summary>
+        /// <summary>
+        /// The saved games (cloud save) client of the signed-in account; null when signed out or not enabled. The cloud is
+        /// the folder GOOGLE_PLAY_DIR (google-play under the temp folder by default), outside the phone's data, so that
+        /// another install signed in to the same account finds them.
+        /// </summary>
         public ISavedGameClient SavedGame
         {
             get
             {
                 if (!configuration.savedGames || !user.authenticated)
                     return null;
-                return new SavedGameClient(Path.Combine(Application.persistentDataPath, "GooglePlayGames", user.id));
+                string cloud = Environment.GetEnvironmentVariable("GOOGLE_PLAY_DIR");
+                if (string.IsNullOrEmpty(cloud))
+                    cloud = Path.Combine(Path.GetTempPath(), "google-play");
+                return new SavedGameClient(Path.Combine(cloud, user.id));
             }
         }
 
@@ -221,7 +228,7 @@ namespace GooglePlayGames.BasicApi.SavedGame
 
     /// <summary>
     /// The saved games of one account: each one is a file named as the game in the account's folder
-    /// (persistentDataPath/GooglePlayGames/ID/NAME). There is a single copy, so there is never a conflict to resolve.
+    /// (GOOGLE_PLAY_DIR/ID/NAME). There is a single copy, so there is never a conflict to resolve.
     /// </summary>
     internal class SavedGameClient : ISavedGameClient
     {
