@@ -236,8 +236,7 @@ public class LasersGadget : MonoBehaviour
 		laserControlR = myLaserR.GetComponent<LaserWheelControl>();
 		laserControlR.SetLaser ( false );
 		
-		// With && this loop ends as soon as either gun is ready, not when both are.
-		while ( laserControlR.LaserState != LaserWheelControl.LaserStates.Ready && laserControlL.LaserState != LaserWheelControl.LaserStates.Ready )
+		while ( laserControlR.LaserState != LaserWheelControl.LaserStates.Ready || laserControlL.LaserState != LaserWheelControl.LaserStates.Ready )
 		{
 			yield return null;
 		}

@@ -199,7 +199,7 @@ public class GadgetsTests
 		WheelDoorsControl doors = Play.Find("Doors").GetComponent<WheelDoorsControl>();
 		Assert.True(Until(() => Text("FireButton/Counter") == "5", 3));
 		Assert.Equal(WheelDoorsControl.DoorStates.Opened, doors.DoorState);
-		Assert.Equal(2, Active<LaserWheelControl>().Length);
+		Assert.Equal(2, Active<LaserWheelControl>().Count(l => l.LaserState == LaserWheelControl.LaserStates.Ready));
 		Assert.Equal("5", Text("FreeSlots"));
 
 		// The eggs ahead show, out of level 1, so the lasers can aim at them.
