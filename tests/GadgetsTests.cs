@@ -259,16 +259,11 @@ public class GadgetsTests
 		Assert.NotNull(Play.Find("JoystickFire"));
 		Assert.NotNull(Play.Find("JoystickGadget"));
 
-		Hold(600, 300);
-		UnityEngine.Input.TouchMove(0, new Vector2(600, 400));
-		Play.Wait(0.1f);
+		Play.Do("drag 600 300 600 400");
 		Assert.Equal("4", Text("AdvancedFireButton/Counter"));
-		UnityEngine.Input.TouchMove(0, new Vector2(600, 300));
-		Play.Wait(0.1f);
 		Vector3 exit = LastExit();
-		UnityEngine.Input.TouchMove(0, new Vector2(600, 200));
-		Assert.True(Until(() => Vector3.Distance(wheel.transform.position, exit) < 2f, 0.1f));
-		Release();
+		Play.Do("drag 600 300 600 200");
+		Assert.True(Vector3.Distance(wheel.transform.position, exit) < 2f);
 		Assert.Null(Play.Find("JoystickGadget"));
 	}
 

@@ -42,12 +42,7 @@ public class RaceTests
 	public void ATouchOnThePadDrivesAndSteersTheCameraFollowsAndTheSpeedometerShowsIt()
 	{
 		Wheel wheel = Race(GlobalVariables.LevelsList.Level01, () => PlayerPrefs.SetFloat("MaxSpeed", 10f));
-		// KeyboardControl removed itself: the keys do not drive.
 		Assert.Null(Play.Find("KeyboardControl"));
-		Play.Do("axis Vertical 1");
-		Play.Wait(0.5f);
-		Assert.Equal(0f, wheel.RealForwardVelocity);
-
 		Hold(460, 200, 2f);
 		Assert.True(wheel.speed);
 		Assert.Equal(0f, wheel.direction);

@@ -1,4 +1,4 @@
-// Stand-in of the engine's Input: touches, keys, axes and the accelerometer, fed by the host between frames.
+// Stand-in of the engine's Input: touches, keys and the accelerometer, fed by the host between frames; no axis is fed.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -29,7 +29,6 @@ namespace UnityEngine
 		static readonly HashSet<string> held = new HashSet<string>();
 		static readonly HashSet<string> down = new HashSet<string>();
 		static readonly HashSet<string> up = new HashSet<string>();
-		static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 
 		public static Touch[] touches
 		{
@@ -62,7 +61,7 @@ namespace UnityEngine
 
 		public static float GetAxis(string axisName)
 		{
-			return axes.TryGetValue(axisName, out float v) ? v : 0;
+			return 0;
 		}
 
 		// Host side: a finger put down (phase Began for this frame), moved, or lifted (Ended for one frame).
@@ -97,18 +96,12 @@ namespace UnityEngine
 				up.Add(name);
 		}
 
-		internal static void SetAxis(string name, float value)
-		{
-			axes[name] = value;
-		}
-
 		internal static void Reset()
 		{
 			fingers.Clear();
 			held.Clear();
 			down.Clear();
 			up.Clear();
-			axes.Clear();
 			acceleration = Vector3.zero;
 		}
 

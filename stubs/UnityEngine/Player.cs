@@ -90,14 +90,13 @@ namespace UnityEngine
 					case "touch":
 						Touch(new Vector2(Number(words[1]), Number(words[2])), words.Length > 3 ? Number(words[3]) : 0);
 						break;
+					case "drag":
+						Drag(new Vector2(Number(words[1]), Number(words[2])), new Vector2(Number(words[3]), Number(words[4])), words.Length > 5 ? Number(words[5]) : 0.1f);
+						break;
 					case "key":
 						Input.KeyDown(words[1]);
 						Wait(words.Length > 2 ? Number(words[2]) : 0);
 						Input.KeyUp(words[1]);
-						Step();
-						break;
-					case "axis":
-						Input.SetAxis(words[1], Number(words[2]));
 						Step();
 						break;
 					case "tilt":
@@ -133,6 +132,21 @@ namespace UnityEngine
 		{
 			Input.TouchDown(0, position);
 			Wait(seconds);
+			Input.TouchUp(0);
+			Step();
+		}
+
+		// A finger put down at from, moved to to over the given seconds, a step each frame, then lifted.
+		static void Drag(Vector2 from, Vector2 to, float seconds)
+		{
+			Input.TouchDown(0, from);
+			int frames = Math.Max(1, (int)Math.Round(seconds / FrameTime));
+			for (int i = 1; i <= frames; i++)
+			{
+				Step();
+				Input.TouchMove(0, new Vector2(Mathf.Lerp(from.x, to.x, (float)i / frames), Mathf.Lerp(from.y, to.y, (float)i / frames)));
+			}
+			Step();
 			Input.TouchUp(0);
 			Step();
 		}
