@@ -1,5 +1,6 @@
 // The host's part: the gadgets, enemies and hazards of the "Game" scene, their prefabs, and their points on the tracks.
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using GadgetTypes = Gadgets.GadgetTypes;
 
@@ -165,12 +166,18 @@ static partial class GameScene
 			g.counterBG.Add<Image>();
 			g.counter = Build.Label("Counter", t);
 		});
-		// The Advanced pad fires and uses gadgets by swipes; its buttons only show what is loaded.
+		// The Advanced pad fires and uses gadgets by swipes; its buttons only show what is loaded. The Standard pad's
+		// activate the gadget when a finger is put down on them and deactivate it when it is lifted.
 		if (!advanced)
-			go.Add<GadgetButtonTouch>(b =>
+			go.Add<EventTrigger>(e =>
 			{
-				b.joypadControl = joypad;
-				b.fire = type == GadgetButtonControl.ButtonType.Fire;
+				string gadget = type == GadgetButtonControl.ButtonType.Fire ? "FireGadget" : "ManualGadget";
+				foreach (EventTriggerType id in new[] { EventTriggerType.PointerDown, EventTriggerType.PointerUp })
+				{
+					EventTrigger.Entry entry = new EventTrigger.Entry { eventID = id };
+					entry.callback.AddPersistentListener(joypad, gadget + (id == EventTriggerType.PointerDown ? "ActivateButton" : "DeactivateButton"));
+					e.delegates.Add(entry);
+				}
 			});
 	}
 
@@ -747,41 +754,5 @@ static partial class GameScene
 			a.backwardPoint = 8f;
 			a.awakeDelay = delay;
 		});
-	}
-}
-
-// What the Standard pad's gadget buttons' event triggers do in the scene: a finger put down on the button activates its
-// gadget, lifting it deactivates it, so that a manual gadget works while the button is held.
-class GadgetButtonTouch : MonoBehaviour
-{
-	public JoypadControl joypadControl;
-	public bool fire;
-	private int finger = -1;
-
-	void Update()
-	{
-		RectTransform rect = (RectTransform)transform;
-		Image image = GetComponent<Image>();
-		foreach (Touch touch in Input.touches)
-		{
-			bool over = Mathf.Abs(touch.position.x - rect.anchoredPosition.x) <= rect.sizeDelta.x / 2f
-				&& Mathf.Abs(touch.position.y - rect.anchoredPosition.y) <= rect.sizeDelta.y / 2f;
-			if (touch.phase == TouchPhase.Began && over && image.enabled && finger < 0)
-			{
-				finger = touch.fingerId;
-				if (fire)
-					joypadControl.FireGadgetActivateButton();
-				else
-					joypadControl.ManualGadgetActivateButton();
-			}
-			else if (touch.phase == TouchPhase.Ended && touch.fingerId == finger)
-			{
-				finger = -1;
-				if (fire)
-					joypadControl.FireGadgetDeactivateButton();
-				else
-					joypadControl.ManualGadgetDeactivateButton();
-			}
-		}
 	}
 }

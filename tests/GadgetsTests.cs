@@ -181,11 +181,12 @@ public class GadgetsTests
 		Drive(GameScene.ExtraLane, 740f, 755f);
 		Assert.Equal("2", Text("ManualButton/Counter"));
 
-		Press(Button("ManualButton"));
+		// A tap on the manual button, on the right (the fire button is above it, at 1150,330).
+		Play.Do("touch 1150 150");
 		Assert.Equal("1", Text("ManualButton/Counter"));
 		Assert.True(Vector3.Distance(wheel.transform.position, LastExit()) < 1f);
 		Play.Wait(1f);
-		Press(Button("ManualButton"));
+		Play.Do("touch 1150 150");
 		Assert.Null(Shown("ManualButton/Counter"));
 		Assert.Equal("8", Text("FreeSlots"));
 	}
@@ -209,14 +210,14 @@ public class GadgetsTests
 		Assert.All(eggs, e => Assert.Equal(3, e.eggLevel));
 		Assert.True(Until(() => Play.Find("LaserTarget(Clone)") != null, 3));
 		Play.Wait(1f);
-		Press(Button("FireButton"));
+		Play.Do("touch 1150 330");
 		Assert.Equal("4", Text("FireButton/Counter"));
 		Assert.Single(eggs, e => e.eggLevel == 1 && !e.eggMotionScript.eggEnemyTarget.gameObject.activeSelf);
 
 		for (int i = 0; i < 4; i++)
 		{
 			Play.Wait(0.3f);
-			Press(Button("FireButton"));
+			Play.Do("touch 1150 330");
 		}
 		Assert.True(Until(() => Active<LaserWheelControl>().Length == 0, 3));
 		Assert.True(Until(() => doors.DoorState == WheelDoorsControl.DoorStates.Closed, 2));
@@ -527,15 +528,6 @@ public class GadgetsTests
 	static void Release()
 	{
 		UnityEngine.Input.TouchUp(0);
-		Play.Wait(UnityEngine.Player.FrameTime);
-	}
-
-	// A tap of a second finger on a gadget button.
-	static void Press(Vector2 at)
-	{
-		UnityEngine.Input.TouchDown(1, at);
-		Play.Wait(UnityEngine.Player.FrameTime);
-		UnityEngine.Input.TouchUp(1);
 		Play.Wait(UnityEngine.Player.FrameTime);
 	}
 }
