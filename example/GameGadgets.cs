@@ -730,8 +730,7 @@ static partial class GameScene
 		GameObject energy = Point(track, "LimitSpeedEnergy", HazardLane, z + 20f, 0f);
 		energy.SetActive(false);
 		energy.Add<Renderer>(r => r.material = Build.Material("LimitSpeedEnergy"));
-		energy.Add<Animation>(a => a.AddState("LimitSpeedEnergy"));
-		energy.Add<Animator>(a => a.AddEvent(2f, "EndoOfAnimation"));
+		energy.Add<Animation>(a => a.AddState("LimitSpeedEnergy", 2f).AddEvent(2f, "EndoOfAnimation"));
 		energy.Add<LimitSpeedEnergy>();
 
 		GameObject trigger = Point(track, "ShowObjsTrigger", HazardLane, z, 2f);

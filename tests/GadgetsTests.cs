@@ -380,7 +380,13 @@ public class GadgetsTests
 		Drive(HazardLane, 690f, 701f);
 		Assert.NotNull(Play.Find("LimitSpeedEnergy"));
 		Assert.Equal(3, Active<EggControl>().Length);
-		Assert.True(Until(() => Play.Find("LimitSpeedEnergy") == null, 3));
+		// Its clip of 2 s holds still under the pause menu.
+		Play.Do("tap PauseButton");
+		Play.Wait(3f);
+		Play.Do("tap Continue");
+		Play.Wait(1.5f);
+		Assert.NotNull(Play.Find("LimitSpeedEnergy"));
+		Assert.True(Until(() => Play.Find("LimitSpeedEnergy") == null, 1));
 		Assert.NotEqual(Vector2.zero, Shown("PipeChargingBattery/LeftBeam").GetComponent<Renderer>().material.GetTextureOffset("_Emissive"));
 
 		// The battery pickup calls for attention once the battery is low.

@@ -1,4 +1,4 @@
-// Stand-in of the engine's animation: an Animator that runs a looping timeline of animation events, and the legacy Animation with its states.
+// Stand-in of the engine's animation: an Animator that runs a looping timeline of animation events, and the legacy Animation whose first state plays its clip's events once, scaled by its speed.
 using System.Collections;
 using System.Collections.Generic;
 
@@ -92,33 +92,83 @@ namespace UnityEngine
 
 	public sealed class AnimationState
 	{
+		struct ClipEvent
+		{
+			internal float time;
+			internal string functionName;
+		}
+
 		internal readonly string name;
+		// The clip's length and its animation events in time order, shared with the states of the clones.
+		readonly float length;
+		readonly List<ClipEvent> events;
+		// Where the clip is: from 0 each time the object is enabled, up to the length, where it stops.
+		internal float time;
 
 		public float speed { get; set; } = 1;
 
-		internal AnimationState(string name)
+		internal AnimationState(string name, float length)
 		{
 			this.name = name;
+			this.length = length;
+			events = new List<ClipEvent>();
+		}
+
+		internal AnimationState(AnimationState clip)
+		{
+			name = clip.name;
+			length = clip.length;
+			events = clip.events;
+		}
+
+		// An animation event: functionName is sent to the object when the clip passes time.
+		internal void AddEvent(float time, string functionName)
+		{
+			events.Add(new ClipEvent { time = time, functionName = functionName });
+		}
+
+		// Plays for the frame, scaled by its speed, sending the events it passes.
+		internal void Play(GameObject go)
+		{
+			float to = Mathf.Min(time + Time.deltaTime * speed, length);
+			foreach (ClipEvent e in events.ToArray())
+				if (e.time > time && e.time <= to)
+					go.SendMessageInternal(e.functionName);
+			time = to;
 		}
 	}
 
 	public sealed class Animation : Behaviour, IEnumerable
 	{
-		// The state names the prefab gives it; each instance (clones too) makes its own states from them.
-		List<string> stateNames = new List<string>();
+		// The clips the prefab gives it; each instance (clones too) makes its own states of them.
+		List<AnimationState> clips = new List<AnimationState>();
 		readonly List<AnimationState> states = new List<AnimationState>();
 
-		internal AnimationState AddState(string name)
+		// A clip of that length, to which the prefab adds its events; the first one plays automatically.
+		internal AnimationState AddState(string name, float length)
 		{
-			stateNames.Add(name);
-			return States()[stateNames.Count - 1];
+			clips.Add(new AnimationState(name, length));
+			return clips[clips.Count - 1];
 		}
 
 		List<AnimationState> States()
 		{
-			while (states.Count < stateNames.Count)
-				states.Add(new AnimationState(stateNames[states.Count]));
+			while (states.Count < clips.Count)
+				states.Add(new AnimationState(clips[states.Count]));
 			return states;
+		}
+
+		void OnEnable()
+		{
+			if (States().Count > 0)
+				states[0].time = 0;
+		}
+
+		// Runs while enabled and active (the engine calls it only then).
+		void Update()
+		{
+			if (States().Count > 0)
+				states[0].Play(gameObject);
 		}
 
 		public IEnumerator GetEnumerator()
