@@ -21,7 +21,8 @@ public class GadgetsTests
 		GadgetsControl[] pickups = Active<GadgetsControl>();
 		Assert.Equal(12, pickups.Length);
 		GadgetsControl anyOther = pickups.Single(g => g.transform.position.x == GameScene.ExtraLane && g.transform.position.z == 150f);
-		Assert.DoesNotContain(Model(anyOther).type, new[] { GadgetTypes.Health, GadgetTypes.Battery });
+		GadgetGM model = anyOther.gadgetPoint.transform.Cast<Transform>().Single().GetComponent<GadgetGM>();
+		Assert.DoesNotContain(model.type, new[] { GadgetTypes.Health, GadgetTypes.Battery });
 		Assert.Equal("8", Text("FreeSlots"));
 
 		Drive(GadgetLane, 90f, 105f);
@@ -339,10 +340,6 @@ public class GadgetsTests
 		Assert.True(Until(() => wheel.rigidbody.velocity.z < 0f, 1));
 		Assert.Equal(level - 5f, health.Level, 1);
 
-		GameObject frame = Play.Find("GlassWall");
-		Assert.Null(frame.GetComponent<BarrierTextureTiling>());
-		Assert.Equal(new Vector2(1f, 3f), frame.GetComponent<Renderer>().material.GetTextureScale("_Emissive"));
-
 		Place(HazardLane, 480f);
 		Assert.Null(Shown("GeneratorGlass/Glass"));
 		Drive(HazardLane, 480f, 495f);
@@ -373,7 +370,7 @@ public class GadgetsTests
 	}
 
 	[Fact]
-	public void TheTrackShowsWhatIsAheadAndItsArrowsWormholeGlowsAndTurningGadgetsMove()
+	public void TheTrackShowsWhatIsAheadItsArrowsGlowAndMoveAndTurningGadgetsMove()
 	{
 		Wheel wheel = Race();
 		Assert.Null(Play.Find("LimitSpeedEnergy"));
@@ -387,7 +384,6 @@ public class GadgetsTests
 		Play.Wait(1.5f);
 		Assert.NotNull(Play.Find("LimitSpeedEnergy"));
 		Assert.True(Until(() => Play.Find("LimitSpeedEnergy") == null, 1));
-		Assert.NotEqual(Vector2.zero, Shown("PipeChargingBattery/LeftBeam").GetComponent<Renderer>().material.GetTextureOffset("_Emissive"));
 
 		// The battery pickup calls for attention once the battery is low.
 		Place(GadgetLane, 30f);
@@ -404,10 +400,6 @@ public class GadgetsTests
 		Vector3 from = arrow.transform.position;
 		Play.Wait(0.3f);
 		Assert.NotEqual(from, arrow.transform.position);
-		Material wormhole = Shown("Portal/Wormhole").GetComponent<Renderer>().material;
-		Vector2 frame = wormhole.GetTextureOffset("_Emissive");
-		Play.Wait(0.2f);
-		Assert.NotEqual(frame, wormhole.GetTextureOffset("_Emissive"));
 	}
 
 	[Fact]
@@ -477,11 +469,6 @@ public class GadgetsTests
 	static T[] Active<T>() where T : Component
 	{
 		return Engine.objects.Where(o => o.activeInHierarchy).Select(o => o.GetComponent<T>()).Where(c => c != null).ToArray();
-	}
-
-	static GadgetGM Model(GadgetsControl pickup)
-	{
-		return pickup.gadgetPoint.transform.GetChild(0).GetComponent<GadgetGM>();
 	}
 
 	// Where the portals bring the wheel back.

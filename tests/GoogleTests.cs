@@ -2,7 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using GooglePlayGames;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -34,9 +34,10 @@ public class GoogleTests : IDisposable
 		get { return GameObject.FindWithTag("googlePlay").GetComponent<MyGooglePlay>(); }
 	}
 
-	static List<string> Reported
+	// The achievements and scores reported, as printed after "google: ".
+	IEnumerable<string> Reported
 	{
-		get { return PlayGamesPlatform.Instance.reported; }
+		get { return printed.ToString().Split('\n').Where(l => l.StartsWith("google: achievement ") || l.StartsWith("google: score ")).Select(l => l.Substring(8)); }
 	}
 
 	// Opens the Google panel from the home menu.
@@ -242,7 +243,6 @@ public class GoogleTests : IDisposable
 			"score 12345 to LEADERBOARD_ID_MAX_SPEED", "score 20000 to LEADERBOARD_ID_MAX_DISTANCE",
 			"score 10000 to LEADERBOARD_ID_TOTAL_DISTANCE", "score 12340 to LEADERBOARD_ID_TIME_OVER_100KMH"
 		}, Reported);
-		Assert.Contains("google: score 12345 to LEADERBOARD_ID_MAX_SPEED\n", printed.ToString());
 		Assert.Contains("log: OnSavedGameWritten Success", printed.ToString());
 	}
 

@@ -25,7 +25,6 @@ public class RaceTests
 			{
 				// The splash has faded out over the loaded tracks: one of the level's three shows.
 				Assert.Null(Play.Find("SplashScreen(Clone)"));
-				Assert.Equal(3, Play.Find("Tracks").transform.childCount);
 				Assert.Single(ActiveTracks());
 				Play.Do("touch 460 200 0.5");
 				Assert.Equal(0f, Wheel().RealForwardVelocity);

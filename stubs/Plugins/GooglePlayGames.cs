@@ -1,6 +1,5 @@
 // Stand-in for the Google Play Games plug-in (GooglePlayGames, .BasicApi, .BasicApi.SavedGame): a plain sign-in of the account GOOGLE_PLAY_ACCOUNT names, saved games as files.
 using System;
-using System.Collections.Generic;
 using System.IO;
 using GooglePlayGames.BasicApi;
 using GooglePlayGames.BasicApi.SavedGame;
@@ -11,8 +10,8 @@ namespace GooglePlayGames
 {
     /// <summary>
     /// The Google Play Games social platform. Sign-in succeeds for the account GOOGLE_PLAY_ACCOUNT names (id:name) and
-    /// fails when none is named. Reported achievements and scores are recorded in <see cref="reported"/> and printed as
-    /// "google: ..." lines; the achievements and leaderboard screens print one line.
+    /// fails when none is named. Reported achievements and scores are printed as "google: ..." lines; the achievements
+    /// and leaderboard screens print one line.
     /// </summary>
     public class PlayGamesPlatform : ISocialPlatform
     {
@@ -20,9 +19,6 @@ namespace GooglePlayGames
 
         private readonly PlayGamesClientConfiguration configuration;
         private readonly PlayGamesLocalUser user = new PlayGamesLocalUser();
-
-        /// <summary>What was reported while signed in, in order, as printed without the "google: " prefix.</summary>
-        internal readonly List<string> reported = new List<string>();
 
         internal PlayGamesPlatform(PlayGamesClientConfiguration configuration)
         {
@@ -102,10 +98,7 @@ namespace GooglePlayGames
         private void Report(string what, Action<bool> callback)
         {
             if (user.authenticated)
-            {
-                reported.Add(what);
                 Console.WriteLine("google: " + what);
-            }
             callback(user.authenticated);
         }
     }

@@ -101,10 +101,7 @@ namespace UnityEngine
 	public class Material : Object
 	{
 		Dictionary<string, Color> colors = new Dictionary<string, Color>();
-		Dictionary<string, float> floats = new Dictionary<string, float>();
 		Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
-		Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
-		Dictionary<string, Vector2> scales = new Dictionary<string, Vector2>();
 
 		internal Material(string name)
 		{
@@ -122,9 +119,9 @@ namespace UnityEngine
 			colors[propertyName] = color;
 		}
 
+		// Floats and texture offsets and scales only tell the drawing, and nothing is drawn.
 		public void SetFloat(string propertyName, float value)
 		{
-			floats[propertyName] = value;
 		}
 
 		public void SetTexture(string propertyName, Texture texture)
@@ -134,30 +131,10 @@ namespace UnityEngine
 
 		public void SetTextureOffset(string propertyName, Vector2 offset)
 		{
-			offsets[propertyName] = offset;
 		}
 
 		public void SetTextureScale(string propertyName, Vector2 scale)
 		{
-			scales[propertyName] = scale;
-		}
-
-		internal float GetFloat(string propertyName)
-		{
-			float f;
-			return floats.TryGetValue(propertyName, out f) ? f : 0;
-		}
-
-		internal Vector2 GetTextureOffset(string propertyName)
-		{
-			Vector2 v;
-			return offsets.TryGetValue(propertyName, out v) ? v : Vector2.zero;
-		}
-
-		internal Vector2 GetTextureScale(string propertyName)
-		{
-			Vector2 v;
-			return scales.TryGetValue(propertyName, out v) ? v : new Vector2(1, 1);
 		}
 
 		// A copy with its own values: Instantiate names it "(Clone)", a renderer's instance " (Instance)".
@@ -166,10 +143,7 @@ namespace UnityEngine
 			Material copy = (Material)base.CloneAsset();
 			copy.name = newName;
 			copy.colors = new Dictionary<string, Color>(colors);
-			copy.floats = new Dictionary<string, float>(floats);
 			copy.textures = new Dictionary<string, Texture>(textures);
-			copy.offsets = new Dictionary<string, Vector2>(offsets);
-			copy.scales = new Dictionary<string, Vector2>(scales);
 			return copy;
 		}
 

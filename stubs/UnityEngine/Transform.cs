@@ -17,10 +17,6 @@ namespace UnityEngine
 			get { return parentField == null ? this : parentField.Root; }
 		}
 
-		internal int childCount { get { return children.Count; } }
-
-		internal Transform GetChild(int index) { return children[index]; }
-
 		// Finds a child (or grandchild, by "a/b" path) by name.
 		internal Transform Find(string path)
 		{
