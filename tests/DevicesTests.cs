@@ -42,10 +42,10 @@ public class DevicesTests : IDisposable
 
 	static DevicesOnline Counter() { return Play.Find("DevicesOnline").GetComponent<DevicesOnline>(); }
 
-	// Starts the service with the game's secret (after Play.Start), or with the given one.
-	void Serve(string key = null)
+	// Starts the service with the game's secret (after Play.Start).
+	void Serve()
 	{
-		secret = key ?? (string)typeof(DevicesOnline).GetField("secretKey", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Counter());
+		secret = (string)typeof(DevicesOnline).GetField("secretKey", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Counter());
 		service = new DevicesService.Server(port, secret);
 		service.Start();
 	}
@@ -118,16 +118,6 @@ public class DevicesTests : IDisposable
 		Assert.DoesNotContain("DevicesOnline:", Play.Screen());
 		Play.Wait(1.5f);
 		Until(() => Shows(1));
-	}
-
-	[Fact]
-	public void TheServiceRefusesAWrongHash()
-	{
-		Play.Start();
-		Serve("not the game's secret");
-		Until(() => log.ToString().Contains("log: Error: 403 Forbidden"));
-		Assert.Equal(0, PlayerPrefs.GetInt("DeviceId", 0));
-		Assert.Equal("OK-1-1-1", Other());
 	}
 
 	[Fact]

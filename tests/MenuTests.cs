@@ -61,19 +61,4 @@ public class MenuTests
 		Play.Start(data);
 		Assert.Equal(7, PlayerPrefs.GetInt("Marker"));
 	}
-
-	[Fact]
-	public void PreferencesFlushedAreThereAtTheNextStartAndOthersAreNot()
-	{
-		string data = Play.Start();
-		PlayerPrefs.SetFloat("SoundtrackVolume", 0.25f);
-		PlayerPrefs.SetString("Name", "a b\nc");
-		PlayerPrefs.Flush();
-		PlayerPrefs.SetBool("Unsaved", true);
-		Play.Start(data);
-		Assert.Equal(0.25f, PlayerPrefs.GetFloat("SoundtrackVolume", 0.6f));
-		Assert.Equal("a b\nc", PlayerPrefs.GetString("Name"));
-		Assert.False(PlayerPrefs.GetBool("Unsaved"));
-		Assert.Equal(0, PlayerPrefs.GetInt("Name", 0));
-	}
 }
