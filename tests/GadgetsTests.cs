@@ -1,8 +1,8 @@
-using System;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Play;
 using PlayerPrefs = PreviewLabs.PlayerPrefs;
 using GadgetTypes = Gadgets.GadgetTypes;
 
@@ -35,7 +35,7 @@ public class GadgetsTests
 
 		// Along the lane the slots fill up: the jetpack does not fit beside the lasers and the manual portal.
 		Hold(460, 200);
-		Assert.True(Until(() => Wheel().transform.position.z > 905f, 30));
+		Assert.True(Until(() => Play.Wheel().transform.position.z > 905f, 30));
 		Assert.Equal("0", Text("FreeSlots"));
 		Assert.True(Until(() => Text("NotificationText") == "No Slots available for the gadget!", 15));
 
@@ -252,7 +252,7 @@ public class GadgetsTests
 	[Fact]
 	public void OnTheAdvancedPadASwipeUpFiresAndASwipeDownUsesTheGadget()
 	{
-		Wheel wheel = Race(() => PlayerPrefs.SetBool("AdvancedControls", true));
+		Wheel wheel = Race(prefs: () => PlayerPrefs.SetBool("AdvancedControls", true));
 		Assert.Null(Play.Find("FireButton"));
 		Drive(GadgetLane, 690f, 705f);
 		Drive(GadgetLane, 790f, 805f);
@@ -272,7 +272,7 @@ public class GadgetsTests
 	[Fact]
 	public void EggsTakeTheirLevelFromTheDistanceAndTheExperienceIgnoreTheInvisibleWheelAndShootTheVisibleOne()
 	{
-		Wheel wheel = Race(() => PlayerPrefs.SetInt("PlayerExpLevel", 8));
+		Wheel wheel = Race(prefs: () => PlayerPrefs.SetInt("PlayerExpLevel", 8));
 		HealthControl health = wheel.GetComponent<HealthControl>();
 		Travel(4500f);
 		Drive(GadgetLane, 490f, 505f);
@@ -430,36 +430,6 @@ public class GadgetsTests
 		}
 	}
 
-	static Wheel Race(Action prefs = null)
-	{
-		Play.Menu();
-		prefs?.Invoke();
-		GlobalVariables.levelLoaded = GlobalVariables.LevelsList.Level01;
-		Play.Find("GameController").GetComponent<MenuController>().SetGameState(GlobalVariables.GameStates.Play);
-		Assert.True(Until(() => Text("CountDownText") == "GO!!!", 15));
-		return Wheel();
-	}
-
-	static Wheel Wheel()
-	{
-		return Play.Find("Player").GetComponent<Wheel>();
-	}
-
-	// The object at the path (a name, or a name and its child's) when it is on the screen.
-	static GameObject Shown(string path)
-	{
-		string[] names = path.Split('/');
-		GameObject go = Play.Find(names[0]);
-		Transform t = go && names.Length > 1 ? go.transform.Find(names[1]) : go ? go.transform : null;
-		return t && t.gameObject.activeInHierarchy ? t.gameObject : null;
-	}
-
-	static string Text(string path)
-	{
-		GameObject go = Shown(path);
-		return go ? go.GetComponent<Text>().text : null;
-	}
-
 	// Where a gadget button is on the screen.
 	static Vector2 Button(string name)
 	{
@@ -477,18 +447,10 @@ public class GadgetsTests
 		return Play.Find("GameController").GetComponent<TracksController>().GetLastExit().transform.position;
 	}
 
-	// Frame by frame until done, at most the given seconds.
-	static bool Until(Func<bool> done, float seconds)
-	{
-		for (float t = 0; t < seconds && !done(); t += UnityEngine.Player.FrameTime)
-			Play.Wait(UnityEngine.Player.FrameTime);
-		return done();
-	}
-
 	// The wheel set still on the road at x, z, facing along it: where a test's drive starts.
 	static void Place(float x, float z)
 	{
-		Wheel wheel = Wheel();
+		Wheel wheel = Play.Wheel();
 		wheel.transform.position = new Vector3(x, 1f, z);
 		wheel.transform.rotation = wheel.targetRotation = Quaternion.identity;
 		wheel.rigidbody.velocity = Vector3.zero;
@@ -502,7 +464,7 @@ public class GadgetsTests
 		if (place)
 			Place(x, from);
 		Hold(460, 200);
-		Assert.True(Until(() => Wheel().transform.position.z >= to, 10), "the wheel does not reach " + to);
+		Assert.True(Until(() => Play.Wheel().transform.position.z >= to, 10), "the wheel does not reach " + to);
 		Release();
 	}
 
@@ -510,17 +472,5 @@ public class GadgetsTests
 	static void Travel(float metres)
 	{
 		Play.Find("Speedometer").GetComponent<Speedometer>().AddDistance(metres, 1f);
-	}
-
-	static void Hold(float x, float y)
-	{
-		UnityEngine.Input.TouchDown(0, new Vector2(x, y));
-		Play.Wait(UnityEngine.Player.FrameTime);
-	}
-
-	static void Release()
-	{
-		UnityEngine.Input.TouchUp(0);
-		Play.Wait(UnityEngine.Player.FrameTime);
 	}
 }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Play;
 using PlayerPrefs = PreviewLabs.PlayerPrefs;
 
 public class RaceTests
@@ -27,12 +28,12 @@ public class RaceTests
 				Assert.Null(Play.Find("SplashScreen(Clone)"));
 				Assert.Single(ActiveTracks());
 				Play.Do("touch 460 200 0.5");
-				Assert.Equal(0f, Wheel().RealForwardVelocity);
+				Assert.Equal(0f, Play.Wheel().RealForwardVelocity);
 			}
 		}
 		Assert.Equal(new[] { "3", "2", "1", "GO!!!" }, counts);
 		Play.Do("touch 460 200 1");
-		Assert.True(Wheel().RealForwardVelocity > 20f);
+		Assert.True(Play.Wheel().RealForwardVelocity > 20f);
 		Play.Wait(1.2f);
 		Assert.Null(Play.Find("CountDown"));
 	}
@@ -268,7 +269,7 @@ public class RaceTests
 
 		Race(GlobalVariables.LevelsList.Tutorial);
 		Hold(460, 200, 1f);
-		Assert.True(Until(() => Wheel().transform.position.z > GameScene.RoadLength - 90f, 20));
+		Assert.True(Until(() => Play.Wheel().transform.position.z > GameScene.RoadLength - 90f, 20));
 		DriveOff(0f);
 		Play.Wait(2f);
 		Assert.Contains("TutorialMessage: Tutorial Completed! / Now you can start / playing seriously!", Play.Screen());
@@ -364,7 +365,7 @@ public class RaceTests
 	static void UsePortal()
 	{
 		string track = ActiveTracks()[0];
-		Wheel().GetComponent<TeleportWheel>().TeleportPosition(Play.Find("PortalTrigger").transform);
+		Play.Wheel().GetComponent<TeleportWheel>().TeleportPosition(Play.Find("PortalTrigger").transform);
 		Assert.True(Until(() => ActiveTracks()[0] != track, 1));
 		Play.Wait(0.5f);
 	}
@@ -437,48 +438,5 @@ public class RaceTests
 			if (track.gameObject.activeSelf)
 				names.Add(track.name);
 		return names;
-	}
-
-	// Starts a level from the menu, as its level button does, and waits for the countdown's GO!!!.
-	internal static Wheel Race(GlobalVariables.LevelsList level, Action prefs = null)
-	{
-		Play.Menu();
-		prefs?.Invoke();
-		GlobalVariables.levelLoaded = level;
-		Play.Find("GameController").GetComponent<MenuController>().SetGameState(GlobalVariables.GameStates.Play);
-		Assert.True(Until(() => Text("CountDownText") == "GO!!!", 15));
-		return Wheel();
-	}
-
-	static Wheel Wheel()
-	{
-		return Play.Find("Player").GetComponent<Wheel>();
-	}
-
-	static string Text(string name)
-	{
-		GameObject go = Play.Find(name);
-		return go ? go.GetComponent<Text>().text : null;
-	}
-
-	// Frame by frame until done, at most the given seconds.
-	static bool Until(Func<bool> done, float seconds)
-	{
-		for (float t = 0; t < seconds && !done(); t += UnityEngine.Player.FrameTime)
-			Play.Wait(UnityEngine.Player.FrameTime);
-		return done();
-	}
-
-	// A finger held on the pixel for the given seconds, still down afterwards.
-	static void Hold(float x, float y, float seconds)
-	{
-		UnityEngine.Input.TouchDown(0, new Vector2(x, y));
-		Play.Wait(seconds);
-	}
-
-	static void Release()
-	{
-		UnityEngine.Input.TouchUp(0);
-		Play.Wait(UnityEngine.Player.FrameTime);
 	}
 }

@@ -26,7 +26,7 @@ public class ShareTests : IDisposable
 	public void ScreenshotShareFlashesWithoutTheUiAndSharesTheScreenScaledToAJpeg()
 	{
 		Environment.SetEnvironmentVariable("GAME_SCREEN", "1920x1080");
-		RaceTests.Race(GlobalVariables.LevelsList.Level01);
+		Play.Race();
 		string data = Application.persistentDataPath;
 		Play.Do("tap PauseButton");
 		ScreenshotShare share = Play.Find("Screenshot").GetComponent<ScreenshotShare>();
@@ -78,7 +78,7 @@ public class ShareTests : IDisposable
 		Assert.DoesNotContain("ImmersiveMode", output.ToString());
 		Engine.Focus(true);
 		Assert.Contains("device: com.unity3d.player.UnityPlayer.currentActivity.ActivateImmersiveMode()", output.ToString());
-		RaceTests.Race(GlobalVariables.LevelsList.Level01);
+		Play.Race();
 		output.GetStringBuilder().Clear();
 		Engine.Focus(true);
 		Assert.Contains("device: com.unity3d.player.UnityPlayer.currentActivity.ActivateImmersiveMode()", output.ToString());
