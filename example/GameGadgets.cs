@@ -1,5 +1,6 @@
 // The host's part: the gadgets, enemies and hazards of the "Game" scene, their prefabs, and their points on the tracks.
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using GadgetTypes = Gadgets.GadgetTypes;
 
@@ -165,12 +166,18 @@ static partial class GameScene
 			g.counterBG.Add<Image>();
 			g.counter = Build.Label("Counter", t);
 		});
-		// The Advanced pad fires and uses gadgets by swipes; its buttons only show what is loaded.
+		// The Advanced pad fires and uses gadgets by swipes; its buttons only show what is loaded. The Standard pad's
+		// activate the gadget when a finger is put down on them and deactivate it when it is lifted.
 		if (!advanced)
-			go.Add<GadgetButtonTouch>(b =>
+			go.Add<EventTrigger>(e =>
 			{
-				b.joypadControl = joypad;
-				b.fire = type == GadgetButtonControl.ButtonType.Fire;
+				string gadget = type == GadgetButtonControl.ButtonType.Fire ? "FireGadget" : "ManualGadget";
+				foreach (EventTriggerType id in new[] { EventTriggerType.PointerDown, EventTriggerType.PointerUp })
+				{
+					EventTrigger.Entry entry = new EventTrigger.Entry { eventID = id };
+					entry.callback.AddPersistentListener(joypad, gadget + (id == EventTriggerType.PointerDown ? "ActivateButton" : "DeactivateButton"));
+					e.delegates.Add(entry);
+				}
 			});
 	}
 
@@ -723,8 +730,7 @@ static partial class GameScene
 		GameObject energy = Point(track, "LimitSpeedEnergy", HazardLane, z + 20f, 0f);
 		energy.SetActive(false);
 		energy.Add<Renderer>(r => r.material = Build.Material("LimitSpeedEnergy"));
-		energy.Add<Animation>(a => a.AddState("LimitSpeedEnergy"));
-		energy.Add<Animator>(a => a.AddEvent(2f, "EndoOfAnimation"));
+		energy.Add<Animation>(a => a.AddState("LimitSpeedEnergy", 2f).AddEvent(2f, "EndoOfAnimation"));
 		energy.Add<LimitSpeedEnergy>();
 
 		GameObject trigger = Point(track, "ShowObjsTrigger", HazardLane, z, 2f);
@@ -747,41 +753,5 @@ static partial class GameScene
 			a.backwardPoint = 8f;
 			a.awakeDelay = delay;
 		});
-	}
-}
-
-// What the Standard pad's gadget buttons' event triggers do in the scene: a finger put down on the button activates its
-// gadget, lifting it deactivates it, so that a manual gadget works while the button is held.
-class GadgetButtonTouch : MonoBehaviour
-{
-	public JoypadControl joypadControl;
-	public bool fire;
-	private int finger = -1;
-
-	void Update()
-	{
-		RectTransform rect = (RectTransform)transform;
-		Image image = GetComponent<Image>();
-		foreach (Touch touch in Input.touches)
-		{
-			bool over = Mathf.Abs(touch.position.x - rect.anchoredPosition.x) <= rect.sizeDelta.x / 2f
-				&& Mathf.Abs(touch.position.y - rect.anchoredPosition.y) <= rect.sizeDelta.y / 2f;
-			if (touch.phase == TouchPhase.Began && over && image.enabled && finger < 0)
-			{
-				finger = touch.fingerId;
-				if (fire)
-					joypadControl.FireGadgetActivateButton();
-				else
-					joypadControl.ManualGadgetActivateButton();
-			}
-			else if (touch.phase == TouchPhase.Ended && touch.fingerId == finger)
-			{
-				finger = -1;
-				if (fire)
-					joypadControl.FireGadgetDeactivateButton();
-				else
-					joypadControl.ManualGadgetDeactivateButton();
-			}
-		}
 	}
 }

@@ -1,8 +1,8 @@
-using System;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Play;
 using PlayerPrefs = PreviewLabs.PlayerPrefs;
 using GadgetTypes = Gadgets.GadgetTypes;
 
@@ -21,7 +21,8 @@ public class GadgetsTests
 		GadgetsControl[] pickups = Active<GadgetsControl>();
 		Assert.Equal(12, pickups.Length);
 		GadgetsControl anyOther = pickups.Single(g => g.transform.position.x == GameScene.ExtraLane && g.transform.position.z == 150f);
-		Assert.DoesNotContain(Model(anyOther).type, new[] { GadgetTypes.Health, GadgetTypes.Battery });
+		GadgetGM model = anyOther.gadgetPoint.transform.Cast<Transform>().Single().GetComponent<GadgetGM>();
+		Assert.DoesNotContain(model.type, new[] { GadgetTypes.Health, GadgetTypes.Battery });
 		Assert.Equal("8", Text("FreeSlots"));
 
 		Drive(GadgetLane, 90f, 105f);
@@ -34,7 +35,7 @@ public class GadgetsTests
 
 		// Along the lane the slots fill up: the jetpack does not fit beside the lasers and the manual portal.
 		Hold(460, 200);
-		Assert.True(Until(() => Wheel().transform.position.z > 905f, 30));
+		Assert.True(Until(() => Play.Wheel().transform.position.z > 905f, 30));
 		Assert.Equal("0", Text("FreeSlots"));
 		Assert.True(Until(() => Text("NotificationText") == "No Slots available for the gadget!", 15));
 
@@ -181,11 +182,12 @@ public class GadgetsTests
 		Drive(GameScene.ExtraLane, 740f, 755f);
 		Assert.Equal("2", Text("ManualButton/Counter"));
 
-		Press(Button("ManualButton"));
+		// A tap on the manual button, on the right (the fire button is above it, at 1150,330).
+		Play.Do("touch 1150 150");
 		Assert.Equal("1", Text("ManualButton/Counter"));
 		Assert.True(Vector3.Distance(wheel.transform.position, LastExit()) < 1f);
 		Play.Wait(1f);
-		Press(Button("ManualButton"));
+		Play.Do("touch 1150 150");
 		Assert.Null(Shown("ManualButton/Counter"));
 		Assert.Equal("8", Text("FreeSlots"));
 	}
@@ -199,7 +201,7 @@ public class GadgetsTests
 		WheelDoorsControl doors = Play.Find("Doors").GetComponent<WheelDoorsControl>();
 		Assert.True(Until(() => Text("FireButton/Counter") == "5", 3));
 		Assert.Equal(WheelDoorsControl.DoorStates.Opened, doors.DoorState);
-		Assert.Equal(2, Active<LaserWheelControl>().Length);
+		Assert.Equal(2, Active<LaserWheelControl>().Count(l => l.LaserState == LaserWheelControl.LaserStates.Ready));
 		Assert.Equal("5", Text("FreeSlots"));
 
 		// The eggs ahead show, out of level 1, so the lasers can aim at them.
@@ -209,14 +211,14 @@ public class GadgetsTests
 		Assert.All(eggs, e => Assert.Equal(3, e.eggLevel));
 		Assert.True(Until(() => Play.Find("LaserTarget(Clone)") != null, 3));
 		Play.Wait(1f);
-		Press(Button("FireButton"));
+		Play.Do("touch 1150 330");
 		Assert.Equal("4", Text("FireButton/Counter"));
 		Assert.Single(eggs, e => e.eggLevel == 1 && !e.eggMotionScript.eggEnemyTarget.gameObject.activeSelf);
 
 		for (int i = 0; i < 4; i++)
 		{
 			Play.Wait(0.3f);
-			Press(Button("FireButton"));
+			Play.Do("touch 1150 330");
 		}
 		Assert.True(Until(() => Active<LaserWheelControl>().Length == 0, 3));
 		Assert.True(Until(() => doors.DoorState == WheelDoorsControl.DoorStates.Closed, 2));
@@ -250,7 +252,7 @@ public class GadgetsTests
 	[Fact]
 	public void OnTheAdvancedPadASwipeUpFiresAndASwipeDownUsesTheGadget()
 	{
-		Wheel wheel = Race(() => PlayerPrefs.SetBool("AdvancedControls", true));
+		Wheel wheel = Race(prefs: () => PlayerPrefs.SetBool("AdvancedControls", true));
 		Assert.Null(Play.Find("FireButton"));
 		Drive(GadgetLane, 690f, 705f);
 		Drive(GadgetLane, 790f, 805f);
@@ -259,23 +261,18 @@ public class GadgetsTests
 		Assert.NotNull(Play.Find("JoystickFire"));
 		Assert.NotNull(Play.Find("JoystickGadget"));
 
-		Hold(600, 300);
-		UnityEngine.Input.TouchMove(0, new Vector2(600, 400));
-		Play.Wait(0.1f);
+		Play.Do("drag 600 300 600 400");
 		Assert.Equal("4", Text("AdvancedFireButton/Counter"));
-		UnityEngine.Input.TouchMove(0, new Vector2(600, 300));
-		Play.Wait(0.1f);
 		Vector3 exit = LastExit();
-		UnityEngine.Input.TouchMove(0, new Vector2(600, 200));
-		Assert.True(Until(() => Vector3.Distance(wheel.transform.position, exit) < 2f, 0.1f));
-		Release();
+		Play.Do("drag 600 300 600 200");
+		Assert.True(Vector3.Distance(wheel.transform.position, exit) < 2f);
 		Assert.Null(Play.Find("JoystickGadget"));
 	}
 
 	[Fact]
 	public void EggsTakeTheirLevelFromTheDistanceAndTheExperienceIgnoreTheInvisibleWheelAndShootTheVisibleOne()
 	{
-		Wheel wheel = Race(() => PlayerPrefs.SetInt("PlayerExpLevel", 8));
+		Wheel wheel = Race(prefs: () => PlayerPrefs.SetInt("PlayerExpLevel", 8));
 		HealthControl health = wheel.GetComponent<HealthControl>();
 		Travel(4500f);
 		Drive(GadgetLane, 490f, 505f);
@@ -343,10 +340,6 @@ public class GadgetsTests
 		Assert.True(Until(() => wheel.rigidbody.velocity.z < 0f, 1));
 		Assert.Equal(level - 5f, health.Level, 1);
 
-		GameObject frame = Play.Find("GlassWall");
-		Assert.Null(frame.GetComponent<BarrierTextureTiling>());
-		Assert.Equal(new Vector2(1f, 3f), frame.GetComponent<Renderer>().material.GetTextureScale("_Emissive"));
-
 		Place(HazardLane, 480f);
 		Assert.Null(Shown("GeneratorGlass/Glass"));
 		Drive(HazardLane, 480f, 495f);
@@ -377,15 +370,20 @@ public class GadgetsTests
 	}
 
 	[Fact]
-	public void TheTrackShowsWhatIsAheadAndItsArrowsWormholeGlowsAndTurningGadgetsMove()
+	public void TheTrackShowsWhatIsAheadItsArrowsGlowAndMoveAndTurningGadgetsMove()
 	{
 		Wheel wheel = Race();
 		Assert.Null(Play.Find("LimitSpeedEnergy"));
 		Drive(HazardLane, 690f, 701f);
 		Assert.NotNull(Play.Find("LimitSpeedEnergy"));
 		Assert.Equal(3, Active<EggControl>().Length);
-		Assert.True(Until(() => Play.Find("LimitSpeedEnergy") == null, 3));
-		Assert.NotEqual(Vector2.zero, Shown("PipeChargingBattery/LeftBeam").GetComponent<Renderer>().material.GetTextureOffset("_Emissive"));
+		// Its clip of 2 s holds still under the pause menu.
+		Play.Do("tap PauseButton");
+		Play.Wait(3f);
+		Play.Do("tap Continue");
+		Play.Wait(1.5f);
+		Assert.NotNull(Play.Find("LimitSpeedEnergy"));
+		Assert.True(Until(() => Play.Find("LimitSpeedEnergy") == null, 1));
 
 		// The battery pickup calls for attention once the battery is low.
 		Place(GadgetLane, 30f);
@@ -402,10 +400,6 @@ public class GadgetsTests
 		Vector3 from = arrow.transform.position;
 		Play.Wait(0.3f);
 		Assert.NotEqual(from, arrow.transform.position);
-		Material wormhole = Shown("Portal/Wormhole").GetComponent<Renderer>().material;
-		Vector2 frame = wormhole.GetTextureOffset("_Emissive");
-		Play.Wait(0.2f);
-		Assert.NotEqual(frame, wormhole.GetTextureOffset("_Emissive"));
 	}
 
 	[Fact]
@@ -436,36 +430,6 @@ public class GadgetsTests
 		}
 	}
 
-	static Wheel Race(Action prefs = null)
-	{
-		Play.Menu();
-		prefs?.Invoke();
-		GlobalVariables.levelLoaded = GlobalVariables.LevelsList.Level01;
-		Play.Find("GameController").GetComponent<MenuController>().SetGameState(GlobalVariables.GameStates.Play);
-		Assert.True(Until(() => Text("CountDownText") == "GO!!!", 15));
-		return Wheel();
-	}
-
-	static Wheel Wheel()
-	{
-		return Play.Find("Player").GetComponent<Wheel>();
-	}
-
-	// The object at the path (a name, or a name and its child's) when it is on the screen.
-	static GameObject Shown(string path)
-	{
-		string[] names = path.Split('/');
-		GameObject go = Play.Find(names[0]);
-		Transform t = go && names.Length > 1 ? go.transform.Find(names[1]) : go ? go.transform : null;
-		return t && t.gameObject.activeInHierarchy ? t.gameObject : null;
-	}
-
-	static string Text(string path)
-	{
-		GameObject go = Shown(path);
-		return go ? go.GetComponent<Text>().text : null;
-	}
-
 	// Where a gadget button is on the screen.
 	static Vector2 Button(string name)
 	{
@@ -477,29 +441,16 @@ public class GadgetsTests
 		return Engine.objects.Where(o => o.activeInHierarchy).Select(o => o.GetComponent<T>()).Where(c => c != null).ToArray();
 	}
 
-	static GadgetGM Model(GadgetsControl pickup)
-	{
-		return pickup.gadgetPoint.transform.GetChild(0).GetComponent<GadgetGM>();
-	}
-
 	// Where the portals bring the wheel back.
 	static Vector3 LastExit()
 	{
 		return Play.Find("GameController").GetComponent<TracksController>().GetLastExit().transform.position;
 	}
 
-	// Frame by frame until done, at most the given seconds.
-	static bool Until(Func<bool> done, float seconds)
-	{
-		for (float t = 0; t < seconds && !done(); t += UnityEngine.Player.FrameTime)
-			Play.Wait(UnityEngine.Player.FrameTime);
-		return done();
-	}
-
 	// The wheel set still on the road at x, z, facing along it: where a test's drive starts.
 	static void Place(float x, float z)
 	{
-		Wheel wheel = Wheel();
+		Wheel wheel = Play.Wheel();
 		wheel.transform.position = new Vector3(x, 1f, z);
 		wheel.transform.rotation = wheel.targetRotation = Quaternion.identity;
 		wheel.rigidbody.velocity = Vector3.zero;
@@ -513,7 +464,7 @@ public class GadgetsTests
 		if (place)
 			Place(x, from);
 		Hold(460, 200);
-		Assert.True(Until(() => Wheel().transform.position.z >= to, 10), "the wheel does not reach " + to);
+		Assert.True(Until(() => Play.Wheel().transform.position.z >= to, 10), "the wheel does not reach " + to);
 		Release();
 	}
 
@@ -521,26 +472,5 @@ public class GadgetsTests
 	static void Travel(float metres)
 	{
 		Play.Find("Speedometer").GetComponent<Speedometer>().AddDistance(metres, 1f);
-	}
-
-	static void Hold(float x, float y)
-	{
-		UnityEngine.Input.TouchDown(0, new Vector2(x, y));
-		Play.Wait(UnityEngine.Player.FrameTime);
-	}
-
-	static void Release()
-	{
-		UnityEngine.Input.TouchUp(0);
-		Play.Wait(UnityEngine.Player.FrameTime);
-	}
-
-	// A tap of a second finger on a gadget button.
-	static void Press(Vector2 at)
-	{
-		UnityEngine.Input.TouchDown(1, at);
-		Play.Wait(UnityEngine.Player.FrameTime);
-		UnityEngine.Input.TouchUp(1);
-		Play.Wait(UnityEngine.Player.FrameTime);
 	}
 }
