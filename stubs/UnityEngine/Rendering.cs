@@ -101,7 +101,6 @@ namespace UnityEngine
 	public class Material : Object
 	{
 		Dictionary<string, Color> colors = new Dictionary<string, Color>();
-		Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
 
 		internal Material(string name)
 		{
@@ -119,14 +118,13 @@ namespace UnityEngine
 			colors[propertyName] = color;
 		}
 
-		// Floats and texture offsets and scales only tell the drawing, and nothing is drawn.
+		// Floats, textures and their offsets and scales only tell the drawing, and nothing is drawn.
 		public void SetFloat(string propertyName, float value)
 		{
 		}
 
 		public void SetTexture(string propertyName, Texture texture)
 		{
-			textures[propertyName] = texture;
 		}
 
 		public void SetTextureOffset(string propertyName, Vector2 offset)
@@ -143,7 +141,6 @@ namespace UnityEngine
 			Material copy = (Material)base.CloneAsset();
 			copy.name = newName;
 			copy.colors = new Dictionary<string, Color>(colors);
-			copy.textures = new Dictionary<string, Texture>(textures);
 			return copy;
 		}
 
