@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
@@ -113,6 +114,9 @@ public class MultiplayerTests : IDisposable
 
 	static bool Shows(string text) { return Play.Screen().Contains(text); }
 
+	// Rooms are listed under the name that NetworkManager registers with.
+	static readonly string gameName = (string)typeof(NetworkManager).GetField("gameName", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(new NetworkManager());
+
 	// A room registered as another host would, at a port where nobody listens.
 	void Room(string name, int players)
 	{
@@ -120,7 +124,7 @@ public class MultiplayerTests : IDisposable
 		free.Start();
 		int port = ((IPEndPoint)free.LocalEndpoint).Port;
 		free.Stop();
-		File.WriteAllLines(Path.Combine(rooms, name + ".room"), new[] { "SpeedyWheel_Networking_1", name, "127.0.0.1", port.ToString(), players.ToString(), "1" });
+		File.WriteAllLines(Path.Combine(rooms, name + ".room"), new[] { gameName, name, "127.0.0.1", port.ToString(), players.ToString(), "1" });
 	}
 
 	[Fact]

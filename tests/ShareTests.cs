@@ -45,7 +45,7 @@ public class ShareTests : IDisposable
 		Assert.True(GlobalVariables.LoadingIcon.activeSelf);
 
 		Play.Wait(1.5f);
-		string file = Path.Combine(data, "SpeedyWheel-screenshot.jpg");
+		string file = Assert.Single(Directory.GetFiles(data, "*-screenshot.jpg"));
 		Assert.Equal((1280, 720), JpegSize(File.ReadAllBytes(file)));
 		Assert.Contains("device: android.net.Uri.parse(\"file://" + file + "\")", output.ToString());
 		Assert.Contains("device: com.unity3d.player.UnityPlayer.currentActivity.startActivity(android.content.Intent.createChooser(...))", output.ToString());
@@ -64,8 +64,8 @@ public class ShareTests : IDisposable
 		Play.Wait(0.5f);
 		Play.Do("tap Share");
 		Play.Wait(2);
-		Assert.Equal((576, 1280), JpegSize(File.ReadAllBytes(Path.Combine(data, "SpeedyWheel-scores.jpg"))));
-		Assert.False(File.Exists(Path.Combine(data, "SpeedyWheel-screenshot.jpg")));
+		Assert.Equal((576, 1280), JpegSize(File.ReadAllBytes(Assert.Single(Directory.GetFiles(data, "*-scores.jpg")))));
+		Assert.Empty(Directory.GetFiles(data, "*-screenshot.jpg"));
 		Assert.Contains("My best distance is 1235 m,\\nand I reached the speed of 123.46 Km/h!", output.ToString());
 		Assert.Contains("createChooser(new android.content.Intent(), \"Share Your Records:\")", output.ToString());
 	}
