@@ -45,7 +45,7 @@ public class TiltControl : MonoBehaviour
             // reached at about 0.28.
             wheelScript.direction = Mathf.Sign(curAc.x) * Mathf.Clamp01(Mathf.Pow(curAc.x, 2f) * 12.8f);
             // The camera roll uses the unsmoothed reading, so it reacts faster than the steering.
-            cameraRotation.localRotation = Quaternion.Euler(cameraRotation.localRotation.x, cameraRotation.localRotation.y, -60f * (Input.acceleration - zeroAc).x);
+            cameraRotation.localRotation = Quaternion.Euler(cameraRotation.localRotation.eulerAngles.x, cameraRotation.localRotation.eulerAngles.y, -60f * (Input.acceleration - zeroAc).x);
         }
     }
 

@@ -92,9 +92,14 @@ public class RaceTests
 		Play.Do("tilt 0.1");
 		Play.Wait(0.5f);
 		Assert.Equal(0f, wheel.direction, 2);
+		// The camera rolls with the tilt and keeps its pitch.
+		Transform cameraRotation = wheel.transform.Find("CameraRotation");
+		cameraRotation.localRotation = Quaternion.Euler(10f, 0f, 0f);
 		Play.Do("tilt 0.3");
 		Play.Wait(0.5f);
 		Assert.True(wheel.direction > 0.4f);
+		Assert.Equal(10f, cameraRotation.localRotation.eulerAngles.x, 1);
+		Assert.Equal(348f, cameraRotation.localRotation.eulerAngles.z, 1);
 		Play.Do("tilt 0.1");
 		Play.Wait(0.5f);
 		Assert.Equal(0f, wheel.direction, 2);
