@@ -44,9 +44,9 @@ public class TeleportWheel : MonoBehaviour
         yield return 0;
         tracksController.ShowNewGoupAndHideOld(newExit.name);
         yield return 0;
-        // Cancels the world velocity before moving, then re-applies it relative to the exit's
-        // orientation.
-        rigidbody.AddForce(-currentVelocity, ForceMode.VelocityChange);
+        // Cancels the world velocity of this frame before moving, then re-applies the captured one
+        // relative to the exit's orientation.
+        rigidbody.AddForce(-rigidbody.velocity, ForceMode.VelocityChange);
         TeleportPosition(newExit.transform);
         // Reseeds the trail at the new position so it does not stretch across the jump.
         if (wheelScript.trailControl.gameObject.activeSelf)
