@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
 using UnityEngine.SceneManagement;
@@ -266,14 +267,14 @@ public class MyGooglePlay : MonoBehaviour
                 }
             }
 
-            // The parse uses the current culture, which must match the culture ToString used when
-            // saving or float.Parse can throw on the decimal separator.
-            float CloudMaxSpeed = playerLoadData[(int)SavedDataSlots.MaxSpeed] != null ? float.Parse(playerLoadData[(int)SavedDataSlots.MaxSpeed]) : 0;
-            float CloudMaxDistance = playerLoadData[(int)SavedDataSlots.MaxDistance] != null ? float.Parse(playerLoadData[(int)SavedDataSlots.MaxDistance]) : 0;
+            // Written and parsed in the invariant culture, so a save reads back the same whatever the
+            // device's decimal separator.
+            float CloudMaxSpeed = playerLoadData[(int)SavedDataSlots.MaxSpeed] != null ? float.Parse(playerLoadData[(int)SavedDataSlots.MaxSpeed], CultureInfo.InvariantCulture) : 0;
+            float CloudMaxDistance = playerLoadData[(int)SavedDataSlots.MaxDistance] != null ? float.Parse(playerLoadData[(int)SavedDataSlots.MaxDistance], CultureInfo.InvariantCulture) : 0;
             int CloudPlayerExpLevel = playerLoadData[(int)SavedDataSlots.PlayerExpLevel] != null ? int.Parse(playerLoadData[(int)SavedDataSlots.PlayerExpLevel]) : 0;
-            float CloudPlayedTime = playerLoadData[(int)SavedDataSlots.PlayedTime] != null ? float.Parse(playerLoadData[(int)SavedDataSlots.PlayedTime]) : 0;
-            float CloudSecondsOver100Kmh = playerLoadData[(int)SavedDataSlots.SecondsOver100] != null ? float.Parse(playerLoadData[(int)SavedDataSlots.SecondsOver100]) : 0;
-            float CloudTotalDistance = playerLoadData[(int)SavedDataSlots.TotalDistance] != null ? float.Parse(playerLoadData[(int)SavedDataSlots.TotalDistance]) : 0;
+            float CloudPlayedTime = playerLoadData[(int)SavedDataSlots.PlayedTime] != null ? float.Parse(playerLoadData[(int)SavedDataSlots.PlayedTime], CultureInfo.InvariantCulture) : 0;
+            float CloudSecondsOver100Kmh = playerLoadData[(int)SavedDataSlots.SecondsOver100] != null ? float.Parse(playerLoadData[(int)SavedDataSlots.SecondsOver100], CultureInfo.InvariantCulture) : 0;
+            float CloudTotalDistance = playerLoadData[(int)SavedDataSlots.TotalDistance] != null ? float.Parse(playerLoadData[(int)SavedDataSlots.TotalDistance], CultureInfo.InvariantCulture) : 0;
             int CloudTutorialDone = playerLoadData[(int)SavedDataSlots.TutorialDone] != null ? int.Parse(playerLoadData[(int)SavedDataSlots.TutorialDone]) : 0;
             // Bit strings hold one character per index, ten in all; the merge loops below expect
             // at least ten characters.
@@ -382,12 +383,12 @@ public class MyGooglePlay : MonoBehaviour
         // Generates an array with the max values of the enum.
         string[] playerSaveData = new string[Enum.GetNames(typeof(SavedDataSlots)).Length];
 
-        playerSaveData[(int)SavedDataSlots.MaxSpeed] = PlayerPrefs.GetFloat("MaxSpeed", 0).ToString();
-        playerSaveData[(int)SavedDataSlots.MaxDistance] = PlayerPrefs.GetFloat("MaxDistance", 0).ToString();
-        playerSaveData[(int)SavedDataSlots.PlayedTime] = PlayerPrefs.GetFloat("PlayedTime", 0).ToString();
+        playerSaveData[(int)SavedDataSlots.MaxSpeed] = PlayerPrefs.GetFloat("MaxSpeed", 0).ToString(CultureInfo.InvariantCulture);
+        playerSaveData[(int)SavedDataSlots.MaxDistance] = PlayerPrefs.GetFloat("MaxDistance", 0).ToString(CultureInfo.InvariantCulture);
+        playerSaveData[(int)SavedDataSlots.PlayedTime] = PlayerPrefs.GetFloat("PlayedTime", 0).ToString(CultureInfo.InvariantCulture);
         playerSaveData[(int)SavedDataSlots.PlayerExpLevel] = PlayerPrefs.GetInt("PlayerExpLevel", 0).ToString();
-        playerSaveData[(int)SavedDataSlots.SecondsOver100] = PlayerPrefs.GetFloat("SecondsOver100Kmh", 0).ToString();
-        playerSaveData[(int)SavedDataSlots.TotalDistance] = PlayerPrefs.GetFloat("TotalDistance", 0).ToString();
+        playerSaveData[(int)SavedDataSlots.SecondsOver100] = PlayerPrefs.GetFloat("SecondsOver100Kmh", 0).ToString(CultureInfo.InvariantCulture);
+        playerSaveData[(int)SavedDataSlots.TotalDistance] = PlayerPrefs.GetFloat("TotalDistance", 0).ToString(CultureInfo.InvariantCulture);
         playerSaveData[(int)SavedDataSlots.TutorialDone] = (PlayerPrefs.GetBool("TutorialDone", false) == true) ? "1" : "0";
         playerSaveData[(int)SavedDataSlots.LapsCompleted] = PlayerPrefs.GetString("LapsCompleted", "0000000000");
         playerSaveData[(int)SavedDataSlots.UnlimitedSpeeds] = PlayerPrefs.GetString("UnlimitedSpeed", "0000000000");

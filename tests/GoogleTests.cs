@@ -1,6 +1,7 @@
 // Issue 6: Google Play sign-in at start, the Google panel, the cloud save and the reports, through the menu scene.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -201,6 +202,31 @@ public class GoogleTests : IDisposable
 		Assert.Equal(700, PlayerPrefs.GetInt("MultiplayerPoints"));
 		Assert.Equal(3, PlayerPrefs.GetInt("MultiplayerWon"));
 		Assert.Equal(9, PlayerPrefs.GetInt("MultiplayerPlayed"));
+	}
+
+	// A save written by a phone with a decimal comma restores on one with a decimal point, and the other way.
+	[Fact]
+	public void CloudSaveRestoresTheRecordsAcrossPhonesWithAnotherDecimalSeparator()
+	{
+		Account("g1:Tester");
+		Play.Menu();
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		try
+		{
+			foreach ((string writer, string reader) in new[] { ("de-DE", "en-US"), ("en-US", "de-DE") })
+			{
+				CultureInfo.CurrentCulture = new CultureInfo(writer);
+				PlayerPrefs.SetFloat("MaxDistance", 344.915f);
+				Google.SaveDataToCloud();
+				CultureInfo.CurrentCulture = new CultureInfo(reader);
+				Google.RestoreDataFromCloud();
+				Assert.Equal(344.915f, PlayerPrefs.GetFloat("MaxDistance"));
+			}
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = culture;
+		}
 	}
 
 	[Fact]
