@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using System.Globalization;
 using PlayerPrefs = PreviewLabs.PlayerPrefs;
 
 public class EffectsVolumeButton : TouchScreenButton 
@@ -11,12 +12,12 @@ public class EffectsVolumeButton : TouchScreenButton
 	public Texture volumeLevel3;
 		
 	/// <summary>
-	/// The stored volume is matched by its string form, so only exactly 0, 0.33 and 0.66 pick their
-	/// icons; any other value is reset to 1.
+	/// The stored volume is matched by its invariant string form, so only exactly 0, 0.33 and
+	/// 0.66 pick their icons; any other value is reset to 1.
 	/// </summary>
 	public override void TouchAwake()
 	{
-		switch (PlayerPrefs.GetFloat("SFXVolume", 1).ToString())
+		switch (PlayerPrefs.GetFloat("SFXVolume", 1).ToString(CultureInfo.InvariantCulture))
 	    {
 	        case "0":
 	            volumeIcon.texture = volumeLevel0;
@@ -38,7 +39,7 @@ public class EffectsVolumeButton : TouchScreenButton
 	{
         // Cycles through 0, 0.33, 0.66 and 1, then back to 0. A value that matches no step, for
         // example from the slider, goes to 1.
-        switch (PlayerPrefs.GetFloat("SFXVolume", 1).ToString())
+        switch (PlayerPrefs.GetFloat("SFXVolume", 1).ToString(CultureInfo.InvariantCulture))
         {
             case "0":
                 PlayerPrefs.SetFloat("SFXVolume", 0.33f);
