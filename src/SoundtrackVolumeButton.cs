@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using System.Globalization;
 using PlayerPrefs = PreviewLabs.PlayerPrefs;
 
 public class SoundtrackVolumeButton : TouchScreenButton 
@@ -14,9 +15,9 @@ public class SoundtrackVolumeButton : TouchScreenButton
 	public override void TouchAwake()
 	{
 		soundTrack = GameObject.FindWithTag("GameController").audio;
-        // The current volume is matched as a string, so only exact 0, 0.2, 0.6 and 1 are
-        // recognized; anything else falls back to 0.6.
-        switch (soundTrack.volume.ToString())
+        // The current volume is matched as an invariant string, so only exact 0, 0.2, 0.6 and 1
+        // are recognized; anything else falls back to 0.6.
+        switch (soundTrack.volume.ToString(CultureInfo.InvariantCulture))
         {
             case "0":
                 volumeIcon.texture = volumeLevel0;
@@ -43,7 +44,7 @@ public class SoundtrackVolumeButton : TouchScreenButton
 	/// </summary>
 	public override void TouchPhaseClick()
 	{
-        switch (soundTrack.volume.ToString())
+        switch (soundTrack.volume.ToString(CultureInfo.InvariantCulture))
         {
             case "0":
                 soundTrack.volume = 0.2f;
