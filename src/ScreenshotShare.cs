@@ -58,9 +58,9 @@ public class ScreenshotShare : ButtonClicksManager
 		screenTexture.Apply();	
 		
 		// The long side is capped at 1280 with the same ratio, e.g. 1920x1080 becomes 1280x720.
-		// Only width is checked first, so a portrait screen is scaled only when it is more than
-		// 1280 high.
-		if (Screen.width > 1280)
+		// The width is scaled only when it is the long side, so a portrait screen is scaled by its
+		// height.
+		if (Screen.width > 1280 && Screen.width >= Screen.height)
 		{
 			float perc = 1280.0f / screenTexture.width;
 			TextureScale.Bilinear(screenTexture, 1280, Mathf.FloorToInt(screenTexture.height * perc));

@@ -32,7 +32,7 @@ public class ShareButton : ButtonClicksManager
         shareTexture.Apply();   
   
         // Same 1280 cap as the screenshot share, e.g. 2560x1440 becomes 1280x720.
-        if (Screen.width > 1280)
+        if (Screen.width > 1280 && Screen.width >= Screen.height)
         {
             float perc = 1280.0f / shareTexture.width;
             TextureScale.Bilinear(shareTexture, 1280, Mathf.FloorToInt(shareTexture.height * perc));
