@@ -78,6 +78,7 @@ public class ScreenshotShare : ButtonClicksManager
 		JPGEncoder encoder = new JPGEncoder(screenTexture, 75f);
 		while (!encoder.isDone) 
 			yield return null;
+		Destroy(screenTexture);
 
 		// The Android share intent exists only on device, so the editor skips writing and sharing.
 		if (!Application.isEditor)

@@ -48,6 +48,7 @@ public class ShareButton : ButtonClicksManager
         JPGEncoder encoder = new JPGEncoder(shareTexture, 75f);
         while (!encoder.isDone) 
             yield return null;
+        Destroy(shareTexture);
 
 	if (!Application.isEditor)
 	{		
