@@ -58,9 +58,9 @@ public class ScreenshotShare : ButtonClicksManager
 		screenTexture.Apply();	
 		
 		// The long side is capped at 1280 with the same ratio, e.g. 1920x1080 becomes 1280x720.
-		// Only width is checked first, so a portrait screen is scaled only when it is more than
-		// 1280 high.
-		if (Screen.width > 1280)
+		// The width is scaled only when it is the long side, so a portrait screen is scaled by its
+		// height.
+		if (Screen.width > 1280 && Screen.width >= Screen.height)
 		{
 			float perc = 1280.0f / screenTexture.width;
 			TextureScale.Bilinear(screenTexture, 1280, Mathf.FloorToInt(screenTexture.height * perc));
@@ -78,6 +78,7 @@ public class ScreenshotShare : ButtonClicksManager
 		JPGEncoder encoder = new JPGEncoder(screenTexture, 75f);
 		while (!encoder.isDone) 
 			yield return null;
+		Destroy(screenTexture);
 
 		// The Android share intent exists only on device, so the editor skips writing and sharing.
 		if (!Application.isEditor)

@@ -32,7 +32,7 @@ public class ShareButton : ButtonClicksManager
         shareTexture.Apply();   
   
         // Same 1280 cap as the screenshot share, e.g. 2560x1440 becomes 1280x720.
-        if (Screen.width > 1280)
+        if (Screen.width > 1280 && Screen.width >= Screen.height)
         {
             float perc = 1280.0f / shareTexture.width;
             TextureScale.Bilinear(shareTexture, 1280, Mathf.FloorToInt(shareTexture.height * perc));
@@ -48,6 +48,7 @@ public class ShareButton : ButtonClicksManager
         JPGEncoder encoder = new JPGEncoder(shareTexture, 75f);
         while (!encoder.isDone) 
             yield return null;
+        Destroy(shareTexture);
 
 	if (!Application.isEditor)
 	{		
