@@ -29,6 +29,7 @@ public class MultiplayerRoomList : MonoBehaviour
     public GameObject[] trackSelectedImages;
 
     private NetworkManager networkManager;
+    private int[] shownRooms = new int[5]; // the RoomList index of the room each button shows
 
 
 	void Awake()
@@ -107,6 +108,7 @@ public class MultiplayerRoomList : MonoBehaviour
                 // Full rooms are skipped.
                 if(networkManager.RoomList[i].connectedPlayers < networkManager.RoomList[i].playerLimit)
 				{ // eu só mostro as salas abertas
+					shownRooms[roomButtonList - 1] = i;
 					switch(roomButtonList)
 					{
 						case 1:
@@ -152,10 +154,11 @@ public class MultiplayerRoomList : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// roomNumber indexes the full RoomList, not the five visible buttons.
+	/// roomNumber is the button's, from 0; it turns into the RoomList index of the room the button shows.
 	/// </summary>
 	public void ConnectRoom(int roomNumber)
 	{
+		roomNumber = shownRooms[roomNumber];
         messageText.gameObject.SetActive(true);
 		room01Button.gameObject.transform.parent.gameObject.SetActive(false);
 		room02Button.gameObject.transform.parent.gameObject.SetActive(false);

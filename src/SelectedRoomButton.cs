@@ -4,7 +4,7 @@ public class SelectedRoomButton : ButtonClicksManager
 {
 	public MultiplayerRoomList multiplayerRoomList;
 	/// <summary>
-	/// Index into the network room list.
+	/// The button's number among the room buttons, from 0.
 	/// </summary>
 	public int roomNumber;
 

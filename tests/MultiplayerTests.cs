@@ -194,6 +194,19 @@ public class MultiplayerTests : IDisposable
 	}
 
 	[Fact]
+	public void ARoomButtonJoinsTheRoomItShowsWhenAFullRoomIsListedBefore()
+	{
+		Room("Alice", 1);
+		other = new OtherPhone(rooms, "wait 4; tap Multiplayer; wait 1; type PlayerName Ann; tap Create; wait 1; tap Start");
+		Play.Menu();
+		other.Shows("Waiting for a player to join in...");
+		Play.Do("tap Multiplayer");
+		Until(() => Shows("RoomName: Ann"));
+		Play.Do("tap Room1");
+		Until(() => Shows("Message: Connected! / Waiting <b>Ann</b> to start up the game."));
+	}
+
+	[Fact]
 	public void WithoutWifiNoRoomIsJoinedOrCreated()
 	{
 		Room("Ann", 0);
