@@ -93,7 +93,7 @@ public class OtherPlayerGadgets : MonoBehaviour {
 		laserControlR.ShowLaser = false;
 
 		//Check if the lasers are inside
-		while (laserControlR.LaserState != LaserWheelControl.LaserStates.Inside && laserControlL.LaserState != LaserWheelControl.LaserStates.Inside) {
+		while (laserControlR.LaserState != LaserWheelControl.LaserStates.Inside || laserControlL.LaserState != LaserWheelControl.LaserStates.Inside) {
 			yield return null;
 		}
 		
