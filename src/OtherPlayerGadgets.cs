@@ -20,12 +20,14 @@ public class OtherPlayerGadgets : MonoBehaviour {
 		
 		// Cancels a pending unload so it cannot destroy the lasers being loaded.
 		StopCoroutine("IUnloadLasers");
-		StartCoroutine(ILoadLasers());
+		StartCoroutine("ILoadLasers");
 	}
 	
 	[RPC]
 	public void UnloadLasers () {
 		laserLoaded = false;
+		// Cancels a pending load so it cannot bring the lasers out after the unload.
+		StopCoroutine("ILoadLasers");
 		// Doors stay open while the jetpack still uses them.
 		if (!jetpackLoaded) {
 			StartCoroutine("IUnloadLasers");
@@ -89,17 +91,21 @@ public class OtherPlayerGadgets : MonoBehaviour {
 	
 	private IEnumerator IUnloadLasers () {
 		//Hide the lasers
-		laserControlL.ShowLaser = false;
-		laserControlR.ShowLaser = false;
+		if (laserControlL != null)
+			laserControlL.ShowLaser = false;
+		if (laserControlR != null)
+			laserControlR.ShowLaser = false;
 
 		//Check if the lasers are inside
-		while (laserControlR.LaserState != LaserWheelControl.LaserStates.Inside || laserControlL.LaserState != LaserWheelControl.LaserStates.Inside) {
+		while ((laserControlR != null && laserControlR.LaserState != LaserWheelControl.LaserStates.Inside) || (laserControlL != null && laserControlL.LaserState != LaserWheelControl.LaserStates.Inside)) {
 			yield return null;
 		}
 		
 		//Destroy the lasers
-		Destroy(laserControlR.gameObject);
-		Destroy(laserControlL.gameObject);
+		if (laserControlR != null)
+			Destroy(laserControlR.gameObject);
+		if (laserControlL != null)
+			Destroy(laserControlL.gameObject);
 		
 		//Wait a frame to wait the destroy process
 		yield return null;

@@ -303,6 +303,19 @@ public class MultiplayerTests : IDisposable
 		Until(() => Engine.loadedScene == "Menu");
 	}
 
+	// The rival's unload arrives while its load still waits for the doors to open.
+	[Fact]
+	public void TheRivalsLasersUnloadedBeforeTheyCameOutStayInAndTheDoorsClose()
+	{
+		Race();
+		OtherPlayerGadgets ann = Play.Find("Other Player").GetComponent<OtherPlayerGadgets>();
+		ann.LoadLasers();
+		ann.UnloadLasers();
+		Play.Wait(3);
+		Assert.Null(ann.transform.Find("Laser(Clone)"));
+		Assert.Equal(WheelDoorsControl.DoorStates.Closed, ann.wheelDoorsControl.DoorState);
+	}
+
 	// The circuit's end lifts the wheel back to its start; were it a portal, the frame would never end (the only track
 	// loaded has no exit to give), so the frames run on a task that must finish in time.
 	[Fact]
