@@ -213,7 +213,7 @@ public class MultiplayerCreateRoomPanel : MonoBehaviour
             messageText.text = "Closing down the room...";
             closeButton.SetActive(false);
             playButton.SetActive(false);
-            GlobalVariables.loading = false;
+            GlobalVariables.loading = true;
             GlobalVariables.LoadingIcon.SetActive(true);
             networkManager.DisconnectServer();
             StartCoroutine(Disconnectining());
