@@ -37,7 +37,7 @@ public class MultiplayerGadgets : MonoBehaviour {
 		}
 		
 		//Choose a random gadget point
-		int randomGadgetPoint = Random.Range(0, gadgetPoints.Count-1);
+		int randomGadgetPoint = Random.Range(0, gadgetPoints.Count);
 		
 		Vector3 position = Vector3.zero;
 		Quaternion rot = Quaternion.identity;
