@@ -48,14 +48,20 @@ public class MultiplayerWheelDoorsControl : MonoBehaviour
                     myAnim.enabled = true;
                     doorState = WheelDoorsControl.DoorStates.Opening;
                     if (audio)
+                    {
+                        audio.clip = openDoors;
                         audio.Play();
+                    }
                 }
                 else if (doorState == WheelDoorsControl.DoorStates.Opened && !doorsOpened)
                 {
                     myAnim.enabled = true;
                     doorState = WheelDoorsControl.DoorStates.Closing;
                     if (audio)
+                    {
+                        audio.clip = closeDoors;
                         audio.Play();
+                    }
                 }
             }
         }
@@ -66,15 +72,18 @@ public class MultiplayerWheelDoorsControl : MonoBehaviour
     /// </summary>
     private void Opened()
     {
-        // If a close was requested during opening, the animator stays enabled and the sound
-        // replays so the doors go straight on to close.
+        // If a close was requested during opening, the animator stays enabled and the closing sound
+        // plays so the doors go straight on to close.
         if (doorsOpened)
         {
             myAnim.enabled = false;
             doorState = WheelDoorsControl.DoorStates.Opened;
         }
         else if(audio)
+        {
+            audio.clip = closeDoors;
             audio.Play();
+        }
     }
 
     /// <summary>
@@ -90,6 +99,9 @@ public class MultiplayerWheelDoorsControl : MonoBehaviour
             doorState = WheelDoorsControl.DoorStates.Closed;
         }
         else if (audio)
+        {
+            audio.clip = openDoors;
             audio.Play();
+        }
     }
 }
