@@ -79,10 +79,14 @@ public class MultiplayerWheelDoorsControl : MonoBehaviour
             myAnim.enabled = false;
             doorState = WheelDoorsControl.DoorStates.Opened;
         }
-        else if(audio)
+        else
         {
-            audio.clip = closeDoors;
-            audio.Play();
+            doorState = WheelDoorsControl.DoorStates.Closing;
+            if(audio)
+            {
+                audio.clip = closeDoors;
+                audio.Play();
+            }
         }
     }
 
