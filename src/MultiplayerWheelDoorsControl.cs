@@ -102,10 +102,14 @@ public class MultiplayerWheelDoorsControl : MonoBehaviour
             myAnim.enabled = false;
             doorState = WheelDoorsControl.DoorStates.Closed;
         }
-        else if (audio)
+        else
         {
-            audio.clip = openDoors;
-            audio.Play();
+            doorState = WheelDoorsControl.DoorStates.Opening;
+            if (audio)
+            {
+                audio.clip = openDoors;
+                audio.Play();
+            }
         }
     }
 }
