@@ -194,6 +194,19 @@ public class MultiplayerTests : IDisposable
 	}
 
 	[Fact]
+	public void ARoomButtonJoinsTheRoomItShowsWhenAFullRoomIsListedBefore()
+	{
+		Room("Alice", 1);
+		other = new OtherPhone(rooms, "wait 4; tap Multiplayer; wait 1; type PlayerName Ann; tap Create; wait 1; tap Start");
+		Play.Menu();
+		other.Shows("Waiting for a player to join in...");
+		Play.Do("tap Multiplayer");
+		Until(() => Shows("RoomName: Ann"));
+		Play.Do("tap Room1");
+		Until(() => Shows("Message: Connected! / Waiting <b>Ann</b> to start up the game."));
+	}
+
+	[Fact]
 	public void WithoutWifiNoRoomIsJoinedOrCreated()
 	{
 		Room("Ann", 0);
@@ -288,6 +301,19 @@ public class MultiplayerTests : IDisposable
 		Play.Do("tap Abandon");
 		other.Shows("NotificationText: Bob abandoned, you got his distance!");
 		Until(() => Engine.loadedScene == "Menu");
+	}
+
+	// The rival's unload arrives while its load still waits for the doors to open.
+	[Fact]
+	public void TheRivalsLasersUnloadedBeforeTheyCameOutStayInAndTheDoorsClose()
+	{
+		Race();
+		OtherPlayerGadgets ann = Play.Find("Other Player").GetComponent<OtherPlayerGadgets>();
+		ann.LoadLasers();
+		ann.UnloadLasers();
+		Play.Wait(3);
+		Assert.Null(ann.transform.Find("Laser(Clone)"));
+		Assert.Equal(WheelDoorsControl.DoorStates.Closed, ann.wheelDoorsControl.DoorState);
 	}
 
 	// The circuit's end lifts the wheel back to its start; were it a portal, the frame would never end (the only track
