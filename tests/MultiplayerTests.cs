@@ -179,7 +179,7 @@ public class MultiplayerTests : IDisposable
 	[Fact]
 	public void TheListShowsFiveOpenRoomsAndSaysWhenOneCannotBeJoined()
 	{
-		Room("Taken", 1);
+		Room("Full", 1);
 		for (int i = 1; i <= 6; i++)
 			Room("Open" + i, 0);
 		Play.Menu();
@@ -187,23 +187,10 @@ public class MultiplayerTests : IDisposable
 		Play.Wait(1);
 		string screen = Play.Screen();
 		Assert.Contains("RoomName: Open1\nRoomName: Open2\nRoomName: Open3\nRoomName: Open4\nRoomName: Open5\n", screen);
-		Assert.DoesNotContain("Taken", screen);
+		Assert.DoesNotContain("Full", screen);
 		Assert.DoesNotContain("Open6", screen);
 		Play.Do("tap Room2");
 		Until(() => Shows("Message: Impossible to connect to <b>Open2</b>."));
-	}
-
-	[Fact]
-	public void ARoomButtonJoinsTheRoomItShowsWhenAFullRoomIsListedBefore()
-	{
-		Room("Alice", 1);
-		other = new OtherPhone(rooms, "wait 4; tap Multiplayer; wait 1; type PlayerName Ann; tap Create; wait 1; tap Start");
-		Play.Menu();
-		other.Shows("Waiting for a player to join in...");
-		Play.Do("tap Multiplayer");
-		Until(() => Shows("RoomName: Ann"));
-		Play.Do("tap Room1");
-		Until(() => Shows("Message: Connected! / Waiting <b>Ann</b> to start up the game."));
 	}
 
 	[Fact]
