@@ -269,6 +269,7 @@ public class LasersGadget : MonoBehaviour
 		gadgetsInventory.SlotsAvailable += lasers.Slots;
 		lasers.active = lasers.stored  = false;
 		gadgets.doorsControl.OpenDoors = false;
+		removingGadget = false;
 
 	}
 

@@ -227,6 +227,23 @@ public class GadgetsTests
 	}
 
 	[Fact]
+	public void LasersTakenOutForAnotherFireGadgetGoBackInEachTime()
+	{
+		Race();
+		Gadget lasers = Play.Find("Gadgets").GetComponent<Gadgets>().lasers;
+		Drive(GadgetLane, 790f, 805f);
+		for (int i = 0; i < 2; i++)
+		{
+			Assert.True(Until(() => Text("FireButton/Counter") == "5", 3));
+			// As a fire-slot swap takes them out; then they are collected again.
+			lasers.Remove();
+			Assert.True(Until(() => Active<LaserWheelControl>().Length == 0, 3));
+			Assert.Equal("8", Text("FreeSlots"));
+			lasers.Collected();
+		}
+	}
+
+	[Fact]
 	public void TheJetpackComesOutOfTheDoorsLiftsTheWheelWhileHeldForSixSecondsAndGoesBackIn()
 	{
 		Wheel wheel = Race();
