@@ -19,6 +19,8 @@ public class MineControl : MonoBehaviour {
 
 	void OnEnable(){
 		lightOn=false;
+		// Whole again even when it was hidden before its explosion could restore it.
+		renderer.enabled=collider.enabled=true;
 		renderer.materials[0].SetColor("_EmissiveColor",Color.white);
 		// The light starts white with lightOn false, so the first switch keeps it white, lit for
 		// 0.8 s in total.

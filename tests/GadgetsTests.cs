@@ -330,6 +330,23 @@ public class GadgetsTests
 	}
 
 	[Fact]
+	public void AMineHiddenByATeleportWhileItExplodesComesBackWholeOnTheNextTrack()
+	{
+		Race();
+		MineControl mine = Assert.Single(Active<MineControl>());
+		Place(HazardLane, 110f);
+		Hold(460, 200);
+		Assert.True(Until(() => !mine.renderer.enabled, 3));
+		// Into the portal while it explodes: the next track's first mine point takes it again.
+		Place(0f, 989.5f);
+		Release();
+		Assert.NotEqual(new Vector3(HazardLane, 0f, 140f), mine.transform.position);
+		Assert.True(mine.gameObject.activeSelf);
+		Assert.True(mine.renderer.enabled);
+		Assert.True(mine.collider.enabled);
+	}
+
+	[Fact]
 	public void PipesPushSlowAndChargeTheGlassThrowsTheWheelBackAndTheBarrierShowsItsGlassWhenNear()
 	{
 		Wheel wheel = Race();
