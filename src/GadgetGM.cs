@@ -8,7 +8,8 @@ public class GadgetGM : MonoBehaviour
 		public Gadgets.GadgetTypes type;
 		public Gadget gadget;
 
-		void Awake ()
+		// Read in Start, since Gadgets builds its gadgets in its own Awake.
+		void Start ()
 		{
 				Gadgets gadgets = GameObject.FindWithTag ("gadgets").GetComponent<Gadgets> ();
 				gadget = gadgets.GetGadget (type);
