@@ -17,6 +17,11 @@ public class ConesGenerator : MonoBehaviour
         EventManager.TeleportedEvents += Teleporting;
     }
 
+    private void OnDestroy()
+    {
+        EventManager.TeleportedEvents -= Teleporting;
+    }
+
     //******************************
 
     // Получить конусы

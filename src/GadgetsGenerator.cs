@@ -19,6 +19,11 @@ public class GadgetsGenerator : MonoBehaviour
 				gadgets = GameObject.FindWithTag ("gadgets").GetComponent<Gadgets> ();
 		}
 
+		void OnDestroy ()
+		{
+				EventManager.TeleportedEvents -= Teleporting;
+		}
+
 		public Vector3 ShowGadget (Gadgets.GadgetTypes gadgetType, Transform position, Vector3 randomRangeValue)
 		{
 				GadgetsControl gadgetsControl = null;

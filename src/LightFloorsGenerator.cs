@@ -24,6 +24,11 @@ public class LightFloorsGenerator : MonoBehaviour
 		diffuseStreetMaterials[0] = diffuseStreetMaterials[1] = diffuseStreetMaterials[2] = diffuseStreetMaterials[3] = diffuseStreetMaterials[4] = streetDiffuse;
 	}
 
+	void OnDestroy()
+	{
+		EventManager.TeleportedEvents -= Teleporting;
+	}
+
 	public void SetFloorLight(Transform pointPos, Renderer floorRenderer, bool upSide, bool _is500)
 	{
 		// The very first call is skipped and lights nothing.

@@ -12,6 +12,10 @@ public class MinesGenerator : MonoBehaviour {
 	private void Awake () {
 		EventManager.TeleportedEvents+=Teleporting;
 	}	
+
+	private void OnDestroy () {
+		EventManager.TeleportedEvents-=Teleporting;
+	}
 	
 	///<summary>
 	///	Se aplica desde script MinePointTrigger

@@ -16,6 +16,11 @@ public class ShowObjsTrigger : MonoBehaviour {
 		EventManager.TeleportedEvents += Teleporting;
 	}
 	
+	void OnDestroy()
+	{
+		EventManager.TeleportedEvents -= Teleporting;
+	}
+	
 	void OnTriggerEnter(Collider other)
 	{
 		if(other.CompareTag(TagNames.Player))

@@ -22,8 +22,8 @@ public class TargetController : MonoBehaviour
 		NotificationCentre.AddObserver(this, "GameContinue");
 		NotificationCentre.AddObserver(this, "GamePaused");
 		mainCamera = GameObject.FindWithTag("MainCamera").GetComponent<Camera>();
-		// Removed again in DestroyTarget; every destroy path must go through it so no handler is
-		// left pointing at a destroyed object.
+		// Removed again in DestroyTarget, or in OnDestroy when something else destroys the marker,
+		// so no handler is left pointing at a destroyed object.
 		EventManager.TeleportedEvents += DestroyTarget;
 		myPosition = gameObject.GetComponent<RectTransform>();
 		myPosition.localScale = myPosition.localScale * GlobalVariables.GetMinProporsion();
@@ -67,6 +67,11 @@ public class TargetController : MonoBehaviour
 		NotificationCentre.RemoveObserver(this, "GameContinue");
 		NotificationCentre.RemoveObserver(this, "GamePaused");
 		Destroy(gameObject);
+	}
+
+	void OnDestroy()
+	{
+		EventManager.TeleportedEvents -= DestroyTarget;
 	}
 
 	public void GamePaused()
