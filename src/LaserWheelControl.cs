@@ -125,13 +125,13 @@ public class LaserWheelControl : MonoBehaviour
 				if (gamePause) {
 						return;
 				}
-				// After the 0.5 s wall timeout runs out the radar is re-enabled; a laser still
-				// inside restarts its animation.
+				// After the 0.5 s wall timeout runs out the radar is re-enabled while ammo remains;
+				// a laser still inside restarts its animation if it is wanted.
 				if (colliderDetected > 0f) { // for not blocking the laser radar
 						colliderDetected -= Time.deltaTime;
 						if (colliderDetected <= 0f) {
-								laserRadar.collider.enabled = true;
-								if (laserState == LaserStates.Inside) {
+								laserRadar.collider.enabled = !outOfAmmons;
+								if (laserState == LaserStates.Inside && showLaser && !outOfAmmons) {
 										PlayAudio ();
 										myAnim.enabled = true;
 								}
