@@ -43,6 +43,9 @@ public class BarrierSpeedUp : MonoBehaviour
 	
 	void OnEnable() 
 	{
+		// Shown whole again even when a teleport cut DisableBarrier short.
+		glassGM.SetActive(true);
+		baseGM.SetActive(true);
 		EventManager.TeleportedEvents += Teleporting;
 	}
 	
