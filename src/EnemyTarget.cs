@@ -60,11 +60,9 @@ public class EnemyTarget : MonoBehaviour {
 	}
 
 	private void OnDisable(){
-		// Outside multiplayer, disabling the enemy leaves the reticle to expire through its
-		// countdown, which only runs while this object is active.
-		if (GlobalVariables.levelLoaded==GlobalVariables.LevelsList.Multiplayer){
-			DestroyLaserTarget();
-		}
+		// Disabling the enemy removes the reticle, since its countdown only runs while this
+		// object is active.
+		DestroyLaserTarget();
 	}
 		
 	private void DestroyLaserTarget(){
