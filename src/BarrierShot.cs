@@ -139,7 +139,7 @@ public class BarrierShot : MonoBehaviour
 	
 	void OnTriggerExit(Collider other)
 	{
-		if(other.CompareTag("Player"))
+		if(other.CompareTag("Player") || other.CompareTag("otherPlayer"))
 			_onTrigger = false;
 	}
 	
