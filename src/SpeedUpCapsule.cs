@@ -105,7 +105,7 @@ public class SpeedUpCapsule : MonoBehaviour
 												}
 												notificationsControl.ShowNotification (numCapsuleBroken.ToString () + " Speed Up Capsule broken.", false, false);
 										}
-								} else if (audio && collisionInfo.relativeVelocity.magnitude > 20f) {
+								} else if (bumpSound && collisionInfo.relativeVelocity.magnitude > 20f) {
 										bumpSound.Play ();
 								}
 				
