@@ -227,6 +227,23 @@ public class GadgetsTests
 	}
 
 	[Fact]
+	public void LasersTakenOutForAnotherFireGadgetGoBackInEachTime()
+	{
+		Race();
+		Gadget lasers = Play.Find("Gadgets").GetComponent<Gadgets>().lasers;
+		Drive(GadgetLane, 790f, 805f);
+		for (int i = 0; i < 2; i++)
+		{
+			Assert.True(Until(() => Text("FireButton/Counter") == "5", 3));
+			// As a fire-slot swap takes them out; then they are collected again.
+			lasers.Remove();
+			Assert.True(Until(() => Active<LaserWheelControl>().Length == 0, 3));
+			Assert.Equal("8", Text("FreeSlots"));
+			lasers.Collected();
+		}
+	}
+
+	[Fact]
 	public void TheJetpackComesOutOfTheDoorsLiftsTheWheelWhileHeldForSixSecondsAndGoesBackIn()
 	{
 		Wheel wheel = Race();
@@ -310,6 +327,23 @@ public class GadgetsTests
 		Assert.True(Until(() => wheel.transform.position.y > 1.5f, 0.5f));
 		Assert.Equal(2, Active<BarrierImpact>().Length);
 		Assert.True(Until(() => !mine.gameObject.activeSelf, 2));
+	}
+
+	[Fact]
+	public void AMineHiddenByATeleportWhileItExplodesComesBackWholeOnTheNextTrack()
+	{
+		Race();
+		MineControl mine = Assert.Single(Active<MineControl>());
+		Place(HazardLane, 110f);
+		Hold(460, 200);
+		Assert.True(Until(() => !mine.renderer.enabled, 3));
+		// Into the portal while it explodes: the next track's first mine point takes it again.
+		Place(0f, 989.5f);
+		Release();
+		Assert.NotEqual(new Vector3(HazardLane, 0f, 140f), mine.transform.position);
+		Assert.True(mine.gameObject.activeSelf);
+		Assert.True(mine.renderer.enabled);
+		Assert.True(mine.collider.enabled);
 	}
 
 	[Fact]
