@@ -97,7 +97,8 @@ public class MultiplayerLaserWheelControl : MonoBehaviour {
 		if (colliderDetected > 0) {
 			colliderDetected -= Time.deltaTime;
 			if (colliderDetected <= 0) {
-				// Radar comes back when the block expires; a laser inside resumes its animation if it is wanted.
+				// Radar comes back when the block expires; a laser inside resumes its animation if it
+				// is wanted.
 				laserRadar.collider.enabled = true;
 				//If is inside, enale the audio
 				if (laserState == LaserWheelControl.LaserStates.Inside && showLaser) {

@@ -154,7 +154,8 @@ public class MultiplayerRoomList : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// roomNumber is the button's, from 0; it turns into the RoomList index of the room the button shows.
+	/// roomNumber is the button's, from 0; it turns into the RoomList index of the room the button
+	/// shows.
 	/// </summary>
 	public void ConnectRoom(int roomNumber)
 	{

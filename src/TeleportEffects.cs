@@ -25,7 +25,8 @@ public class TeleportEffects : MonoBehaviour
         if (audio)
             audio.Play();
         myImage.enabled = true;
-        // Alpha and its timer are reset, and a running fade stopped, so a new start restarts the flash at full brightness.
+        // Alpha and its timer are reset, and a running fade stopped, so a new start restarts the
+        // flash at full brightness.
         myImage.color = new Color(myImage.color.r, myImage.color.g, myImage.color.b, 1f);
         alphaTimer = 0f;
         StopAllCoroutines();
