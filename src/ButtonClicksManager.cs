@@ -25,9 +25,9 @@ public class ButtonClicksManager : MonoBehaviour {
 
 	void Awake(){
 
-		clickSound = GameObject.FindWithTag("soundClick").GetComponent<AudioSource>();
-		gameController = GameObject.FindWithTag("GameController").GetComponent<GameController>();
-		menuController = GameObject.FindWithTag("GameController").GetComponent<MenuController>();
+		clickSound = GameObject.FindWithTag(TagNames.SoundClick).GetComponent<AudioSource>();
+		gameController = GameObject.FindWithTag(TagNames.GameController).GetComponent<GameController>();
+		menuController = GameObject.FindWithTag(TagNames.GameController).GetComponent<MenuController>();
 
 		blinkingImage = gameObject.GetComponent<Image>();
 

@@ -13,7 +13,7 @@ public class GadgetInfo : ButtonClicksManager {
 	void Start () {
 
 		// This local hides the field, which stays null.
-		Gadgets gadgets = GameObject.FindWithTag("gadgets").GetComponent<Gadgets>();
+		Gadgets gadgets = GameObject.FindWithTag(TagNames.Gadgets).GetComponent<Gadgets>();
 
 		myGadgetInfo = gadgets.GetGadget(gadgetType);
 

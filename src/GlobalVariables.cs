@@ -134,7 +134,7 @@ public class GlobalVariables {
 				loadingIcon = Object.Instantiate(Resources.Load("Loading Icon")) as GameObject;
 				// Needs an object tagged "baseCanvas" in the scene when first accessed; false
 				// keeps the prefab's local layout.
-				loadingIcon.transform.SetParent(GameObject.FindWithTag("baseCanvas").transform, false);
+				loadingIcon.transform.SetParent(GameObject.FindWithTag(TagNames.BaseCanvas).transform, false);
 			}
 			return loadingIcon;
 		}

@@ -14,7 +14,7 @@ public class GoogleControl : MonoBehaviour {
 
 	void Awake(){
 
-		myGooglePlay = GameObject.FindWithTag("googlePlay").GetComponent<MyGooglePlay>();
+		myGooglePlay = GameObject.FindWithTag(TagNames.GooglePlay).GetComponent<MyGooglePlay>();
 
 	}
 

@@ -19,9 +19,9 @@ public class MenuController : MonoBehaviour
 	void Awake()
 	{
 		GlobalVariables.SplashScreen.SetUp (gameObject.GetComponent<AudioSource>(), PreviewLabs.PlayerPrefs.GetFloat("SoundtrackVolume", 0.6f), true);
-		clickSound = GameObject.FindWithTag ("soundClick").GetComponent<AudioSource>();
+		clickSound = GameObject.FindWithTag (TagNames.SoundClick).GetComponent<AudioSource>();
 		
-		if(!GameObject.FindWithTag("googlePlay"))
+		if(!GameObject.FindWithTag(TagNames.GooglePlay))
 			Instantiate(Resources.Load ("MyGooglePlay"));
 
 		Input.simulateMouseWithTouches = true;

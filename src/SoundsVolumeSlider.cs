@@ -18,7 +18,7 @@ public class SoundsVolumeSlider : MonoBehaviour
 	{
 		if (soundTrack)
 		{
-			soundTrackMusic = GameObject.FindWithTag("GameController").audio;
+			soundTrackMusic = GameObject.FindWithTag(TagNames.GameController).audio;
 			gameObject.GetComponent<Slider>().value = PlayerPrefs.GetFloat("SoundtrackVolume", 0.6f);
 		}
 		if (effects)

@@ -14,7 +14,7 @@ public class SoundtrackVolumeButton : TouchScreenButton
 		
 	public override void TouchAwake()
 	{
-		soundTrack = GameObject.FindWithTag("GameController").audio;
+		soundTrack = GameObject.FindWithTag(TagNames.GameController).audio;
         // The current volume is matched as an invariant string, so only exact 0, 0.2, 0.6 and 1
         // are recognized; anything else falls back to 0.6.
         switch (soundTrack.volume.ToString(CultureInfo.InvariantCulture))
