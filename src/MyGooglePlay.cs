@@ -396,17 +396,17 @@ public class MyGooglePlay : MonoBehaviour
         playerSaveData[(int)SavedDataSlots.MultiplayerPlayed] = PlayerPrefs.GetInt("MultiplayerPlayed", 0).ToString();
         playerSaveData[(int)SavedDataSlots.MultiplayerWon] = PlayerPrefs.GetInt("MultiplayerWon", 0).ToString();
 
-        string p = String.Empty;
+        string dataSlots = String.Empty;
         for (int i = 0; i < playerSaveData.Length; i++)
         {
-            p = p + playerSaveData[i];
+            dataSlots = dataSlots + playerSaveData[i];
             if (i < playerSaveData.Length - 1)
-                p = p + "|";
+                dataSlots = dataSlots + "|";
         }
 
         // Encoding.Default must give the same encoding when writing as when reading the bytes
         // back.
-        return System.Text.Encoding.Default.GetBytes(p);
+        return System.Text.Encoding.Default.GetBytes(dataSlots);
     }
 
     //---------------------------------------------- ACHIEVEMENTS & LEADERBOARDS ---------------------------------------------------//
