@@ -41,7 +41,7 @@ public class DashboardControl : MonoBehaviour {
 
 	void Awake () {
 
-		myGooglePlay = GameObject.FindWithTag("googlePlay").GetComponent<MyGooglePlay>();
+		myGooglePlay = GameObject.FindWithTag(TagNames.GooglePlay).GetComponent<MyGooglePlay>();
 
 		GlobalVariables.loading = true;
 

@@ -18,9 +18,9 @@ public class DoorTeleportWormhole : MonoBehaviour
 
     private void Awake()
     {
-        wheelTeleport = GameObject.FindWithTag("Player").GetComponent<TeleportWheel>();
-        wheelControl = GameObject.FindWithTag("Player").GetComponent<Wheel>();
-        teleportEffects = GameObject.FindWithTag("teleportEffect").GetComponent<TeleportEffects>();
+        wheelTeleport = GameObject.FindWithTag(TagNames.Player).GetComponent<TeleportWheel>();
+        wheelControl = GameObject.FindWithTag(TagNames.Player).GetComponent<Wheel>();
+        teleportEffects = GameObject.FindWithTag(TagNames.TeleportEffect).GetComponent<TeleportEffects>();
         NotificationCentre.AddObserver(this, "GameContinue");
         NotificationCentre.AddObserver(this, "GamePaused");
     }
@@ -29,7 +29,7 @@ public class DoorTeleportWormhole : MonoBehaviour
 
     private void OnTriggerEnter(Collider other)
     {
-        if (other.CompareTag("Player"))
+        if (other.CompareTag(TagNames.Player))
         {
             if (myselfPortalSetting.secondsOff > 0f)
             {
@@ -48,7 +48,7 @@ public class DoorTeleportWormhole : MonoBehaviour
 
     private void OnTriggerStay(Collider other)
     {
-        if (other.CompareTag("Player") && !gamePause && !teleportDone)
+        if (other.CompareTag(TagNames.Player) && !gamePause && !teleportDone)
         {
             timer += Time.deltaTime;
             // Once fired, teleportDone stops the timer from firing again until TeleportSlow resets

@@ -39,7 +39,7 @@ public class GameController : MonoBehaviour
 
 		// Spawns the Google Play object only once, so reloading this scene does not create
 		// duplicates.
-		if(!GameObject.FindWithTag("googlePlay"))
+		if(!GameObject.FindWithTag(TagNames.GooglePlay))
 			Instantiate(Resources.Load ("MyGooglePlay"));
 
 		Input.simulateMouseWithTouches = true;

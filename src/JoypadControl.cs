@@ -27,7 +27,7 @@ public class JoypadControl : MonoBehaviour
         NotificationCentre.AddObserver(this, "GameContinue");
         NotificationCentre.AddObserver(this, "GamePaused");
         // Requires an object tagged "Player" with a Wheel component when this awakes.
-        wheelScript = GameObject.FindWithTag("Player").GetComponent<Wheel>();
+        wheelScript = GameObject.FindWithTag(TagNames.Player).GetComponent<Wheel>();
         // Steering by touch is on only when tilt steering is off, so the two never both write
         // wheelScript.direction.
         steerEnabled = !(PreviewLabs.PlayerPrefs.GetBool("SteerTilt", false));

@@ -19,7 +19,7 @@ public class KeyboardControl : MonoBehaviour
         Destroy(gameObject);
         NotificationCentre.AddObserver(this, "GameContinue");
         NotificationCentre.AddObserver(this, "GamePaused");
-        wheelScript = GameObject.FindWithTag("Player").GetComponent<Wheel>();
+        wheelScript = GameObject.FindWithTag(TagNames.Player).GetComponent<Wheel>();
     }
 
     //******************************************

@@ -21,16 +21,16 @@ public class LiftTeleport : MonoBehaviour
     {
         NotificationCentre.AddObserver(this, "GameContinue");
         NotificationCentre.AddObserver(this, "GamePaused");
-        wheelControl = GameObject.FindWithTag("Player").GetComponent<Wheel>();
-        wheelTeleport = GameObject.FindWithTag("Player").GetComponent<TeleportWheel>();
-        teleportEffects = GameObject.FindWithTag("teleportEffect").GetComponent<TeleportEffects>();
+        wheelControl = GameObject.FindWithTag(TagNames.Player).GetComponent<Wheel>();
+        wheelTeleport = GameObject.FindWithTag(TagNames.Player).GetComponent<TeleportWheel>();
+        teleportEffects = GameObject.FindWithTag(TagNames.TeleportEffect).GetComponent<TeleportEffects>();
     }
 
     //*************************************
 
     private void OnTriggerEnter(Collider other)
     {
-        if (other.CompareTag("Player"))
+        if (other.CompareTag(TagNames.Player))
         {
             renderer.material.SetTexture("_Emissive", textureBaseOn);
             timerLift = 0f;
@@ -43,7 +43,7 @@ public class LiftTeleport : MonoBehaviour
     private void OnTriggerStay(Collider other)
     {
         // An invisible wheel neither advances the timer nor triggers the lift.
-        if (other.CompareTag("Player") && !gamePause && !wheelControl.WheelInvisible)
+        if (other.CompareTag(TagNames.Player) && !gamePause && !wheelControl.WheelInvisible)
         {
             timerLift += Time.deltaTime;
             // teleportDone stops repeated triggers while Teleport is pending.
@@ -77,7 +77,7 @@ public class LiftTeleport : MonoBehaviour
 
     private void OnTriggerExit(Collider other)
     {
-        if (other.CompareTag("Player"))
+        if (other.CompareTag(TagNames.Player))
         {
             renderer.material.SetTexture("_Emissive", null);
         }

@@ -16,13 +16,13 @@ public class NotificationZone : MonoBehaviour
     void Awake()
     {   
         // An object tagged "notifications" must exist when this wakes.
-        notifications = GameObject.FindWithTag("notifications").GetComponent<NotificationsControl>();
+        notifications = GameObject.FindWithTag(TagNames.Notifications).GetComponent<NotificationsControl>();
     }
 
     void OnTriggerEnter(Collider other)
     {
         // Only the player's collider triggers the hint.
-        if(other.CompareTag("Player"))
+        if(other.CompareTag(TagNames.Player))
         {
             notifications.ShowNotification(textToDisplay, delay, biggerPopUp, important);
 

@@ -28,7 +28,7 @@ public class PortalSettings : MonoBehaviour
     {
         NotificationCentre.AddObserver(this, "GameContinue");
         NotificationCentre.AddObserver(this, "GamePaused");
-        speedometer = GameObject.FindWithTag("speedometer").GetComponent<Speedometer>();
+        speedometer = GameObject.FindWithTag(TagNames.Speedometer).GetComponent<Speedometer>();
         // Ends are fixed at Awake along the portal's right axis; later moves do not shift them.
         positionStart = transform.position + transform.right * positionXStart;
         positionEnd = transform.position + transform.right * positionXEnd;

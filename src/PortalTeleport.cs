@@ -13,14 +13,14 @@ public class PortalTeleport : MonoBehaviour
 
     private void Awake()
     {
-        wheelTeleport = GameObject.FindWithTag("Player").GetComponent<TeleportWheel>();
+        wheelTeleport = GameObject.FindWithTag(TagNames.Player).GetComponent<TeleportWheel>();
     }
 
     //*************************************
 
     private void OnTriggerStay(Collider other)
     {
-        if (other.CompareTag("Player"))
+        if (other.CompareTag(TagNames.Player))
         {
             TeleportPlayer();
         }
@@ -30,7 +30,7 @@ public class PortalTeleport : MonoBehaviour
 
     private void OnTriggerExit(Collider other)
     {
-        if (other.CompareTag("Player"))
+        if (other.CompareTag(TagNames.Player))
         {
             TeleportPlayer();
         }

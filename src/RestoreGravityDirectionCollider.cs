@@ -11,25 +11,25 @@ public class RestoreGravityDirectionCollider : MonoBehaviour
     void Awake()
     {
         // Needs an object tagged Player with a Wheel component at load time.
-        wheelScript = GameObject.FindWithTag("Player").GetComponent<Wheel>();
+        wheelScript = GameObject.FindWithTag(TagNames.Player).GetComponent<Wheel>();
     }
     void OnCollisionEnter(Collision collisionInfo)
     {
-        if (collisionInfo.collider.CompareTag("Player"))
+        if (collisionInfo.collider.CompareTag(TagNames.Player))
         {
             SetGravity();
         }
     }
     void OnCollisionStay(Collision collisionInfo)
     {
-        if (collisionInfo.collider.CompareTag("Player"))
+        if (collisionInfo.collider.CompareTag(TagNames.Player))
         {
             SetGravity();
         }
     }
     void OnCollisionExit(Collision collisionInfo)
     {
-        if (collisionInfo.collider.CompareTag("Player"))
+        if (collisionInfo.collider.CompareTag(TagNames.Player))
         {
             SetGravity();
         }

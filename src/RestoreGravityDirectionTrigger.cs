@@ -10,12 +10,12 @@ public class RestoreGravityDirectionTrigger : MonoBehaviour
 
     void Awake()
     {
-        wheelScript = GameObject.FindWithTag("Player").GetComponent<Wheel>();
+        wheelScript = GameObject.FindWithTag(TagNames.Player).GetComponent<Wheel>();
     }
 
     void OnTriggerStay(Collider other)
     {
-        if (other.CompareTag("Player"))
+        if (other.CompareTag(TagNames.Player))
         {
             wheelScript.ForceGravityDirection(transform.forward, transform.up);
         }

@@ -11,7 +11,7 @@ public class ShowNotification : MonoBehaviour
 
 	void Awake() 
 	{
-		notifications = GameObject.FindWithTag("notifications").GetComponent<NotificationsControl>();
+		notifications = GameObject.FindWithTag(TagNames.Notifications).GetComponent<NotificationsControl>();
 	}
 	
 	/// <summary>
@@ -20,7 +20,7 @@ public class ShowNotification : MonoBehaviour
 	/// </summary>
 	void OnTriggerEnter(Collider other)
 	{
-		if (other.CompareTag("Player"))
+		if (other.CompareTag(TagNames.Player))
 		{
 			notifications.ShowNotification(textToDisplay, delay, biggerPopUp, important);
 			if (destroyAfter)

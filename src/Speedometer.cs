@@ -66,7 +66,7 @@ public class Speedometer : MonoBehaviour
 								showRecordSecondsOver100 = true;
 						}
 				}
-				notifications = GameObject.FindWithTag ("notifications").GetComponent <NotificationsControl> ();
+				notifications = GameObject.FindWithTag (TagNames.Notifications).GetComponent <NotificationsControl> ();
 				// The speed label refreshes on a timer, not every frame; pausing cancels it and
 				// continuing restarts it.
 				InvokeRepeating ("UpdateSpeed", 0.1f, 0.08f);

@@ -10,14 +10,14 @@ public class StopSquealingCollider : MonoBehaviour
 
     void Awake()
     {
-        wheelScript = GameObject.FindWithTag("Player").GetComponent<Wheel>();
+        wheelScript = GameObject.FindWithTag(TagNames.Player).GetComponent<Wheel>();
     }
 
     void OnCollisionStay(Collision collisionInfo)
     {
         foreach (ContactPoint contact in collisionInfo.contacts)
         {
-            if (contact.otherCollider.CompareTag("Player"))
+            if (contact.otherCollider.CompareTag(TagNames.Player))
             {
                 wheelScript.stopSquealing = 0.5f;
                 // One player contact is enough, so the remaining contacts are not checked.

@@ -15,10 +15,10 @@ public class TeleportWheel : MonoBehaviour
     {
         wheelScript = gameObject.GetComponent<Wheel>();
         collisionControl = gameObject.GetComponent<DontGoThroughThings>();
-        GameObject controller = GameObject.FindWithTag("GameController");
+        GameObject controller = GameObject.FindWithTag(TagNames.GameController);
         tracksController = controller.GetComponent<TracksController>();
         weatherController = controller.GetComponent<WeatherController>();
-        teleportEffects = GameObject.FindWithTag("teleportEffect").GetComponent<TeleportEffects>();
+        teleportEffects = GameObject.FindWithTag(TagNames.TeleportEffect).GetComponent<TeleportEffects>();
     }
 
     public void Teleport()

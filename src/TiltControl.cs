@@ -21,7 +21,7 @@ public class TiltControl : MonoBehaviour
         {
             NotificationCentre.AddObserver(this, "GameContinue");
             NotificationCentre.AddObserver(this, "GamePaused");
-            wheelScript = GameObject.FindWithTag("Player").GetComponent<Wheel>();
+            wheelScript = GameObject.FindWithTag(TagNames.Player).GetComponent<Wheel>();
             // Only X is calibrated; Y and Z of the zero point stay 0.
             zeroAc.x = PreviewLabs.PlayerPrefs.GetFloat("TiltCalibrationX", 0f);
             curAc = Vector3.zero;

@@ -105,7 +105,7 @@ public class TracksController : MonoBehaviour {
 		// and load order must match that number.
 		EnableTrack(trackNameEnabled, true);
 		
-		GameObject.FindWithTag("Player").GetComponent<Wheel>().GameContinue();
+		GameObject.FindWithTag(TagNames.Player).GetComponent<Wheel>().GameContinue();
 		
 		yield return new WaitForEndOfFrame();
 		

@@ -25,8 +25,8 @@ public class TrailControl : MonoBehaviour
 
     void Awake()
     {
-        wheelTrans = GameObject.FindWithTag("Player").GetComponent<Wheel>().turnWheel;
-        speedometer = GameObject.FindWithTag("speedometer").GetComponent<Speedometer>();
+        wheelTrans = GameObject.FindWithTag(TagNames.Player).GetComponent<Wheel>().turnWheel;
+        speedometer = GameObject.FindWithTag(TagNames.Speedometer).GetComponent<Speedometer>();
         trailColor = meshRender.material.GetColor("_EmissiveColor");
     }
 

@@ -9,12 +9,12 @@ public class TutorialDone : MonoBehaviour
 
 		void Awake ()
 		{
-				gameController = GameObject.FindWithTag ("GameController").GetComponent <GameController> ();
+				gameController = GameObject.FindWithTag (TagNames.GameController).GetComponent <GameController> ();
 		}
 
 		void OnTriggerEnter (Collider other)
 		{
-				if (other.CompareTag ("Player")) {
+				if (other.CompareTag (TagNames.Player)) {
 						gameController.tutorialCompletedThisRound = true;
 				}
 		}

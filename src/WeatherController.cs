@@ -40,7 +40,7 @@ public class WeatherController : MonoBehaviour {
 	/// In multiplayer the sky comes from the network manager so both players see the same weather.
 	/// </summary>
 	void Awake () {
-		speedometer = GameObject.FindWithTag("speedometer").GetComponent<Speedometer>();
+		speedometer = GameObject.FindWithTag(TagNames.Speedometer).GetComponent<Speedometer>();
 		
 		if (GlobalVariables.levelLoaded == GlobalVariables.LevelsList.Multiplayer) {
 			weatherState = (SkyEnvs)GlobalVariables.NetworkManager.WeatherState;
