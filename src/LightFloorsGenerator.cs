@@ -38,7 +38,7 @@ public class LightFloorsGenerator : MonoBehaviour
 			return;
 		}
 		counter ++;
-		bool defaultColor = false;
+		bool anySideLit = false;
 
 		if(lastFloorRenderer != null)
 		{
@@ -58,7 +58,7 @@ public class LightFloorsGenerator : MonoBehaviour
 		// Each side lights independently with a 50% chance; upSide chooses slots 1/2 versus 3/4.
 		if(Random.Range (0,2) == 1)
 		{
-			defaultColor = true;
+			anySideLit = true;
 			floorLightLeft.gameObject.SetActive(true);
 			floorLightLeft.transform.position = pointPos.position; 
 			floorLightLeft.transform.rotation = pointPos.rotation; 
@@ -82,7 +82,7 @@ public class LightFloorsGenerator : MonoBehaviour
 		
 		if(Random.Range (0,2) == 1)
 		{
-			defaultColor = true;
+			anySideLit = true;
 			floorLightRight.gameObject.SetActive(true);
 			floorLightRight.transform.position = pointPos.position; 
 			floorLightRight.transform.rotation = pointPos.rotation; 
@@ -102,9 +102,8 @@ public class LightFloorsGenerator : MonoBehaviour
 			floorLightRight.gameObject.SetActive(false);
 		}
 		
-		// Named defaultColor but true when at least one side lit; with neither lit, the floor
-		// keeps whatever materials it had.
-		if (defaultColor)
+		// With neither side lit, the floor keeps whatever materials it had.
+		if (anySideLit)
 		{
 			floorRenderer.materials = myMaterialArray;
 			StartCoroutine ("BlinkingLight", myMaterialArray); 
