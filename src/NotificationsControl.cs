@@ -20,15 +20,15 @@ public class NotificationsControl : MonoBehaviour
 	private float timerAlert;
 	private bool gamePause;
 	private RectTransform myTransform;
-	private Image notFrameBg;
+	private Image notificFrameBg;
 	
 	void Awake()
 	{
 		NotificationCentre.AddObserver(this, "GameContinue");
 		NotificationCentre.AddObserver(this, "GamePaused");
 		notificText.text = string.Empty;
-		notFrameBg = gameObject.GetComponent<Image>();
-		notificText.enabled = notFrameBg.enabled = false;
+		notificFrameBg = gameObject.GetComponent<Image>();
+		notificText.enabled = notificFrameBg.enabled = false;
 		myTransform = gameObject.GetComponent<RectTransform>();
 	}
 	
@@ -44,7 +44,7 @@ public class NotificationsControl : MonoBehaviour
 					// Resized only when the popup is first shown, so that the layout matches the
 					// head of the queue before it becomes visible.
 					ResizePopup();
-					notFrameBg.enabled = notificText.enabled = true;
+					notificFrameBg.enabled = notificText.enabled = true;
 				}
 				if (timerAlert < 0)
 				{
@@ -108,7 +108,7 @@ public class NotificationsControl : MonoBehaviour
 		{
 			notificText.text = string.Empty;
 			showAlert = false;
-			notificText.enabled = notFrameBg.enabled = false;
+			notificText.enabled = notificFrameBg.enabled = false;
 		}
 	}
 
@@ -177,7 +177,7 @@ public class NotificationsControl : MonoBehaviour
 	public void GamePaused()
 	{
 		gamePause = true;
-		notFrameBg.enabled = notificText.enabled = false;
+		notificFrameBg.enabled = notificText.enabled = false;
 	}
 	
 	public void GameContinue()
