@@ -42,11 +42,10 @@ public class ParentWheelZone : MonoBehaviour {
 			// refreshes this timer, so the zone needs a trigger collider as well.
 			wheelOnZone = 0.2f;
 			
-			Transform cameraParent = mainCamera.transform;
 			Transform thisParent = transform;
 			
 			wheelTrans.parent = thisParent;
-			cameraParent.parent = thisParent;
+			mainCamera.transform.parent = thisParent;
 		}
 	}
 		
@@ -86,9 +85,7 @@ public class ParentWheelZone : MonoBehaviour {
 		// have taken it.
 		if(wheelTrans.parent == transform)
 		{
-			Transform cameraParent = mainCamera.transform;
-			
-			cameraParent.parent = wheelTrans.parent = null;
+			mainCamera.transform.parent = wheelTrans.parent = null;
 			
 			// After detaching, the wheel is given its current forward and up directions.
 			wheelScript.ChangeGravity(wheelTrans.forward,wheelTrans.up);
