@@ -12,9 +12,7 @@ public class WormholeTexture : MonoBehaviour
 
     private void Awake()
     {
-        float pX = 1f / colCount;
-        float pY = 1f / rowCount;
-        size = new Vector2(pX, pY);
+        size = new Vector2(1f / colCount, 1f / rowCount);
         // Each frame shows one cell: with 4 by 4, a quarter of the texture in each direction.
         renderer.material.SetTextureScale("_Emissive", size);
     }
@@ -41,8 +39,7 @@ public class WormholeTexture : MonoBehaviour
         float xp = coll * size.x;
         // Rows are counted from the top, because texture V starts at the bottom.
         float yp = 1f - size.y - rowl * size.y;
-        Vector2 offset = new Vector2(xp, yp);
 
-        renderer.material.SetTextureOffset("_Emissive", offset);
+        renderer.material.SetTextureOffset("_Emissive", new Vector2(xp, yp));
     }
 }
