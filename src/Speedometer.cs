@@ -134,10 +134,10 @@ public class Speedometer : MonoBehaviour
 				// Example: 1367 m gives floor(13.67) = 13, shown as "1" and "3", read as 1.3 Km.
 				// The "00" format keeps at least two digits, so the substrings never get an empty
 				// string.
-				string test = Mathf.FloorToInt (totalDistance * 0.01f).ToString ("00"); // en vez de un decimal, aprovcho el segundo elemento entero, y la , decimal está en la escena visible
+				string distanceDigits = Mathf.FloorToInt (totalDistance * 0.01f).ToString ("00"); // en vez de un decimal, aprovcho el segundo elemento entero, y la , decimal está en la escena visible
 				// despues le saco el ultimo caracter que es el decimal
-				distanceText.text = test.Substring (0, test.Length - 1);
-				distanceDecimalText.text = test.Substring (test.Length - 1, 1);
+				distanceText.text = distanceDigits.Substring (0, distanceDigits.Length - 1);
+				distanceDecimalText.text = distanceDigits.Substring (distanceDigits.Length - 1, 1);
 				// Check for record
 				if (showRecordDistance && totalDistance > recordMaxDistance) {
 						showRecordDistance = false;
