@@ -17,11 +17,11 @@ public class HealthGadget : MonoBehaviour
 	void Start () 
 	{
 		health = gameObject.GetComponent<Gadgets>().health;	
-		health.Collected = CollectedBattery;
+		health.Collected = CollectedHealth;
 	}
 
 	// Health battery has been collected
-	public void CollectedBattery ()
+	public void CollectedHealth ()
 	{
 		if ( audio.volume > 0 ) audio.Play ();
 		
