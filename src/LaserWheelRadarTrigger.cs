@@ -13,7 +13,7 @@ public class LaserWheelRadarTrigger : MonoBehaviour
 		/// These are the resting local positions that ResetLaserPosition restores; the laser point
 		/// moves to +X on the right side.
 		/// </summary>
-		private Vector3 pointerPoint = new Vector3 (0f, 0f, (0.85f)),
+		private Vector3 pointerPoint = new Vector3 (0f, 0f, 0.85f),
 						laserPoint = new Vector3 (-1.24f, 0.15f, 0f);
 		private float timerResetPosition = 1f;
 
