@@ -13,9 +13,9 @@ public class BatteryGadget : MonoBehaviour
 	
 		void Awake ()
 		{
-				gadgetsInventory = GameObject.FindWithTag ("gadgetsInventory").GetComponent<GadgetsList> ();
-				notificationsControl = GameObject.FindWithTag ("notifications").GetComponent <NotificationsControl> ();
-				batteryControl = GameObject.FindWithTag ("Player").GetComponent<BatteryControl> ();
+				gadgetsInventory = GameObject.FindWithTag (TagNames.GadgetsInventory).GetComponent<GadgetsList> ();
+				notificationsControl = GameObject.FindWithTag (TagNames.Notifications).GetComponent <NotificationsControl> ();
+				batteryControl = GameObject.FindWithTag (TagNames.Player).GetComponent<BatteryControl> ();
 		}
 
 		void Start ()

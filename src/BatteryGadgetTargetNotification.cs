@@ -9,9 +9,9 @@ public class BatteryGadgetTargetNotification : MonoBehaviour
 	
 		void Awake ()
 		{
-				notifications = GameObject.FindWithTag ("notifications").GetComponent<NotificationsControl> ();
-				cameraTrans = GameObject.FindWithTag ("MainCamera").transform;
-				batteryControl = GameObject.FindWithTag ("Player").GetComponent<BatteryControl> ();
+				notifications = GameObject.FindWithTag (TagNames.Notifications).GetComponent<NotificationsControl> ();
+				cameraTrans = GameObject.FindWithTag (TagNames.MainCamera).transform;
+				batteryControl = GameObject.FindWithTag (TagNames.Player).GetComponent<BatteryControl> ();
 		}
 
 		void LateUpdate ()

@@ -11,7 +11,7 @@ public class GadgetGM : MonoBehaviour
 		// Read in Start, since Gadgets builds its gadgets in its own Awake.
 		void Start ()
 		{
-				Gadgets gadgets = GameObject.FindWithTag ("gadgets").GetComponent<Gadgets> ();
+				Gadgets gadgets = GameObject.FindWithTag (TagNames.Gadgets).GetComponent<Gadgets> ();
 				gadget = gadgets.GetGadget (type);
 		}
 

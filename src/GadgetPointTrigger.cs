@@ -14,7 +14,7 @@ public class GadgetPointTrigger : MonoBehaviour
 
 		void Awake ()
 		{
-				gadgetsGenerator = GameObject.FindWithTag ("prefabsGenerators").GetComponent<GadgetsGenerator> ();
+				gadgetsGenerator = GameObject.FindWithTag (TagNames.PrefabsGenerators).GetComponent<GadgetsGenerator> ();
 				if (avoidList) {
 						Gadgets.GadgetTypes[] list = (Gadgets.GadgetTypes[])System.Enum.GetValues (typeof(Gadgets.GadgetTypes));
 						List<Gadgets.GadgetTypes> myList = new List<Gadgets.GadgetTypes> ();

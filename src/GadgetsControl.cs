@@ -17,12 +17,12 @@ public class GadgetsControl : MonoBehaviour
 				} else {
 						Destroy (gameObject.GetComponent<CapsuleCollider> ());
 				}
-				myGooglePlay = GameObject.FindWithTag ("googlePlay").GetComponent<MyGooglePlay> ();
+				myGooglePlay = GameObject.FindWithTag (TagNames.GooglePlay).GetComponent<MyGooglePlay> ();
 		}
 
 		void OnTriggerEnter (Collider other)
 		{
-				if (other.CompareTag ("Player")) {
+				if (other.CompareTag (TagNames.Player)) {
 						// SetGadget must have run first, or myGadget is null.
 						myGadget.Collected ();
 						Instantiate (gadgetEffect, gadgetPoint.transform.position, gadgetPoint.transform.rotation);

@@ -16,7 +16,7 @@ public class GadgetsGenerator : MonoBehaviour
 		void Awake ()
 		{
 				EventManager.TeleportedEvents += Teleporting;
-				gadgets = GameObject.FindWithTag ("gadgets").GetComponent<Gadgets> ();
+				gadgets = GameObject.FindWithTag (TagNames.Gadgets).GetComponent<Gadgets> ();
 		}
 
 		void OnDestroy ()

@@ -9,8 +9,8 @@ public class HealthGadget : MonoBehaviour
 	// Start is called before scene loads
 	void Awake ()
 	{
-		healthControl = GameObject.FindWithTag ( "Player" ).GetComponent<HealthControl>();
-		notificationsControl = GameObject.FindWithTag ( "notifications" ).GetComponent<NotificationsControl>();
+		healthControl = GameObject.FindWithTag ( TagNames.Player ).GetComponent<HealthControl>();
+		notificationsControl = GameObject.FindWithTag ( TagNames.Notifications ).GetComponent<NotificationsControl>();
 	}
 
 	// Use this for initialization

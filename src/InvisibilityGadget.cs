@@ -23,10 +23,10 @@ public class InvisibilityGadget : MonoBehaviour
 	{
 		NotificationCentre.AddObserver(this, "GameContinue");
 		NotificationCentre.AddObserver(this, "GamePaused");
-		gadgetsInventory = GameObject.FindWithTag ( "gadgetsInventory" ).GetComponent<GadgetsList>();	
-		notificationsControl = GameObject.FindWithTag ( "notifications" ).GetComponent<NotificationsControl>();
-		wheelScript = GameObject.FindWithTag ( "Player" ).GetComponent<Wheel>();
-		mainCamera = GameObject.FindWithTag ( "MainCamera" ).GetComponent<Camera>();
+		gadgetsInventory = GameObject.FindWithTag ( TagNames.GadgetsInventory ).GetComponent<GadgetsList>();	
+		notificationsControl = GameObject.FindWithTag ( TagNames.Notifications ).GetComponent<NotificationsControl>();
+		wheelScript = GameObject.FindWithTag ( TagNames.Player ).GetComponent<Wheel>();
+		mainCamera = GameObject.FindWithTag ( TagNames.MainCamera ).GetComponent<Camera>();
 		gadgets = gameObject.GetComponent<Gadgets>();
 	}
 	

@@ -24,7 +24,7 @@ public class JetpackGadget : MonoBehaviour
 	{
 		NotificationCentre.AddObserver(this, "GameContinue");
 		NotificationCentre.AddObserver(this, "GamePaused");
-		wheelControl = GameObject.FindWithTag ( "Player" ).GetComponent<Wheel>();
+		wheelControl = GameObject.FindWithTag ( TagNames.Player ).GetComponent<Wheel>();
 		gadgets = GetComponent<Gadgets>();
 	}
 	

@@ -26,9 +26,9 @@ public class LasersGadget : MonoBehaviour
 	{
 		NotificationCentre.AddObserver(this, "GameContinue");
 		NotificationCentre.AddObserver(this, "GamePaused");
-		gadgetsInventory = GameObject.FindWithTag ( "gadgetsInventory" ).GetComponent<GadgetsList>();	
-		notificationsControl = GameObject.FindWithTag ( "notifications" ).GetComponent<NotificationsControl>();
-		wheelControl = GameObject.FindWithTag ( "Player" ).GetComponent<Wheel>();
+		gadgetsInventory = GameObject.FindWithTag ( TagNames.GadgetsInventory ).GetComponent<GadgetsList>();	
+		notificationsControl = GameObject.FindWithTag ( TagNames.Notifications ).GetComponent<NotificationsControl>();
+		wheelControl = GameObject.FindWithTag ( TagNames.Player ).GetComponent<Wheel>();
 		gadgets = GetComponent<Gadgets>();
 		if ( GlobalVariables.levelLoaded == GlobalVariables.LevelsList.Multiplayer )
 		{

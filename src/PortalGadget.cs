@@ -20,10 +20,10 @@ public class PortalGadget : MonoBehaviour
 	// Start is called before scene loads
 	void Awake ()
 	{
-		gadgetsInventory = GameObject.FindWithTag ( "gadgetsInventory" ).GetComponent<GadgetsList>();	
-		wheelTeleport = GameObject.FindWithTag ( "Player" ).GetComponent<TeleportWheel>();
-		wheelControl = GameObject.FindWithTag ( "Player" ).GetComponent<Wheel>();
-		notificationsControl = GameObject.FindWithTag ( "notifications" ).GetComponent<NotificationsControl>();
+		gadgetsInventory = GameObject.FindWithTag ( TagNames.GadgetsInventory ).GetComponent<GadgetsList>();	
+		wheelTeleport = GameObject.FindWithTag ( TagNames.Player ).GetComponent<TeleportWheel>();
+		wheelControl = GameObject.FindWithTag ( TagNames.Player ).GetComponent<Wheel>();
+		notificationsControl = GameObject.FindWithTag ( TagNames.Notifications ).GetComponent<NotificationsControl>();
 		gadgets = GetComponent<Gadgets>();
 	}
 	

@@ -12,8 +12,8 @@ public class ShieldGadget : MonoBehaviour
 
 		void Awake ()
 		{
-				gadgetsInventory = GameObject.FindWithTag ("gadgetsInventory").GetComponent<GadgetsList> ();
-				notificationsControl = GameObject.FindWithTag ("notifications").GetComponent<NotificationsControl> ();
+				gadgetsInventory = GameObject.FindWithTag (TagNames.GadgetsInventory).GetComponent<GadgetsList> ();
+				notificationsControl = GameObject.FindWithTag (TagNames.Notifications).GetComponent<NotificationsControl> ();
 		}
 
 		void Start ()
