@@ -13,8 +13,8 @@ public class EnemyTarget : MonoBehaviour {
 	private Camera mainCamera;
 	
 	private void Awake (){
-		notificationsControl=GameObject.FindWithTag("notifications").GetComponent<NotificationsControl>();
-		mainCamera=GameObject.FindWithTag("MainCamera").GetComponent<Camera>();
+		notificationsControl=GameObject.FindWithTag(TagNames.Notifications).GetComponent<NotificationsControl>();
+		mainCamera=GameObject.FindWithTag(TagNames.MainCamera).GetComponent<Camera>();
 	}
 	
 	void Update () {

@@ -67,7 +67,7 @@ public class LaserWheelRadarTrigger : MonoBehaviour
 
 		void OnTriggerStay (Collider other)
 		{
-				if (other.CompareTag ("enemyTarget")) {
+				if (other.CompareTag (TagNames.EnemyTarget)) {
 						enemyInRange = 0.5f;
 						// The first enemy in range stays the target until it leaves or times out.
 						if (laserShoot.enemyTarget == null) {

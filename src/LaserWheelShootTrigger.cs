@@ -44,10 +44,10 @@ public class LaserWheelShootTrigger : MonoBehaviour
 				RaycastHit hit = new RaycastHit ();
 				if (Physics.Raycast (shootRenderer.transform.position, shootRenderer.transform.forward, out hit)) {
 						isShooting = true;
-						if (hit.transform.gameObject.CompareTag ("enemyBody")) {
+						if (hit.transform.gameObject.CompareTag (TagNames.EnemyBody)) {
 								hit.transform.gameObject.GetComponent<EnemyBody> ().GetShotFromLaser ();
 						} else if (GlobalVariables.levelLoaded == GlobalVariables.LevelsList.Multiplayer && GlobalVariables.NetworkManager.multiPlayerController.myPlayerObj.SyncEnabled) {
-								if (hit.transform.gameObject.CompareTag ("otherPlayer")) {
+								if (hit.transform.gameObject.CompareTag (TagNames.OtherPlayer)) {
 										GlobalVariables.NetworkManager.multiPlayerController.myPlayerObj.networkView.RPC ("LaserShootPlayerHit", RPCMode.Others, iAmLeftLaser);
 								} else {
 										GlobalVariables.NetworkManager.multiPlayerController.myPlayerObj.networkView.RPC ("LaserShootPoint", RPCMode.Others, iAmLeftLaser, hit.point);

@@ -12,8 +12,8 @@ public class ShowTarget : MonoBehaviour
 	
 	void Awake() 
 	{
-		notifications = GameObject.FindWithTag("notifications").GetComponent<NotificationsControl>();
-		cameraTrans = GameObject.FindWithTag("MainCamera").transform;
+		notifications = GameObject.FindWithTag(TagNames.Notifications).GetComponent<NotificationsControl>();
+		cameraTrans = GameObject.FindWithTag(TagNames.MainCamera).transform;
 	}
 	
 	void Update()

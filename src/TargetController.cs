@@ -21,7 +21,7 @@ public class TargetController : MonoBehaviour
 	{
 		NotificationCentre.AddObserver(this, "GameContinue");
 		NotificationCentre.AddObserver(this, "GamePaused");
-		mainCamera = GameObject.FindWithTag("MainCamera").GetComponent<Camera>();
+		mainCamera = GameObject.FindWithTag(TagNames.MainCamera).GetComponent<Camera>();
 		// Removed again in DestroyTarget, or in OnDestroy when something else destroys the marker,
 		// so no handler is left pointing at a destroyed object.
 		EventManager.TeleportedEvents += DestroyTarget;
