@@ -14,7 +14,7 @@ public class ConePointTrigger : MonoBehaviour
     private void Awake()
     {
         // Requires an object tagged "prefabsGenerators" with a ConesGenerator when this awakes.
-        conesGenerator = GameObject.FindWithTag("prefabsGenerators").GetComponent<ConesGenerator>();
+        conesGenerator = GameObject.FindWithTag(TagNames.PrefabsGenerators).GetComponent<ConesGenerator>();
         foreach (Transform child in transform)
         {
             multiPositions.Add(child);

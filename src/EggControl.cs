@@ -25,8 +25,8 @@ public class EggControl : MonoBehaviour {
 	private GameController gameController;
 	
 	private void Awake ()  {
-		gameController= GameObject.FindWithTag("GameController").GetComponent<GameController>();
-		speedometer=GameObject.FindWithTag("speedometer").GetComponent<Speedometer>();
+		gameController= GameObject.FindWithTag(TagNames.GameController).GetComponent<GameController>();
+		speedometer=GameObject.FindWithTag(TagNames.Speedometer).GetComponent<Speedometer>();
 		shootRenderer=shootTrigger.GetComponent<LineRenderer>();
 	}
 	

@@ -29,8 +29,8 @@ public class EggMotion : MonoBehaviour {
 	private void Awake() {
 		NotificationCentre.AddObserver(this,"GameContinue");	
 		NotificationCentre.AddObserver(this,"GamePaused");
-		gameController=GameObject.FindWithTag("GameController").GetComponent<GameController>();
-		wheelGM=GameObject.FindWithTag("Player");
+		gameController=GameObject.FindWithTag(TagNames.GameController).GetComponent<GameController>();
+		wheelGM=GameObject.FindWithTag(TagNames.Player);
 		healthControl=wheelGM.GetComponent<HealthControl>();
 	}
 	
@@ -140,7 +140,7 @@ public class EggMotion : MonoBehaviour {
 	private void OnCollisionStay(Collision collisionInfo){
 		if (gamePause)	return;
 		foreach(ContactPoint contact in collisionInfo.contacts){
-			if (contact.otherCollider.CompareTag("Player")){
+			if (contact.otherCollider.CompareTag(TagNames.Player)){
 				if (eggControl.eggLevel>1){
 					ShootEnergy(contact);
 				}

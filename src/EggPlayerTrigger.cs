@@ -17,14 +17,14 @@ public class EggPlayerTrigger : MonoBehaviour {
 	
 	private void OnTriggerStay(Collider other){
 		// The guard stops the setter from resetting the timer again on every stay frame.
-		if (!eggMotion.PlayerInRange && other.CompareTag("Player")){
+		if (!eggMotion.PlayerInRange && other.CompareTag(TagNames.Player)){
 			eggMotion.PlayerInRange=true;
 			return;
 		}
 	}
 	
 	private void OnTriggerExit(Collider other){
-		if (eggMotion.PlayerInRange && other.CompareTag("Player")){
+		if (eggMotion.PlayerInRange && other.CompareTag(TagNames.Player)){
 			eggMotion.PlayerInRange=false;
 			return;
 		}

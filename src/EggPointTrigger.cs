@@ -17,7 +17,7 @@ public class EggPointTrigger : MonoBehaviour {
 
 	
 	private void Awake ()  {
-		eggGenerator=GameObject.FindWithTag("eggsGenerator").GetComponent<EggGenerator>();
+		eggGenerator=GameObject.FindWithTag(TagNames.EggsGenerator).GetComponent<EggGenerator>();
 		// Enumerating the transform gives direct children only.
 		foreach (Transform item in transform){
 			multiPositions.Add(item);

@@ -14,12 +14,12 @@ public class EggRadarTrigger : MonoBehaviour {
 		// Expects to sit two levels below EggControl and one level below EggMotion.
 		eggControl=transform.parent.parent.GetComponent<EggControl>();
 		eggMotion=transform.parent.GetComponent<EggMotion>();
-		wheelScript=GameObject.FindWithTag("Player").GetComponent<Wheel>();
+		wheelScript=GameObject.FindWithTag(TagNames.Player).GetComponent<Wheel>();
 	}
 	
 	private void OnTriggerStay(Collider other){
 		//Se utiliza este metodo porque aunque la rueda se detecte antes de que el objeto esté visible, aun asi se necesita un onTrigger para recordar si el objeto sigue en rango
-		if (other.CompareTag("Player") && !wheelScript.WheelInvisible && eggControl.eggLevel==5 && !eggMotion.PlayerInRange){
+		if (other.CompareTag(TagNames.Player) && !wheelScript.WheelInvisible && eggControl.eggLevel==5 && !eggMotion.PlayerInRange){
 			eggMotion.PlayerInRange=true;
 			return;
 		}
@@ -36,7 +36,7 @@ public class EggRadarTrigger : MonoBehaviour {
 	
 	//Detectar cuando el objeto abandona el trigger cuando el egg esta en rango alrededor de la rueda
 	private void OnTriggerExit(Collider other){
-		if (other.CompareTag("Player") && eggControl.eggLevel==5 && eggMotion.PlayerInRange){
+		if (other.CompareTag(TagNames.Player) && eggControl.eggLevel==5 && eggMotion.PlayerInRange){
 			eggMotion.PlayerInRange=false;
 			return;
 		}

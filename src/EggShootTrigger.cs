@@ -20,7 +20,7 @@ public class EggShootTrigger : MonoBehaviour {
 		NotificationCentre.AddObserver(this,"GamePaused");
 		eggControl=transform.parent.parent.GetComponent<EggControl>();
 		shootRenderer=gameObject.GetComponent<LineRenderer>();
-		wheelGM=GameObject.FindWithTag("Player");
+		wheelGM=GameObject.FindWithTag(TagNames.Player);
 		wheelControl=wheelGM.GetComponent<Wheel>();
 		
 	}
@@ -31,7 +31,7 @@ public class EggShootTrigger : MonoBehaviour {
 	
 	private void OnTriggerStay(Collider other){
 		if (gamePause)	return;
-		if (other.CompareTag("Player") && readyToShoot && !wheelControl.WheelInvisible){
+		if (other.CompareTag(TagNames.Player) && readyToShoot && !wheelControl.WheelInvisible){
 			if (eggControl.eggLevel==3){
 				StartCoroutine(ShootLaser(0.2f,900));
 				return;

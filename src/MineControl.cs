@@ -14,7 +14,7 @@ public class MineControl : MonoBehaviour {
 	bool lightOn=true;
 	
 	private void Awake (){
-		if (healthControl==null){healthControl=GameObject.FindWithTag("Player").GetComponent<HealthControl>();}
+		if (healthControl==null){healthControl=GameObject.FindWithTag(TagNames.Player).GetComponent<HealthControl>();}
 	}
 
 	void OnEnable(){
@@ -46,7 +46,7 @@ public class MineControl : MonoBehaviour {
 	void OnCollisionEnter (Collision collision){
 
 		foreach (ContactPoint contact in collision.contacts){
-			if (contact.otherCollider.CompareTag("Player")){
+			if (contact.otherCollider.CompareTag(TagNames.Player)){
 				contact.otherCollider.rigidbody.AddForce((contact.otherCollider.transform.position- transform.position).normalized *1000,ForceMode.Impulse);
 				healthControl.GetDamage(20,true);
 				if(Application.isMobilePlatform){Handheld.Vibrate();}

@@ -13,7 +13,7 @@ public class MinePointTrigger : MonoBehaviour {
 	private List<Transform> multiPositions=new List<Transform>();
 	
 	private void Awake (){
-		mineGenerator=GameObject.FindWithTag("prefabsGenerators").GetComponent<MinesGenerator>();
+		mineGenerator=GameObject.FindWithTag(TagNames.PrefabsGenerators).GetComponent<MinesGenerator>();
 		
 		foreach (Transform item in transform){
 			multiPositions.Add(item);
