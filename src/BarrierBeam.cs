@@ -54,7 +54,7 @@ public class BarrierBeam : MonoBehaviour
 	
 	void OnTriggerEnter(Collider other)
 	{
-		if(other.CompareTag("Player"))
+		if(other.CompareTag(TagNames.Player))
 		{
 			Wheel scriptWheel = other.GetComponent<Wheel>();
 			if(mode == Mode.Push)

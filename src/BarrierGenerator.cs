@@ -13,7 +13,7 @@ public class BarrierGenerator : MonoBehaviour
 	
 	void Start () 
 	{
-		gameController = GameObject.FindWithTag("GameController").GetComponent<GameController>();
+		gameController = GameObject.FindWithTag(TagNames.GameController).GetComponent<GameController>();
 		if(gameController.PlayerExpLevel > 3)
 		{
 			barrierBase.collider.enabled = true;
@@ -32,13 +32,13 @@ public class BarrierGenerator : MonoBehaviour
 	
 	void OnTriggerEnter(Collider other)
 	{	
-		if(other.CompareTag("Player"))
+		if(other.CompareTag(TagNames.Player))
 			StopCoroutine("HideGlass");
 	}
 	
 	void OnTriggerStay(Collider other)
 	{	
-		if(other.CompareTag("Player"))
+		if(other.CompareTag(TagNames.Player))
 		{
 			if(!barrierGlass.activeSelf)
 				barrierGlass.SetActive(true);
@@ -50,7 +50,7 @@ public class BarrierGenerator : MonoBehaviour
 	
 	void OnTriggerExit(Collider other)
 	{
-		if(other.CompareTag("Player"))
+		if(other.CompareTag(TagNames.Player))
 			StartCoroutine("HideGlass");
 	}
 	

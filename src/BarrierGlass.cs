@@ -21,7 +21,7 @@ public class BarrierGlass : MonoBehaviour
 		if(tilingXTexture)
 			renderer.material.SetTextureScale("_Emissive",new Vector2(transform.localScale.z,1));
 		
-		wheelScript = GameObject.FindWithTag("Player").GetComponent<Wheel>();
+		wheelScript = GameObject.FindWithTag(TagNames.Player).GetComponent<Wheel>();
 		healthControl = wheelScript.gameObject.GetComponent<HealthControl>();
 	}
 	
@@ -29,7 +29,7 @@ public class BarrierGlass : MonoBehaviour
 	{
 		foreach(ContactPoint contact in collisionInfo.contacts) 
 		{
-			if(contact.otherCollider.CompareTag("Player"))
+			if(contact.otherCollider.CompareTag(TagNames.Player))
 			{
 				counterStuck = 0;
 				if(energyImpact)
@@ -72,7 +72,7 @@ public class BarrierGlass : MonoBehaviour
 	{
 		foreach(ContactPoint contact in collisionInfo.contacts) 
 		{
-			if(contact.otherCollider.CompareTag("Player"))
+			if(contact.otherCollider.CompareTag(TagNames.Player))
 			{
 				counterStuck++;
 				if(counterStuck > 5)

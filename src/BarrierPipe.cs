@@ -26,7 +26,7 @@ public class BarrierPipe : MonoBehaviour
 		NotificationCentre.AddObserver(this, "GameContinue"); 
 		NotificationCentre.AddObserver(this, "GamePaused"); 	
 		
-		wheelScript = GameObject.FindWithTag("Player").GetComponent<Wheel>();
+		wheelScript = GameObject.FindWithTag(TagNames.Player).GetComponent<Wheel>();
 		batteryControl = wheelScript.GetComponent<BatteryControl>();
 		healthControl = wheelScript.GetComponent<HealthControl>();
 		
@@ -144,7 +144,7 @@ public class BarrierPipe : MonoBehaviour
 	
 	void OnTriggerEnter(Collider other)
 	{
-		if(other.CompareTag("Player"))
+		if(other.CompareTag(TagNames.Player))
 		{
 			switch(realMode)
 			{
@@ -171,7 +171,7 @@ public class BarrierPipe : MonoBehaviour
 		if(gamePaused)
 			return;
 		
-		if(other.CompareTag("Player"))
+		if(other.CompareTag(TagNames.Player))
 		{
 			switch(realMode)
 			{

@@ -133,13 +133,13 @@ public class BarrierShot : MonoBehaviour
 	
 	void OnTriggerEnter(Collider other)
 	{
-		if(other.CompareTag("Player") || (other.CompareTag("otherPlayer") && _isVisible))
+		if(other.CompareTag(TagNames.Player) || (other.CompareTag(TagNames.OtherPlayer) && _isVisible))
 			_onTrigger = true;
 	}
 	
 	void OnTriggerExit(Collider other)
 	{
-		if(other.CompareTag("Player") || other.CompareTag("otherPlayer"))
+		if(other.CompareTag(TagNames.Player) || other.CompareTag(TagNames.OtherPlayer))
 			_onTrigger = false;
 	}
 	

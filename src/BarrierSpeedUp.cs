@@ -10,13 +10,13 @@ public class BarrierSpeedUp : MonoBehaviour
 	
 	void Awake () 
 	{
-		speedUpController = GameObject.FindWithTag("GameController").GetComponent<SpeedUpController>();
+		speedUpController = GameObject.FindWithTag(TagNames.GameController).GetComponent<SpeedUpController>();
 		gameObject.SetActive(false);
 	}
 	
 	void OnTriggerEnter(Collider other)
 	{
-		if(other.CompareTag("Player"))
+		if(other.CompareTag(TagNames.Player))
 		{
 			if(audio.volume > 0)
 				audio.Play();

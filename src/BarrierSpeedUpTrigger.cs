@@ -9,12 +9,12 @@ public class BarrierSpeedUpTrigger : MonoBehaviour
 		
 	void Awake () 
 	{
-		speedUpController = GameObject.FindWithTag("GameController").GetComponent<SpeedUpController>();
+		speedUpController = GameObject.FindWithTag(TagNames.GameController).GetComponent<SpeedUpController>();
 	}
 	
 	void OnTriggerEnter(Collider other)
 	{
-		if(other.CompareTag("Player"))
+		if(other.CompareTag(TagNames.Player))
 			speedUpController.ShowSpeedUpAsset(position,distForCapsule);	
 	}
 }

@@ -20,8 +20,8 @@ public class SpeedUpCapsule : MonoBehaviour
 
 		void Awake ()
 		{
-				speedUpController = GameObject.FindWithTag ("GameController").GetComponent<SpeedUpController> ();
-				notificationsControl = GameObject.FindWithTag ("notifications").GetComponent<NotificationsControl> ();
+				speedUpController = GameObject.FindWithTag (TagNames.GameController).GetComponent<SpeedUpController> ();
+				notificationsControl = GameObject.FindWithTag (TagNames.Notifications).GetComponent<NotificationsControl> ();
 
 				NotificationCentre.AddObserver (this, "GameContinue");
 				NotificationCentre.AddObserver (this, "GamePaused");
@@ -29,9 +29,9 @@ public class SpeedUpCapsule : MonoBehaviour
 
 		void Start ()
 		{
-				myGooglePlay = GameObject.FindWithTag ("googlePlay").GetComponent<MyGooglePlay> ();
+				myGooglePlay = GameObject.FindWithTag (TagNames.GooglePlay).GetComponent<MyGooglePlay> ();
 				// Breaking speed grows with experience level: level 5 gives 50 + 5 * 4 = 70.
-				speedLevel = 50f + GameObject.FindWithTag ("GameController").GetComponent<GameController> ().PlayerExpLevel * 4f;
+				speedLevel = 50f + GameObject.FindWithTag (TagNames.GameController).GetComponent<GameController> ().PlayerExpLevel * 4f;
 				// The capsule starts hidden and is enabled elsewhere when needed.
 				gameObject.SetActive (false);
 		}
@@ -76,7 +76,7 @@ public class SpeedUpCapsule : MonoBehaviour
 		void OnCollisionEnter (Collision collisionInfo)
 		{
 				foreach (ContactPoint contact in collisionInfo.contacts) {
-						if (contact.otherCollider.CompareTag ("Player")) {
+						if (contact.otherCollider.CompareTag (TagNames.Player)) {
 								// Only a player impact faster than speedLevel breaks the capsule;
 								// slower impacts above 20 only play a bump sound.
 								if (collisionInfo.relativeVelocity.magnitude > speedLevel) {

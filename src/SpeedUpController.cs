@@ -19,13 +19,13 @@ public class SpeedUpController : MonoBehaviour {
 	public Image unlimitedSpeed;
 
 	void Awake() {
-		notificationsControl=GameObject.FindWithTag("notifications").GetComponent<NotificationsControl>();
-		speedometer=GameObject.FindWithTag("speedometer").GetComponent<Speedometer>();
-		wheelScript=GameObject.FindWithTag("Player").GetComponent<Wheel>();
+		notificationsControl=GameObject.FindWithTag(TagNames.Notifications).GetComponent<NotificationsControl>();
+		speedometer=GameObject.FindWithTag(TagNames.Speedometer).GetComponent<Speedometer>();
+		wheelScript=GameObject.FindWithTag(TagNames.Player).GetComponent<Wheel>();
 	}
 	
 	void Start() {
-		myGooglePlay=GameObject.FindWithTag("googlePlay").GetComponent<MyGooglePlay>();
+		myGooglePlay=GameObject.FindWithTag(TagNames.GooglePlay).GetComponent<MyGooglePlay>();
 	}
 	
 	public void ShowSpeedUpAsset(Transform transPoint, float distForCapsule) {
