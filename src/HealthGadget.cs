@@ -9,19 +9,19 @@ public class HealthGadget : MonoBehaviour
 	// Start is called before scene loads
 	void Awake ()
 	{
-		healthControl = GameObject.FindWithTag ( "Player" ).GetComponent<HealthControl>();
-		notificationsControl = GameObject.FindWithTag ( "notifications" ).GetComponent<NotificationsControl>();
+		healthControl = GameObject.FindWithTag ( TagNames.Player ).GetComponent<HealthControl>();
+		notificationsControl = GameObject.FindWithTag ( TagNames.Notifications ).GetComponent<NotificationsControl>();
 	}
 
 	// Use this for initialization
 	void Start () 
 	{
 		health = gameObject.GetComponent<Gadgets>().health;	
-		health.Collected = CollectedBattery;
+		health.Collected = CollectedHealth;
 	}
 
 	// Health battery has been collected
-	public void CollectedBattery ()
+	public void CollectedHealth ()
 	{
 		if ( audio.volume > 0 ) audio.Play ();
 		
