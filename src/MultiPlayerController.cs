@@ -55,7 +55,7 @@ public class MultiPlayerController : MonoBehaviour {
 			return;
 		}
 
-		myGooglePlay=GameObject.FindWithTag("googlePlay").GetComponent<MyGooglePlay>();
+		myGooglePlay=GameObject.FindWithTag(TagNames.GooglePlay).GetComponent<MyGooglePlay>();
 		networkManager=GlobalVariables.NetworkManager;
 		multiplayerGadgets=networkManager.GetComponent<MultiplayerGadgets>();
 		networkManager.multiPlayerController=this;

@@ -15,9 +15,9 @@ public class MultiplayerGadgetsControl : MonoBehaviour {
 	
 	void Awake () {
 		//Get the gadgets script to call the function for obtain the gadget
-		gadget = GameObject.FindWithTag("gadgets").GetComponent<Gadgets>().GetGadget(type);
+		gadget = GameObject.FindWithTag(TagNames.Gadgets).GetComponent<Gadgets>().GetGadget(type);
 		
-		multiPlayerController = GameObject.FindWithTag("GameController").GetComponent<MultiPlayerController>();
+		multiPlayerController = GameObject.FindWithTag(TagNames.GameController).GetComponent<MultiPlayerController>();
 		
 		// Paired with the unsubscribe in OnDestroy, so ending the game hides gadgets still
 		// standing.
@@ -28,7 +28,7 @@ public class MultiplayerGadgetsControl : MonoBehaviour {
 		// Each gadget can be taken only once, locally or by the opponent.
 		if (gadgetGot) return;
 		//For the player
-		if (other.CompareTag("Player")) {
+		if (other.CompareTag(TagNames.Player)) {
 			//Call the gadget effect
 			gadget.Collected();
 			
@@ -40,7 +40,7 @@ public class MultiplayerGadgetsControl : MonoBehaviour {
 			
 			//Disactive the gadget point render
 			DisactiveGadget();
-		} else if (other.CompareTag("otherPlayer")) {
+		} else if (other.CompareTag(TagNames.OtherPlayer)) {
 			// The opponent's wheel touching it locally hides it at once without waiting for the
 			// RPC.
 			GadgetGot();

@@ -20,7 +20,7 @@ public class MultiplayerLaserWheelRadarTrigger : MonoBehaviour {
 	private Wheel wheelScript;
 	
 	void Awake () {
-		playerTrans = GameObject.FindWithTag("Player").transform;
+		playerTrans = GameObject.FindWithTag(TagNames.Player).transform;
 		wheelScript = playerTrans.GetComponent<Wheel>();
 	}
 	
@@ -144,7 +144,7 @@ public class MultiplayerLaserWheelRadarTrigger : MonoBehaviour {
 	
 	//If the player is in range, sets the timer to count it
 	private void OnTriggerStay (Collider other) {
-		if (other.CompareTag("Player")) {
+		if (other.CompareTag(TagNames.Player)) {
 			//Sets the timer in 0.5 seconds
 			myPlayerInRange = 0.5f;
 		}
@@ -152,7 +152,7 @@ public class MultiplayerLaserWheelRadarTrigger : MonoBehaviour {
 	
 	//Reset the timer if player isn't longer in range
 	private void OnTriggerExit (Collider other) {
-		if (other.CompareTag("Player")) {
+		if (other.CompareTag(TagNames.Player)) {
 			// Leaving ends tracking at once instead of waiting out the timer.
 			myPlayerInRange = 0;
 			ResetLaserPosition();

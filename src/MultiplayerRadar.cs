@@ -12,8 +12,8 @@ public class MultiplayerRadar : MonoBehaviour
     void Awake()
     {
         // Both tagged objects must exist when this wakes, or the lookup throws.
-        playerTrans = GameObject.FindWithTag("Player").transform;
-        otherPlayerTrans = GameObject.FindWithTag("otherPlayer").transform;
+        playerTrans = GameObject.FindWithTag(TagNames.Player).transform;
+        otherPlayerTrans = GameObject.FindWithTag(TagNames.OtherPlayer).transform;
     }
 
     void OnEnable()

@@ -39,8 +39,8 @@ public class WheelMultiplayer : MonoBehaviour
     void Awake()
     {
         //init references        
-        multiPlayerController = GameObject.FindWithTag("GameController").GetComponent<MultiPlayerController>();
-        myPlayerTrans = GameObject.FindWithTag("Player").transform;
+        multiPlayerController = GameObject.FindWithTag(TagNames.GameController).GetComponent<MultiPlayerController>();
+        myPlayerTrans = GameObject.FindWithTag(TagNames.Player).transform;
         multiplayerEffects = GlobalVariables.NetworkManager.GetComponent<MultiplayerEffects>();
         wheelScript = myPlayerTrans.GetComponent<Wheel>();
         batteryUI = myPlayerTrans.GetComponent<BatteryControl>().batteryLevelUI;
@@ -66,7 +66,7 @@ public class WheelMultiplayer : MonoBehaviour
         }
         else
         {
-            gameObject.tag = "otherPlayer";
+            gameObject.tag = TagNames.OtherPlayer;
             multiplayerEffects.otherPlayer = transform;
             multiPlayerController.otherPlayerObj = this;
             foreach (Transform trans in listToShow) {
