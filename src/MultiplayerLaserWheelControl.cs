@@ -43,12 +43,12 @@ public class MultiplayerLaserWheelControl : MonoBehaviour {
 			ShowLaser = true;
 			
 			//Sets the radar collider in the right position
-			BoxCollider col = laserRadar.GetComponent<BoxCollider>();
+			BoxCollider radarCollider = laserRadar.GetComponent<BoxCollider>();
 			// Mirrors the radar and base colliders across X for the right side.
-			col.center = new Vector3(-col.center.x, col.center.y, col.center.z);
+			radarCollider.center = new Vector3(-radarCollider.center.x, radarCollider.center.y, radarCollider.center.z);
 			//And the base collider in right position too
-			CapsuleCollider col2 = gameObject.GetComponent<CapsuleCollider>();
-			col2.center = new Vector3(-col2.center.x, col2.center.y, col2.center.z);
+			CapsuleCollider baseCollider = gameObject.GetComponent<CapsuleCollider>();
+			baseCollider.center = new Vector3(-baseCollider.center.x, baseCollider.center.y, baseCollider.center.z);
 			
 			//Sets the scale to the right side
 			laserGeo.localScale = new Vector3(-1,1,1);
